@@ -1,0 +1,12 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace MidaZa.Domain.Models.Authentication
+{
+    [ExcludeFromCodeCoverage]
+    public class AuthenticationConfig
+    {
+        public string Audience { get; set; }
+        public string Issuer { get; set; }
+        public string Key { get; set; }
+    }
+}

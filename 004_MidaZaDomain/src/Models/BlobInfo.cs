@@ -1,0 +1,26 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+
+namespace MidaZa.Domain.Models
+{
+    /// <summary>
+    /// Details of a stored file; the dates are null when the store did not report them.
+    /// </summary>
+    [ExcludeFromCodeCoverage]
+    public class BlobInfo
+    {
+        public string ContainerName { get; set; }
+
+        public string Content { get; set; }
+
+        public DateTimeOffset? CreateDateTime { get; set; }
+
+        public bool ExistsInCloud { get; set; }
+
+        public string FileName { get; set; }
+
+        public long Length { get; set; }
+
+        public DateTimeOffset? UpdateDateTime { get; set; }
+    }
+}

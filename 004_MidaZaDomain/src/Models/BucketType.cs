@@ -1,0 +1,13 @@
+namespace MidaZa.Domain.Models
+{
+    /// <summary>
+    /// Storage bucket chosen according to the outcome of the document.
+    /// </summary>
+    public enum BucketType : int
+    {
+        StatusFinal = 1,
+        Rejeicao = 2,
+        EventoCancelamento = 3,
+        Evento = 4
+    }
+}

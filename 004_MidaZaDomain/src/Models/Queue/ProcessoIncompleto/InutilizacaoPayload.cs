@@ -1,0 +1,16 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace MidaZa.Domain.Models.Queue.ProcessoIncompleto
+{
+    /// <summary>
+    /// Incomplete-process payload for a number voiding request.
+    /// </summary>
+    [ExcludeFromCodeCoverage]
+    public class InutilizacaoPayload: PayloadBase
+    {
+        /// <summary>
+        /// Hides the base StatusNota, as in the other derived payloads.
+        /// </summary>
+        public StatusNota StatusNota { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace MidaZa.Domain.Models.RequestPayload.Autorizacao
+{
+    /// <summary>
+    /// Deferral percentage and deferred amount.
+    /// </summary>
+    [ExcludeFromCodeCoverage]
+    public class GrupoValoresDiferenciados
+    {
+        public double pDif { get; set; }
+
+        public double vDif { get; set; }
+    }
+}

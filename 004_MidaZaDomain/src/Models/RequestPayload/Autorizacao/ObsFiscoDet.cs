@@ -1,0 +1,11 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace MidaZa.Domain.Models.RequestPayload.Autorizacao
+{
+    [ExcludeFromCodeCoverage]
+    public class ObsFiscoDet
+    {
+        public string xCampoDet { get; set; }
+        public string xTextoDet { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace MidaZa.Domain.Models.RequestPayload.Autorizacao
+{
+    [ExcludeFromCodeCoverage]
+    public class OrigCombPayload
+    {
+        public int? cUFOrig { get; set; }
+        public int? indImport { get; set; }
+        public double? pOrig { get; set; }
+    }
+}

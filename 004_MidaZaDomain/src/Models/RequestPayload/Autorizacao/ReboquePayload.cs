@@ -1,0 +1,12 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace MidaZa.Domain.Models.RequestPayload.Autorizacao
+{
+    [ExcludeFromCodeCoverage]
+    public class ReboquePayload
+    {
+        public string Placa { get; set; }
+        public string RNTC { get; set; }
+        public string UF { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace MidaZa.Domain.Models.RequestPayload.Autorizacao
+{
+    [ExcludeFromCodeCoverage]
+    public class RetencaoTributos
+    {
+        public double? vBCIRRF { get; set; }
+        public double? vBCRetPrev { get; set; }
+        public double? vIRRF { get; set; }
+        public double? vRetCOFINS { get; set; }
+        public double? vRetCSLL { get; set; }
+        public double? vRetPIS { get; set; }
+        public double? vRetPrev { get; set; }
+    }
+}

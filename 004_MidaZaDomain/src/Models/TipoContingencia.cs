@@ -1,0 +1,15 @@
+namespace MidaZa.Domain.Models
+{
+    /// <summary>
+    /// Why contingency was started; None means normal issuing.
+    /// </summary>
+    public enum TipoContingencia : int
+    {
+        None = 0,
+        Emissor = 1,
+        Client = 2,
+        Uf = 3,
+        Denied = 4,
+        DeniedTime = 5
+    }
+}

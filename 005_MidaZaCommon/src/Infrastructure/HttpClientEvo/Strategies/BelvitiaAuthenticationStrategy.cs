@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.Threading.Tasks;
+using MidaZa.Common.Infrastructure.HttpClientEvo.Interfaces;
+using MidaZa.Common.Infrastructure.HttpClientEvo.Models;
+using MidaZa.Domain.Exceptions;
+
+namespace MidaZa.Common.Infrastructure.HttpClientEvo.Strategies
+{
+    [ExcludeFromCodeCoverage]
+    public class BelvitiaAuthenticationStrategy : IAuthenticationStrategy
+    {
+        private readonly IBelvitiaAuthenticateHandler _authenticateHandler;
+        private readonly IAuthenticationTokenStore _authenticationTokenStore;
+
+        public BelvitiaAuthenticationStrategy(IBelvitiaAuthenticateHandler authenticateHandler, IAuthenticationTokenStore authenticationTokenStore)
+        {
+            _authenticateHandler = authenticateHandler;
+            _authenticationTokenStore = authenticationTokenStore;
+        }
+
+        public async Task<IDictionary<string, string>> AuthenticateAsync(HttpClientConfiguration config)
+        {
+            IDictionary<string, string> newAuthenticationToken = await _authenticateHandler.GetAuthenticationAsync(config);
+
+            if (newAuthenticationToken is null)
+                throw new UnexpectedHttpResponseException("Error on RefreshToken");
+
+            _authenticationTokenStore.SetAuthenticateToken(
+                newAuthenticationToken,
+                config.TimeoutMemoryCacheInSeconds,
+                "AuthenticateToken");
+            return newAuthenticationToken;
+        }
+    }
+}

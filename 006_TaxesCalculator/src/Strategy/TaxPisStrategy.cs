@@ -1,0 +1,18 @@
+using TaxesCalculator.Core.Context;
+using TaxesCalculator.Models;
+
+namespace TaxesCalculator.Strategy;
+
+public class TaxPisStrategy : TaxStrategy
+{
+    public override void CalculateTaxValue(PaymentContext context)
+    {
+        context.Item.vBC_PIS = NumericValueHelper.ToDouble(context.Expression.BcValue.GetValueOrDefault());
+        context.Item.vPIS = NumericValueHelper.ToDouble(CalculateTax(context.Expression.BcValue.GetValueOrDefault(), context.AliqPis));
+    }
+
+    public override double GetTaxValue(PaymentContext context)
+    {
+        return NumericValueHelper.ToDouble(context.Item.vPIS.GetValueOrDefault());
+    }
+}

@@ -1,0 +1,88 @@
+using MidaZa.Domain.Extensions;
+using MidaZa.Domain.Interfaces.SefazXml;
+using MidaZa.Domain.Models;
+using System.Collections.Generic;
+using System.Xml.Linq;
+
+namespace XmlFactory.Handlers
+{
+    /// <summary>
+    /// Maps the status code in a tax authority reply to a StatusNota. Subclasses can add codes on
+    /// top of the shared table.
+    /// </summary>
+    public abstract class StatusNotaHandlerBase : IStatusNotaHandler
+    {
+        private readonly IDictionary<string, StatusNota> _sefazStatusCodeConverter;
+
+        protected abstract IDictionary<string, StatusNota> GetSpecificStatusDefinitions();
+
+        private static IDictionary<string, StatusNota> InitializeSefazStatusCode()
+        {
+            var statusDict = new Dictionary<string, StatusNota>
+            {
+                { "100", StatusNota.Aprovada },
+                { "101", StatusNota.Cancelada },
+                { "102", StatusNota.FeitaInutilizacao },
+                { "110", StatusNota.DenegadaUsoIndevido },
+                { "135", StatusNota.Cancelada },
+                { "136", StatusNota.Cancelada },
+                { "150", StatusNota.Aprovada },
+                { "155", StatusNota.Cancelada },
+                { "205", StatusNota.DenegadaUsoIndevido },
+                { "301", StatusNota.DenegadaUsoIndevido },
+                { "302", StatusNota.DenegadaUsoIndevido },
+                { "303", StatusNota.DenegadaUsoIndevido },
+                { "307", StatusNota.DenegadaUsoIndevido },
+                { "999", StatusNota.ErroValidacaoEsquema },
+            };
+            return statusDict;
+        }
+
+        private IDictionary<string, StatusNota> GetSpecificStatus()
+        {
+            return GetSpecificStatusDefinitions();
+        }
+
+        protected virtual StatusNota GetStatusRejeicaoDefault()
+        {
+            return StatusNota.Rejeitada;
+        }
+
+        public StatusNota GetStatusNota(XDocument xmlSefazResponse)
+        {
+            // Only the last cStat in the reply is read. A missing, empty or whitespace code gives
+            // the default rejection status.
+            var cStat = xmlSefazResponse.GetLastElementByName("cStat")?.Value;
+            if (string.IsNullOrWhiteSpace(cStat))
+            {
+                return GetStatusRejeicaoDefault();
+            }
+
+            // Codes not in the table also fall back to the default, which a subclass can change
+            // through GetStatusRejeicaoDefault.
+            if (!_sefazStatusCodeConverter.TryGetValue(cStat, out var statusNota))
+            {
+                statusNota = GetStatusRejeicaoDefault();
+            }
+
+            return statusNota;
+        }
+
+        protected StatusNotaHandlerBase()
+        {
+            _sefazStatusCodeConverter = InitializeSefazStatusCode();
+
+            // Subclass codes are merged after the shared table is built. Dictionary.Add throws on
+            // a code already present, so a subclass can add codes but cannot remap a shared one.
+            var specificStatusNota = this.GetSpecificStatus();
+            // A null result from the subclass means it adds no codes.
+            if (specificStatusNota != null)
+            {
+                foreach (var specificStatus in specificStatusNota)
+                {
+                    _sefazStatusCodeConverter.Add(specificStatus.Key, specificStatus.Value);
+                }
+            }
+        }
+    }
+}

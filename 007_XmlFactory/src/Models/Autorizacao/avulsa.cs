@@ -1,0 +1,45 @@
+using System;
+using System.Xml.Serialization;
+
+namespace XmlFactory.Models.Autorizacao
+{
+    /// <summary>
+    /// Tax-office issuance data serialized as avulsa.
+    /// </summary>
+    [Serializable]
+    [XmlType("avulsa")]
+    public class avulsa
+    {
+        [XmlElement("CNPJ")]
+        public string Cnpj { get; set; }
+
+        [XmlElement("xOrgao")]
+        public string OrgaoEmitente { get; set; }
+
+        [XmlElement("matr")]
+        public string Matricula { get; set; }
+
+        [XmlElement("xAgente")]
+        public string Agente { get; set; }
+
+        [XmlElement("fone")] public string Fone { get; set; }
+
+        [XmlElement("UF")] public string Uf { get; set; }
+
+        /// <summary>
+        /// Every value is a preformatted string; dates and amounts are not converted here.
+        /// </summary>
+        [XmlElement("nDAR")]
+        public string NumeroDocumentoArreecadacaoReceita { get; set; }
+
+        [XmlElement("dEmi")] public string DataEmissao { get; set; }
+
+        [XmlElement("vDAR")]
+        public string ValorDocumentoArreecadacaoReceita { get; set; }
+
+        [XmlElement("repEmi")]
+        public string ReparticaoFiscalEmitente { get; set; }
+
+        [XmlElement("dPag")] public string DataPagamento { get; set; }
+    }
+}
