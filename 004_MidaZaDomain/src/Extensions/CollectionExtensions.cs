@@ -21,6 +21,11 @@ namespace MidaZa.Domain.Extensions
             collection.Add(entity);
         }
 
+        public static IEnumerable<T> EmptyIfNull<T>(this IEnumerable<T> enumerable)
+        {
+            return enumerable ?? Enumerable.Empty<T>();
+        }
+
         public static bool IsNullOrEmpty<T>(this IEnumerable<T> enumerable)
         {
             if (enumerable is null)

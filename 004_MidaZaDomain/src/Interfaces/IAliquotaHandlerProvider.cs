@@ -9,5 +9,6 @@ namespace MidaZa.Domain.Interfaces
         /// </summary>
         Task<T> GetAsAsync<T>(string key);
         Task<T> GetHashFieldAsync<T>(string hashKey, string field);
+        Task<System.Collections.Generic.IDictionary<string, string>> GetHashEntriesValuesAsync(string hashKey);
     }
 }

@@ -51,14 +51,19 @@ namespace MidaZa.Domain.Models.RequestPayload.Agendamento
         /// The model is read from ChNFe with the key always treated as authorized; ChNFe is passed
         /// without the blank check that GetChave applies.
         /// </summary>
+        public string GetEmail()
+        {
+            return string.Empty;
+        }
+
         public string GetModeloNf()
         {
-            return ChaveDataExtractorHelper.GetModeloFromChave(ChNFe, Domain.Models.RequestPayload.StatusNota.Autorizado);
+            return ChaveDataExtractorHelper.GetModeloFromChave(ChNFe, Domain.Models.StatusNota.Autorizado);
         }
 
         public string GetModeloNfRef()
         {
-            return ChaveDataExtractorHelper.GetModeloFromChave(ChNFeRef, Domain.Models.RequestPayload.StatusNota.Autorizado);
+            return ChaveDataExtractorHelper.GetModeloFromChave(ChNFeRef, Domain.Models.StatusNota.Autorizado);
         }
 
         public long GetNumeroNota()
@@ -77,6 +82,15 @@ namespace MidaZa.Domain.Models.RequestPayload.Agendamento
         public int GetSerieInteger()
         {
             return Serie;
+        }
+
+        public TipoEmissao GetTipoEmissao()
+        {
+            var tipoEmissao = ChaveDataExtractorHelper.GetTipoEmissaoFromChaveNota(ChNFe);
+
+            if (int.TryParse(tipoEmissao, out var emissao)) return (TipoEmissao)emissao;
+
+            return TipoEmissao.Normal;
         }
     }
 }

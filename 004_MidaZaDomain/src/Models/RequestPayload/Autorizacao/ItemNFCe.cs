@@ -77,6 +77,7 @@ namespace MidaZa.Domain.Models.RequestPayload.Autorizacao
         public int? indSomaPISST { get; set; }
         public byte? IndTot { get; set; }
         public string infAdProd { get; set; }
+        public int? tpCredPresIBSZFM { get; set; }
         public ImpostoSeletivoFormula IS { get; set; }
         public ItemIcmsPart ItemICMSPart { get; set; }
         public ItemIcmsSt ItemICMSST { get; set; }

@@ -1,0 +1,60 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+
+namespace MidaZa.Domain.Extensions
+{
+    /// <summary>
+    /// Finds elements and attributes by local name, whatever their namespace.
+    /// </summary>
+    public static class XDocumentExtensions
+    {
+        private const int ChaveLength = 44;
+
+        public static XElement GetFirstElementByName(this XDocument document, string name) =>
+            document?.Root?.GetFirstElementByName(name);
+
+        public static XElement GetFirstElementByName(this XElement element, string name) =>
+            element?.DescendantsAndSelf().FirstOrDefault(e => e.Name.LocalName == name);
+
+        public static XElement GetLastElementByName(this XDocument document, string name) =>
+            document?.Root?.GetLastElementByName(name);
+
+        public static XElement GetLastElementByName(this XElement element, string name) =>
+            element?.DescendantsAndSelf().LastOrDefault(e => e.Name.LocalName == name);
+
+        public static XAttribute GetFirstAttributeByName(this XDocument document, string name) =>
+            document?.Root?.GetFirstAttributeByName(name);
+
+        public static XAttribute GetFirstAttributeByName(this XElement element, string name) =>
+            element?.DescendantsAndSelf().Attributes().FirstOrDefault(a => a.Name.LocalName == name);
+
+        /// <summary>
+        /// The access key held in the first Id attribute: "NFe" + key in a note, "ID" + event type
+        /// + key + sequence in an event.
+        /// </summary>
+        public static string GetChaveNotaFromIdAttribute(this XDocument document) =>
+            document?.Root?.GetChaveNotaFromIdAttribute();
+
+        public static string GetChaveNotaFromIdAttribute(this XElement element)
+        {
+            var id = element.GetFirstAttributeByName("Id")?.Value;
+            if (id is null) return null;
+
+            var digits = Regex.Replace(id, "[^0-9]", string.Empty);
+            return digits.Length > ChaveLength ? digits.Substring(6, ChaveLength) : digits;
+        }
+
+        /// <summary>
+        /// Takes the namespace off the element and its descendants and drops namespace declarations.
+        /// </summary>
+        public static void RemoveNamespace(this XElement element)
+        {
+            foreach (var e in element.DescendantsAndSelf())
+            {
+                e.Name = e.Name.LocalName;
+                e.Attributes().Where(a => a.IsNamespaceDeclaration).Remove();
+            }
+        }
+    }
+}

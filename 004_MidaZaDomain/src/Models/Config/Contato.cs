@@ -1,0 +1,9 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace MidaZa.Domain.Models.Config
+{
+    [ExcludeFromCodeCoverage]
+    public class Contato
+    {
+    }
+}
