@@ -1,0 +1,7 @@
+namespace Client.BLL.Classes.IntegradorFiscal
+{
+    public class Identificador
+    {
+        public string Valor { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Client.BLL.Classes.IntegradorFiscal
+{
+    public class VerificarStatusValidadorEntity
+    {
+        public long IdReferenciaClient { get; set; }
+    }
+}

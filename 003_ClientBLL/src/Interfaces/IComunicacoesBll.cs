@@ -1,0 +1,6 @@
+namespace Client.BLL.Interfaces
+{
+    public interface IComunicacoesBll
+    {
+    }
+}

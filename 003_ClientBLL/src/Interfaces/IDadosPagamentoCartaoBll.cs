@@ -1,0 +1,9 @@
+using Client.BMD;
+
+namespace Client.BLL.Interfaces
+{
+    public interface IDadosPagamentoCartaoBll
+    {
+        DadosPagamentoCartao GetByRequisicao(long id);
+    }
+}

@@ -1,0 +1,10 @@
+using MidaZa.Domain.Models;
+using MidaZa.Domain.Models.RequestPayload.Cancelamento;
+
+namespace Client.BLL.Produtos
+{
+    public interface ICancela
+    {
+        RetornoPadrao Cancela(DadosCancelamento dadosCancelamento);
+    }
+}

@@ -1,0 +1,10 @@
+using MidaZa.Domain.Models;
+using MidaZa.Domain.Models.RequestPayload.Cancelamento;
+
+namespace Client.BLL.Produtos
+{
+    public interface ICartaCorrecao
+    {
+        RetornoPadrao CartaCorrecao(DadosCancelamento dadosEvento);
+    }
+}

@@ -1,0 +1,10 @@
+using MidaZa.Domain.Models;
+using MidaZa.Domain.Models.RequestPayload.Inutilizacao;
+
+namespace Client.BLL.Produtos
+{
+    public interface IInutiliza
+    {
+        RetornoPadrao Inutiliza(DadosInutilizacao dadosInutilizacao);
+    }
+}

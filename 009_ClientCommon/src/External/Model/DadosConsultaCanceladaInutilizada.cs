@@ -1,0 +1,7 @@
+namespace Client.Common.External.Model
+{
+    public class DadosConsultaCanceladaInutilizada
+    {
+        public string cnpj { get; set; }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace Client.Common.External.Model
+{
+    public class DadosConsultaProcessoIncompleto
+    {
+        public string CNPJ { get; set; }
+
+        public string Serie { get; set; }
+
+        public string NrNota { get; set; }
+
+        public DateTime Data { get; set; }
+
+        public string Status { get; set; }
+
+        public string cStat { get; set; }
+
+        public string dhRetorno { get; set; }
+
+        public string nProt { get; set; }
+
+        public string xMotivo { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Client.Common.External.Model
+{
+    public class DadosConsultaRange
+    {
+        public string cnpj { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Client.Common.External.Model
+{
+    public class DadosConsultarNumeroSessaoSat
+    {
+        public int NumeroSessao { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Client.Common.External.Model
+{
+    public class DadosConsultarStatusSat
+    {
+        public string CodigoDeAtivacao { get; set; }
+    }
+}

@@ -1,0 +1,46 @@
+namespace Client.Common.External.Model
+{
+    /// <summary>
+    /// What the XML of an authorization is built from: the sale, the issuer and the options of the issuer.
+    /// </summary>
+    public class DadosMontagemXmlAutorizacao
+    {
+        public MidaZa.Domain.Models.RequestPayload.Autorizacao.DadosNFCe DadosPDV { get; set; }
+
+        public MidCadastro DadosEmissor { get; set; }
+
+        public DadosRespTecnico RespTecnico { get; set; }
+
+        public string VersaoSchema { get; set; }
+
+        public string VersaoQRCode { get; set; }
+
+        public bool UtilizaSat { get; set; }
+
+        public string UrlDanfe { get; set; }
+
+        public string UrlChave { get; set; }
+
+        public string IdTokenGov { get; set; }
+
+        public string Token { get; set; }
+
+        public bool IsHomologacao { get; set; }
+
+        public bool Utiliza_NT_2019_001 { get; set; }
+
+        public bool Utiliza_NT_2020_005 { get; set; }
+
+        public bool Utiliza_NT_2020_006 { get; set; }
+
+        public bool Utiliza_NT_2021_004 { get; set; }
+
+        public bool Utiliza_NT_2022_003 { get; set; }
+
+        public bool Utiliza_NT_2023_001 { get; set; }
+
+        public bool Utiliza_NT_2023_004 { get; set; }
+
+        public bool Utiliza_NT_2024_003 { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Client.Common.External.Model
+{
+    public class DadosNfEntradaConsulta
+    {
+        public string cnpjEmissor { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace Client.Common.External.Model
+{
+    public class DadosPdv
+    {
+        public string IdentificacaoDigital { get; set; }
+
+        public int IdSolucao { get; set; }
+
+        public string Nome { get; set; }
+
+        public string Versao { get; set; }
+
+        public string VersaoClient { get; set; }
+    }
+}

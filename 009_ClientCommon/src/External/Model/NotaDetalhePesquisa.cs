@@ -1,0 +1,7 @@
+namespace Client.Common.External.Model
+{
+    public class NotaDetalhePesquisa
+    {
+        public string CNPJ { get; set; }
+    }
+}

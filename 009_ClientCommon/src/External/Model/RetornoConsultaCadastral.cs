@@ -1,0 +1,7 @@
+namespace Client.Common.External.Model
+{
+    public class RetornoConsultaCadastral
+    {
+        public MidaZa.Domain.Models.RetornoPadrao RetornoPadrao { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Client.Common.External.Model
+{
+    public class RetornoJsonConcentradorSat
+    {
+        public int codRetorno { get; set; }
+
+        public Json retJSON { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Client.Common.External.Model
+{
+    public class StatusSat
+    {
+        public string CNPJ_Emissor { get; set; }
+
+        public string Mensagem_Retorno { get; set; }
+
+        public string Serie_SAT { get; set; }
+
+        public string Ultimo_CFe { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Client.Common.Models
+{
+    public enum Produtos
+    {
+        GPOS = 40
+    }
+}
