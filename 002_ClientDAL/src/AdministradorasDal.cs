@@ -83,5 +83,8 @@ namespace Client.DAL
            cx.administradoras.Update(administradoras);
            cx.SaveChanges();
        }
+
+       public void Delete(long id) => Delete((int)id);
+       public IQueryable<Administradoras> GetQuery() => cx.administradoras;
    }
 }

@@ -93,5 +93,8 @@ namespace Client.DAL
            cy.autenticacao.Update(dto);
            cy.SaveChanges();
        }
+
+       public void Delete(long id) => Delete((int)id);
+       public IQueryable<Autenticacao> GetQuery() => cy.autenticacao;
    }
 }

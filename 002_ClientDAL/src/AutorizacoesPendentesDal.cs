@@ -123,5 +123,8 @@ namespace Client.DAL
            cz.autorizacoesPendentes.Update(autorizacoesPendentes);
            cz.SaveChanges();
        }
+
+       public void Delete(long id) => Delete((int)id);
+       public void Delete(AutorizacoesPendentes bmd) => Delete(bmd.Id_autorizacao);
    }
 }

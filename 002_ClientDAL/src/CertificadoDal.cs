@@ -95,5 +95,8 @@ namespace Client.DAL
             da.certificado.Update(certificado);
             da.SaveChanges();
         }
+
+        public void Delete(long id) => Delete((int)id);
+        public IQueryable<Certificado> GetQuery() => da.certificado;
     }
 }

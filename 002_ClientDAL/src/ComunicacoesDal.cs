@@ -95,5 +95,8 @@ namespace Client.DAL
             dc.comunicacoes.Update(x);
             dc.SaveChanges();
         }
+
+        public void Delete(int id) => Delete((long)id);
+        public void Delete(Comunicacoes bmd) => Delete((long)bmd.Id_comunicacoes);
     }
 }

@@ -90,5 +90,9 @@ namespace Client.DAL
            dd.comunicacoesHist.Update(comunicacaohist);
            dd.SaveChanges();
        }
+
+       public void Delete(long id) => Delete((int)id);
+       public void Delete(ComunicacoesHist bmd) => Delete(bmd.Id_comunicacoesHist);
+       public IQueryable<ComunicacoesHist> GetQuery() => dd.comunicacoesHist;
    }
 }

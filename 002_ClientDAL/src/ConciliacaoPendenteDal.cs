@@ -88,5 +88,8 @@ namespace Client.DAL
             de.ConciliacaoPendente.Update(conciliacoesPendentes);
             de.SaveChanges();
         }
+
+        public void Delete(long id) => Delete((int)id);
+        public void Delete(ConciliacaoPendente bmd) => Delete(bmd.IdConciliacaoPendente);
     }
 }
