@@ -63,8 +63,8 @@ namespace Client.DAL
        {
            // An empty password is stored as null rather than encrypted, so a blank value never
            // becomes ciphertext.
-           dto.Password = !string.IsNullOrEmpty(dto.Password) ? CryptographyHelper.Encrypt(dto.Password) : null;
-           dto.Proxy_Senha_Usuario = !string.IsNullOrEmpty(dto.Proxy_Senha_Usuario) ? CryptographyHelper.Encrypt(dto.Proxy_Senha_Usuario) : null;
+           dto.Password = !string.IsNullOrEmpty(dto.Password) ? Util.Criptografa(dto.Password) : null;
+           dto.Proxy_Senha_Usuario = !string.IsNullOrEmpty(dto.Proxy_Senha_Usuario) ? Util.Criptografa(dto.Proxy_Senha_Usuario) : null;
 
            cy.autenticacao.Add(dto);
            cy.SaveChanges();
@@ -87,9 +87,9 @@ namespace Client.DAL
        public void Update(Autenticacao dto)
        {
            if (!string.IsNullOrEmpty(dto.Password))
-               dto.Password = CryptographyHelper.Encrypt(dto.Password);
+               dto.Password = Util.Criptografa(dto.Password);
            if (!string.IsNullOrEmpty(dto.Proxy_Senha_Usuario))
-               dto.Proxy_Senha_Usuario = CryptographyHelper.Encrypt(dto.Proxy_Senha_Usuario);
+               dto.Proxy_Senha_Usuario = Util.Criptografa(dto.Proxy_Senha_Usuario);
            cy.autenticacao.Update(dto);
            cy.SaveChanges();
        }
