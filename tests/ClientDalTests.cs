@@ -87,6 +87,34 @@ namespace Tests
         }
 
         [Fact]
+        public void AtualizaDataBase_RollsBackEveryScriptWhenOneFails()
+        {
+            using (var db = NewDatabase())
+            {
+                // 2.13.03.00 refills Certificado; 2.13.03.02 then fails, as emittmp already exists.
+                db.Database.ExecuteSqlRaw("DELETE FROM Certificado");
+                db.Database.ExecuteSqlRaw("CREATE TABLE emittmp (x int)");
+                db.Database.ExecuteSqlRaw("UPDATE configuracoes SET versao = '2.13.02.00'");
+            }
+
+            using (var db = new ClientCoreDBContext())
+                Assert.False(new DatabaseSqlite(db).AtualizaDataBase());
+
+            using (var db = new ClientCoreDBContext())
+            {
+                Assert.Equal("2.13.02.00", new ConfiguracoesDal(db).GetVersao());
+                Assert.Empty(new CertificadoDal(db).GetAll());
+            }
+
+            // A database newer than the application is left as it is.
+            using (var db = new ClientCoreDBContext())
+            {
+                db.Database.ExecuteSqlRaw("UPDATE configuracoes SET versao = '99.0.0.0'");
+                Assert.Empty(new DatabaseSqlite(db).GetScriptDatabaseUpdate());
+            }
+        }
+
+        [Fact]
         public void Configuracoes_And_Emit_SaveAndReadBack()
         {
             using var db = NewDatabase();
