@@ -14,3 +14,13 @@ namespace Client.Common.Notify { }
 namespace Client.Common.Notify.Models { }
 namespace Client.Common.Tools { }
 namespace Client.Common.Tools.NFEntrada { }
+namespace Client.BMD.DataBase { }
+namespace Client.BMD.Extensions { }
+namespace Client.BMD.Parameters { }
+namespace Client.DAL.Interfaces { }
+namespace Client.Tools.Utils { }
+namespace MidaZa.Domain.Models.RequestPayload.Download { }
+namespace MidaZa.Domain.Models.RequestPayload.Entrada { }
+namespace MidaZa.Domain.Models.Responses { }
+namespace Client.Common.External.Process { }
+namespace Client.Tools.Infrastructure { }

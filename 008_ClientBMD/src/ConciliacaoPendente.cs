@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 
-namespace Client.BMD
+namespace Client.BMD.Model
 {
     /// <summary>
     /// Row of the ConciliacaoPendente table.

@@ -15,7 +15,7 @@ namespace Client.BMD
 
         public string jsonRecebido { get; set; }
 
-        public DateTime data { get; set; }
+        public DateTime? data { get; set; }
 
         public string API { get; set; }
 

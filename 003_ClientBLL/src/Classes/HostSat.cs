@@ -9,13 +9,12 @@ namespace Client.BLL.Classes
     /// </summary>
     public class HostSat : IComparable<HostSat>
     {
-        private readonly string _url;
         private DateTime _dataUltimoErro = DateTime.MinValue;
 
         public HostSat(int id, string url, string nroSerie, int prioridade, int tempoEstabilizacao)
         {
             Id = id;
-            _url = url;
+            Url = url;
             sNroSerie = nroSerie;
             Prioridade = prioridade;
             TempoEstabilizacao = tempoEstabilizacao;
@@ -24,6 +23,8 @@ namespace Client.BLL.Classes
         public int Id { get; }
 
         public bool OcorreuErro { get; private set; }
+
+        public string Url { get; }
 
         public int Prioridade { get; set; }
 
@@ -39,7 +40,7 @@ namespace Client.BLL.Classes
         /// <summary>
         /// The hub's address of the method: the host's url followed by the method's name.
         /// </summary>
-        public string GetURLMetodo(MetodosSatDisponiveis metodo) => _url.TrimEnd('/') + "/" + metodo;
+        public string GetURLMetodo(MetodosSatDisponiveis metodo) => Url.TrimEnd('/') + "/" + metodo;
 
         public bool OcorreuErroUltimoPeriodo() =>
             OcorreuErro && DateTime.Now < _dataUltimoErro.AddSeconds(TempoEstabilizacao);

@@ -32,6 +32,8 @@ using Client.BMD.Context;
 using Client.BMD.Parameters;
 using Client.BMD.Model;
 using ExtensaoDanfe = MidaZa.Domain.Models.ExtensaoDanfe;
+using RenderReportFormat = MidaZa.Domain.Models.RenderReportFormat;
+using TipoEmissaoDanfe = MidaZa.Domain.Models.TipoEmissaoDanfe;
 using MidaZa.Domain.Models.Config;
 using Configuracoes = Client.BMD.Configuracoes;
 using Client.Tools.Utils;
@@ -824,7 +826,7 @@ namespace Client.BLL.Common
         /// Returns empty strings when the coupon file is missing. generateException makes a missing
         /// number or series throw instead.
         /// </summary>
-        public static (string nCFe, string nserieSAT) GetNumberAndSerial(RetornoSat ret_sat,
+        public static (string numero, string serie) GetNumberAndSerial(RetornoSat ret_sat,
             bool generateException = false)
         {
             if (string.IsNullOrWhiteSpace(ret_sat.arquivoCFeBase64))
@@ -2285,8 +2287,8 @@ namespace Client.BLL.Common
                 if (xml.Contains("<CFe>"))
                 {
                     retorno.Danfe = GeraDanfe56mm ?? false
-                        ? _danfeGeneratorFactory.Create(DanfeType.Sat56Mm).GetReportBytes(oDados)
-                        : _danfeGeneratorFactory.Create(DanfeType.Sat78mm).GetReportBytes(oDados);
+                        ? _danfeGeneratorFactory.Create(DanfeType.CFeDanfe56mm).GetReportBytes(oDados)
+                        : _danfeGeneratorFactory.Create(DanfeType.CFeDanfe).GetReportBytes(oDados);
                 }
                 else
                 {
@@ -2310,15 +2312,15 @@ namespace Client.BLL.Common
                     oDados.Tipo = tpDanfe;
                     if (GeraDanfe56mm ?? false)
                     {
-                        retorno.Danfe = _danfeGeneratorFactory.Create(DanfeType.Nfc56Mm).GetReportBytes(oDados);
+                        retorno.Danfe = _danfeGeneratorFactory.Create(DanfeType.NFCeDanfe56mm).GetReportBytes(oDados);
                     }
                     else if (dadosEmissor.UtilizaDanfeEcologica)
                     {
-                        retorno.Danfe = _danfeGeneratorFactory.Create(DanfeType.NfcEcologica).GetReportBytes(oDados);
+                        retorno.Danfe = _danfeGeneratorFactory.Create(DanfeType.NFCeDanfeEcologica).GetReportBytes(oDados);
                     }
                     else
                     {
-                        retorno.Danfe = _danfeGeneratorFactory.Create(DanfeType.Nfc).GetReportBytes(oDados);
+                        retorno.Danfe = _danfeGeneratorFactory.Create(DanfeType.NFCeDanfe).GetReportBytes(oDados);
                     }
                 }
 
@@ -2395,8 +2397,8 @@ namespace Client.BLL.Common
                     OcultarCodigoDeBarras = dadosEmissor.OcultarCodigoBarrasCFeSAT
                 };
                 retorno.Danfe = GeraDanfe56mm ?? false
-                    ? _danfeGeneratorFactory.Create(DanfeType.NfcCancel56Mm).GetReportBytes(oDados)
-                    : _danfeGeneratorFactory.Create(DanfeType.NfcCancel).GetReportBytes(oDados);
+                    ? _danfeGeneratorFactory.Create(DanfeType.CFeDanfeCanc56mm).GetReportBytes(oDados)
+                    : _danfeGeneratorFactory.Create(DanfeType.CFeDanfeCanc).GetReportBytes(oDados);
                 retorno.TimeDanfe = stopwatch.Elapsed.Duration().ToString();
             }
             catch (Exception e)

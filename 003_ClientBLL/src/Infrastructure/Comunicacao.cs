@@ -536,9 +536,9 @@ namespace Client.BLL.Infrastructure
             return proxyObject;
         }
 
-        public string ExecutaHttp(TipoHttp t, string api, string conteudo, string contentType, int timeOut, bool getHeaders = false, string publicKey = null)
+        public string ExecutaHttp(TipoHttp t, string api, string conteudo, string contentType = "application/json", int timeOut = 0, bool returnWebHeaders = false, string publicKey = null)
         {
-            return ExecuteHttpRequest(t, api, conteudo, contentType, timeOut, getHeaders, publicKey);
+            return ExecuteHttpRequest(t, api, conteudo, contentType, timeOut, returnWebHeaders, publicKey);
         }
 
         /// <summary>

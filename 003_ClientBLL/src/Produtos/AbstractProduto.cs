@@ -31,7 +31,7 @@ namespace Client.BLL.Produtos
     {
         #region propriedades
 
-        protected const string erroValidacao = "Erro na Validação";
+        protected readonly string erroValidacao = "Erro na Validação";
         protected DadosAutorizacaoBll _dadosAutorizacao = new DadosAutorizacaoBll();
         protected readonly ComunicacoesBll _comunicacoesBLL;
         protected readonly ClientCoreDBContext _db;

@@ -16,6 +16,7 @@ namespace Client.BLL.Produtos
       return operacoes switch
       {
         NFe nfe => nfe.Autoriza(dadosXml),
+        NFCe nfce => nfce.AutorizaXml(dadosXml),
         _ => throw new NotSupportedException()
       };
     }
@@ -25,6 +26,7 @@ namespace Client.BLL.Produtos
       return operacoes switch
       {
         NFe nfe => nfe.AutorizaDpec(idContingencia),
+        NFCe nfce => nfce.AutorizaContingencia(idContingencia),
         _ => throw new NotSupportedException()
       };
     }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using Client.Common.Interfaces;
 using MidaZa.Domain.Interfaces;
 
 namespace Client.BLL.Produtos
@@ -43,7 +44,7 @@ namespace Client.BLL.Produtos
     /// Returns true only when threadId is at the head. It returns false right away on an empty
     /// queue, so the caller must enqueue before waiting. The timeout is in whole seconds.
     /// </summary>
-    public static bool AguardaMinhaVez(string threadId, Common.Interfaces.ILoggerAdapter logger, int timeOut = 10)
+    public static bool AguardaMinhaVez(string threadId, ILoggerAdapter logger, int timeOut = 10)
     {
       var now = DateTime.Now;
       var firstIteration = true;

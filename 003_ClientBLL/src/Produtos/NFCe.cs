@@ -34,7 +34,7 @@ using System.IO;
 
 namespace Client.BLL.Produtos;
 
-public class NFCe : AbstractProduto, IOperacoes, ICancela, IConsulta, IInutiliza, IManifesta, IManifestaXml, IRecebeNF
+public partial class NFCe : AbstractProduto, IOperacoes, ICancela, IConsulta, IInutiliza, IManifesta, IManifestaXml, IRecebeNF
 {
     private const string FinallyInfNFe = "</infNFe>";
     private const string XmlPayloadInvalido = "Xml não é Nfce";
@@ -886,7 +886,7 @@ public class NFCe : AbstractProduto, IOperacoes, ICancela, IConsulta, IInutiliza
                     {
                         _utilRetorno.Salva_Retorno_Autorizacao(TipoProduto.NFCe, TipoProcessamento.Consulta, dadosConsulta.NNF,
                             dadosConsulta.Serie, dadosConsulta.Cnpj, "",
-                            retorno, _dadosAutorizacao.UrlAutorizacao, dtLimite: dtLimite);
+                            retorno, _dadosAutorizacao.UrlAutorizacao, dtProximaConsulta: dtLimite);
                     }
                 }
                 catch (Exception e)

@@ -29,6 +29,8 @@ namespace Client.BLL.Produtos
         private readonly string _ipAdress;
 
         private const string _COMPONENTE = "NFCE";
+        private const int MOVEDOR_EM_ANALISE = 3;
+        private const int MOVEDOR_FINALIZADO = 4;
         private const string _METODO_AUTORIZA_NFC = "NfeAutorizacaoLote12";
         private const string _METODO_AUTORIZA_NFC_HML = "HNfeAutorizacaoLote12";
         private const string _METODO_CANCELA_NFC = "RecepcaoEvento";
@@ -431,7 +433,7 @@ namespace Client.BLL.Produtos
                                 continue;
                             }
 
-                            sXmlDistribuido = retornoAutorizacoes.xml_enviado.EncodeToZIP();
+                            sXmlDistribuido = retornoAutorizacoes.xml_enviado.DecodeToZIP();
 
                             status = UtilTransformadores.GetConteudoTagToList(sXmlDistribuido, "cStat").LastOrDefault();
 
@@ -507,14 +509,14 @@ namespace Client.BLL.Produtos
                             if (string.IsNullOrEmpty(retorno.XmlCompactado))
                                 continue;
 
-                            sXmlDistribuido = retorno.XmlCompactado.EncodeToZIP();
+                            sXmlDistribuido = retorno.XmlCompactado.DecodeToZIP();
                         }
 
                         // The authorization document and the cancellation return are merged into
                         // one distribution XML, using the version attribute read from the
                         // authorization document.
                         string xmlDistribuicao = XmlSefaz.TransformarXmlDistribuicaoAutorizacaoECancelamento(sXmlDistribuido, xmlCancelamento, UtilTransformadores.GetConteudoTag(sXmlDistribuido, "versao"), null);
-                        string xmlEvento = XmlSefaz.TransformarXmlDistribuicaoEvento(notaCancelada.xmlEnvio.EncodeToZIP(), xmlCancelamento);
+                        string xmlEvento = XmlSefaz.TransformarXmlDistribuicaoEvento(notaCancelada.xmlEnvio.DecodeToZIP(), xmlCancelamento);
 
                         // Whether the record existed is captured before the null branch below
                         // replaces it with a new object.

@@ -141,7 +141,7 @@ namespace Client.BLL.Produtos
                 // Enum GetHashCode yields the underlying value, so this compares the numeric PNG
                 // extension code. Any other value keeps PDF.
                 if (extensaoDanfe == ExtensaoDanfe.PNG.GetHashCode())
-                    format = RenderReportFormat.IMAGE.ToString();
+                    format = RenderReportFormat.PNG.ToString();
 
                 var dadosDanfe = new DanfeGenerator.Models.DadosDanfe
                 {
@@ -173,23 +173,23 @@ namespace Client.BLL.Produtos
                 // Any tpDanfe not matched below is rendered as a regular NF-e DANFE.
                 if (tpDanfe == TipoEmissaoDanfe.NFCE.GetHashCode())
                 {
-                    retorno.Danfe = _danfeGeneratorFactory.Create(DanfeGenerator.Models.DanfeType.Nfce).GetReportBytes(dadosDanfe);
+                    retorno.Danfe = _danfeGeneratorFactory.Create(DanfeGenerator.Models.DanfeType.NFePaisagem).GetReportBytes(dadosDanfe);
                 }
                 else if (tpDanfe == TipoEmissaoDanfe.NFCESIMPLIFICADA.GetHashCode())
                 {
-                    retorno.Danfe = _danfeGeneratorFactory.Create(DanfeGenerator.Models.DanfeType.NfceSimplificado).GetReportBytes(dadosDanfe);
+                    retorno.Danfe = _danfeGeneratorFactory.Create(DanfeGenerator.Models.DanfeType.NFeDanfeSimplificado).GetReportBytes(dadosDanfe);
                 }
                 else if (tpDanfe == TipoEmissaoDanfe.CUPOM_TERMICO_NFCE.GetHashCode())
                 {
-                    retorno.Danfe = _danfeGeneratorFactory.Create(DanfeGenerator.Models.DanfeType.NfceCupomTermico).GetReportBytes(dadosDanfe);
+                    retorno.Danfe = _danfeGeneratorFactory.Create(DanfeGenerator.Models.DanfeType.NFeEtiqueta).GetReportBytes(dadosDanfe);
                 }
                 else if (tpDanfe == TipoEmissaoDanfe.NFES.GetHashCode())
                 {
-                    retorno.Danfe = _danfeGeneratorFactory.Create(DanfeGenerator.Models.DanfeType.NfceSat).GetReportBytes(dadosDanfe);
+                    retorno.Danfe = _danfeGeneratorFactory.Create(DanfeGenerator.Models.DanfeType.NFeEtiquetaSC).GetReportBytes(dadosDanfe);
                 }
                 else
                 {
-                    retorno.Danfe = _danfeGeneratorFactory.Create(DanfeGenerator.Models.DanfeType.Nfe).GetReportBytes(dadosDanfe);
+                    retorno.Danfe = _danfeGeneratorFactory.Create(DanfeGenerator.Models.DanfeType.NFeDanfe).GetReportBytes(dadosDanfe);
                 }
 
                 _logger.LogAsInformation("Tempo Gerar Danfe " + InfrastructureUtil.Tempo_Processamento(TempoInicioDanfe), "GetDanfe");

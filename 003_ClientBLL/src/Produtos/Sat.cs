@@ -3824,6 +3824,25 @@ namespace Client.BLL.Produtos
         public ILoggerAdapter Logger { get; }
 
         /// <summary>
+        /// An XML built here must be readable as XML; the reading error is returned, and an empty
+        /// text when there is nothing to check or it reads.
+        /// </summary>
+        private static string Valida_Schema_NFCe(string xml)
+        {
+            if (string.IsNullOrEmpty(xml)) return string.Empty;
+
+            try
+            {
+                System.Xml.Linq.XDocument.Parse(xml);
+                return string.Empty;
+            }
+            catch (System.Xml.XmlException e)
+            {
+                return e.Message;
+            }
+        }
+
+        /// <summary>
         ///     Parsear retorno
         /// </summary>
         /// <param name="tipo"></param>

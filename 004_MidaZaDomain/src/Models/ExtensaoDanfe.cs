@@ -6,6 +6,7 @@ namespace MidaZa.Domain.Models
     public enum ExtensaoDanfe : int
     {
         Pdf = 1,
-        Png = 2
+        Png = 2,
+        PNG = 2
     }
 }

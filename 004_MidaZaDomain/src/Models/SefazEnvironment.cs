@@ -9,6 +9,8 @@ namespace MidaZa.Domain.Models
         None = 0,
         Producao = 1,
         Homologacao = 2,
-        Mock = 3
+        Mock = 3,
+        Prod = 1,
+        Hml = 2
     }
 }

@@ -17,6 +17,17 @@ namespace MidaZa.Domain.Models
         /// </summary>
         GuardaNFe = 20,
         GuardaNFCe = 22,
-        GuardaCFe = 27
+        GuardaCFe = 27,
+        /// <summary>
+        /// Spellings of the client: the monitor's contingency list is the NFC-e's, its storage
+        /// count the NFC-e storage's, and the SAT sale is the CF-e.
+        /// </summary>
+        Nfe = 1,
+        NFC = 2,
+        NFCE = 2,
+        Monitoria = 2,
+        CFE = 7,
+        SAT = 7,
+        TvCorporativa = 22
     }
 }

@@ -1,4 +1,5 @@
 using System.Configuration;
+using Client.BMD.Model;
 using Client.Tools.Extensions;
 using Client.Tools.IO;
 using Microsoft.EntityFrameworkCore;

@@ -5,6 +5,6 @@ namespace Client.Common.Helpers
         /// <summary>
         /// Ambiente_Homologacao of the issuer: 1 is homologation, anything else production.
         /// </summary>
-        public static bool IsHmlEnvironment(this int? ambienteHomologacao) => ambienteHomologacao == 1;
+        public static bool IsHmlEnvironment(this int ambienteHomologacao) => ambienteHomologacao == 1;
     }
 }

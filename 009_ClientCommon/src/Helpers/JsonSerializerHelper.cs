@@ -17,6 +17,6 @@ namespace Client.Common.Helpers
         public static T Deserialize<T>(this string json) =>
             string.IsNullOrWhiteSpace(json) ? default : JsonConvert.DeserializeObject<T>(json, Settings);
 
-        public static string Serialize(this object value) => JsonConvert.SerializeObject(value, Settings);
+        public static string Serialize<T>(this T value) => JsonConvert.SerializeObject(value, Settings);
     }
 }

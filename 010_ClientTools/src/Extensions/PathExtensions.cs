@@ -26,6 +26,8 @@ namespace Client.Tools.Extensions
             return result;
         }
 
+        public static string PathCombineOSPlatform(params string[] paths) => CombineOSPlatform(paths);
+
         /// <summary>
         /// Replaces both '\' and '/' with the separator of the running platform.
         /// </summary>

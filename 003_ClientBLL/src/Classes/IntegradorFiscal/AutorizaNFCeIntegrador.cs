@@ -1,3 +1,5 @@
+using System;
+
 namespace Client.BLL.Classes.IntegradorFiscal
 {
     /// <summary>
@@ -19,7 +21,7 @@ namespace Client.BLL.Classes.IntegradorFiscal
 
         public string NumeroNFCe { get; set; }
 
-        public string DataHoraNFCeGerado { get; set; }
+        public DateTime DataHoraNFCeGerado { get; set; }
 
         public string ValorNFCe { get; set; }
 

@@ -13,7 +13,7 @@ namespace MidaZa.Domain.Models.Config
     public class DadosEmissor
     {
         public byte Ambiente { get; set; }
-        public int? Ambiente_Homologacao { get; set; }
+        public int Ambiente_Homologacao { get; set; }
         public string Bairro { get; set; }
         public string CNAE { get; set; }
         public string CNPJ_Software_House { get; set; }
@@ -30,6 +30,7 @@ namespace MidaZa.Domain.Models.Config
         public int Dias_Retroacao_Emissao_NFe { get; set; }
         public List<Emissor_Situacao_Produtos> Emissor_Situacao_ProdutosList { get; set; }
         public string Endereco_API_SAP { get; set; }
+        public bool ExigeIdentificacaoDestinatarioContingencia { get; set; }
         public int? Estado_Utiliza_CFe_SAT { get; set; }
         public string IE_PadLeft { get; set; }
         public string IdTokenGov { get; set; }
@@ -47,15 +48,18 @@ namespace MidaZa.Domain.Models.Config
         public string RazaoSocial { get; set; }
         public List<ResponsavelTecnico> ResponsavelTecnicoList { get; set; }
         public RodapeDanfe RodapeDanfe { get; set; }
+        public string SerieContingencia { get; set; }
         public string SignAC { get; set; }
         public string Telefone { get; set; }
         public int Tempo_Nova_Consulta { get; set; }
         public int? TimeOut_Comunicacao { get; set; }
         public string Token { get; set; }
         public string UF { get; set; }
+        public bool UFUtilizaSerieContingencia { get; set; }
         public List<URLDanfe> URLDanfeList { get; set; }
         public string UrlDanfe { get; set; }
         public string UrlDanfeConsulta { get; set; }
+        public string Usuario_API_SAP { get; set; }
         public bool UtilizaDanfeEcologica { get; set; }
         public int Utiliza_Integrador_Sefaz { get; set; }
         public bool Utiliza_NT_2019_001 { get; set; }

@@ -1,5 +1,3 @@
-using System;
-
 namespace Client.Common.External.Model
 {
     public class DadosConsultaProcessoIncompleto
@@ -10,7 +8,7 @@ namespace Client.Common.External.Model
 
         public string NrNota { get; set; }
 
-        public DateTime Data { get; set; }
+        public string Data { get; set; }
 
         public string Status { get; set; }
 

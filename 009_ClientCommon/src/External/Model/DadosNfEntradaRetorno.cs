@@ -2,7 +2,7 @@ namespace Client.Common.External.Model
 {
     public class DadosNfEntradaRetorno
     {
-        public string codigo { get; set; }
+        public int codigo { get; set; }
 
         public string mensagem { get; set; }
     }

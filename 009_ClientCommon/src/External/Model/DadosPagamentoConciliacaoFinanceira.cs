@@ -2,9 +2,9 @@ namespace Client.Common.External.Model
 {
     public class DadosPagamentoConciliacaoFinanceira
     {
-        public string tPag { get; set; }
+        public int tPag { get; set; }
 
-        public string vPag { get; set; }
+        public decimal vPag { get; set; }
 
         public string dPag { get; set; }
     }

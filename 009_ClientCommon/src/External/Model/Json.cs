@@ -11,7 +11,7 @@ namespace Client.Common.External.Model
 
         public string jsonRecebido { get; set; }
 
-        public DateTime data { get; set; }
+        public DateTime? data { get; set; }
 
         public string API { get; set; }
 

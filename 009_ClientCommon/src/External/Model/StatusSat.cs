@@ -8,6 +8,6 @@ namespace Client.Common.External.Model
 
         public string Serie_SAT { get; set; }
 
-        public string Ultimo_CFe { get; set; }
+        public long Ultimo_CFe { get; set; }
     }
 }

@@ -3,7 +3,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Client.Common.Extensions
 {
-    public static class StringExtensions
+    public static class HeaderExtensions
     {
         /// <summary>
         /// Request headers from the login answer: the ApplicationId first, then each value of the
