@@ -46,6 +46,14 @@ namespace MidaZa.Domain.Extensions
         }
 
         /// <summary>
+        /// Adds the child unless it is null, so the optional tags a builder leaves out are skipped.
+        /// </summary>
+        public static void AddNotNull(this XElement element, XElement child)
+        {
+            if (child != null) element.Add(child);
+        }
+
+        /// <summary>
         /// Takes the namespace off the element and its descendants and drops namespace declarations.
         /// </summary>
         public static void RemoveNamespace(this XElement element)

@@ -37,6 +37,31 @@ namespace MidaZa.Domain.Models
         CSTCOFINS74 = 74,
         CSTCOFINS75 = 75,
         CSTCOFINS98 = 98,
-        CSTCOFINS99 = 99
+        CSTCOFINS99 = 99,
+
+        /// <summary>
+        /// Names of the same codes after the meaning of the code and after the XML group it goes
+        /// to (COFINSAliq, COFINSQtde, COFINSNT, COFINSSN, COFINSOutr).
+        /// </summary>
+        AliquotaBasica = CSTCOFINS01,
+        OperacaoTributavelComAliquotaDiferenciada = CSTCOFINS02,
+        QuantidadeBase = CSTCOFINS03,
+        OperacaoSuspensivaObrigacaoLegal = CSTCOFINS04,
+        OperacaoSuspensivaDecisaoJudicial = CSTCOFINS05,
+        OperacaoAliquotaZero = CSTCOFINS06,
+        OperacaoIsenta = CSTCOFINS07,
+        OperacaoSemIncidencia = CSTCOFINS08,
+        OperacaoSuspensivaImunidadeOUIsencao = CSTCOFINS09,
+        COFINSAliq01 = CSTCOFINS01,
+        COFINSAliq02 = CSTCOFINS02,
+        COFINSAliq05 = CSTCOFINS05,
+        COFINSQtde03 = CSTCOFINS03,
+        COFINSNT04 = CSTCOFINS04,
+        COFINSNT06 = CSTCOFINS06,
+        COFINSNT07 = CSTCOFINS07,
+        COFINSNT08 = CSTCOFINS08,
+        COFINSNT09 = CSTCOFINS09,
+        COFINSSN49 = CSTCOFINS49,
+        COFINSOutr99 = CSTCOFINS99
     }
 }

@@ -37,6 +37,31 @@ namespace MidaZa.Domain.Models
         CSTPIS74 = 74,
         CSTPIS75 = 75,
         CSTPIS98 = 98,
-        CSTPIS99 = 99
+        CSTPIS99 = 99,
+
+        /// <summary>
+        /// Names of the same codes after the meaning of the code and after the XML group it goes
+        /// to (PISAliq, PISQtde, PISNT, PISSN, PISOutr).
+        /// </summary>
+        AliquotaBasica = CSTPIS01,
+        OperacaoTributavelComAliquotaDiferenciada = CSTPIS02,
+        QuantidadeBase = CSTPIS03,
+        OperacaoSuspensivaObrigacaoLegal = CSTPIS04,
+        OperacaoSuspensivaDecisaoJudicial = CSTPIS05,
+        OperacaoAliquotaZero = CSTPIS06,
+        OperacaoIsenta = CSTPIS07,
+        OperacaoSemIncidencia = CSTPIS08,
+        OperacaoSuspensivaImunidadeOUIsencao = CSTPIS09,
+        PISAliq01 = CSTPIS01,
+        PISAliq02 = CSTPIS02,
+        PISAliq05 = CSTPIS05,
+        PISQtde03 = CSTPIS03,
+        PISNT04 = CSTPIS04,
+        PISNT06 = CSTPIS06,
+        PISNT07 = CSTPIS07,
+        PISNT08 = CSTPIS08,
+        PISNT09 = CSTPIS09,
+        PISSN49 = CSTPIS49,
+        PISOutr99 = CSTPIS99
     }
 }

@@ -97,6 +97,12 @@ namespace MidaZa.Domain.Models
         ConsultaPendenciasContribuinte = 102,
 
         [SefazWsdlOperation("CancelarArquivo")]
-        CancelarArquivo = 103
+        CancelarArquivo = 103,
+
+        /// <summary>
+        /// The state's QR-code (DANFE query) address; a URL, not a web service operation.
+        /// </summary>
+        [SefazWsdlOperation]
+        QrCode = 104
     }
 }

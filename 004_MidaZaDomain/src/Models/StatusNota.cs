@@ -40,6 +40,22 @@ namespace MidaZa.Domain.Models
         /// authority.
         /// </summary>
         ClientValidacao = 98,
-        EvoValidacao = 99
+        EvoValidacao = 99,
+
+        /// <summary>
+        /// Steps served by the XML builders (authorization, cancellation, voiding, contingency of
+        /// NFC-e/NF-e and CF-e) and the schema error the authority answers with; no fiscal code
+        /// exists for them, so they take a block of their own.
+        /// </summary>
+        ENVIAR_AUTORIZADO_NFCE = 60,
+        ENVIAR_CANCELAR_NFCE = 61,
+        ENVIAR_AUTORIZADO_CFE = 62,
+        ENVIAR_CANCELAR_CFE = 63,
+        CancelamentoAguardandoEnvio = 64,
+        CancelamentoCfeEnviado = 65,
+        CancelamentoCfeEventoEnviado = 66,
+        EmissaoContingencia = 67,
+        Inutilizacao = 68,
+        ErroValidacaoEsquema = 69
     }
 }

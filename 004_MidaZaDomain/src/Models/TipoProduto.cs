@@ -17,6 +17,15 @@ namespace MidaZa.Domain.Models
         /// </summary>
         GuardaNFe = 20,
         GuardaNFCe = 22,
-        GuardaCFe = 27
+        GuardaCFe = 27,
+
+        /// <summary>
+        /// Other spellings of the products above.
+        /// </summary>
+        NFE = NFe,
+        Nfe = NFe,
+        NFCE = NFCe,
+        CFE_SAT = CFe,
+        SATSefaz = CFe
     }
 }

@@ -9,7 +9,6 @@ using MidaZa.Domain.Interfaces.SefazXml;
 using MidaZa.Domain.Models;
 using MidaZa.Domain.Models.Config;
 using MidaZa.Domain.Models.RequestPayload.Autorizacao;
-using MidaZa.Domain.Exceptions.Sefaz;
 
 namespace XmlFactory.Handlers
 {

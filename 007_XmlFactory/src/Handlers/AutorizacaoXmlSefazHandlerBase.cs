@@ -1,6 +1,4 @@
 using Microsoft.Extensions.Configuration;
-using MidaZa.Domain.Constantes;
-using MidaZa.Domain.Decorators;
 using MidaZa.Domain.Extensions;
 using MidaZa.Domain.Helpers;
 using MidaZa.Domain.Interfaces;

@@ -1,5 +1,4 @@
 using Microsoft.Extensions.Configuration;
-using MidaZa.Domain.Decorators;
 using MidaZa.Domain.Interfaces;
 using MidaZa.Domain.Interfaces.SefazXml;
 using MidaZa.Domain.Models;

@@ -1,5 +1,4 @@
 using Microsoft.Extensions.Configuration;
-using MidaZa.Domain.Constantes;
 using MidaZa.Domain.Exceptions;
 using MidaZa.Domain.Extensions;
 using MidaZa.Domain.Helpers;

@@ -9,9 +9,7 @@ using MidaZa.Domain.Interfaces;
 using MidaZa.Domain.Models.RequestPayload.Autorizacao;
 using MidaZa.Domain.Interfaces.SefazXml;
 using System.Xml.Linq;
-using MidaZa.Domain.Models.JsonTransformServices;
 using Microsoft.Extensions.Configuration;
-using MidaZa.Domain.Models.RequestPayload.Recepcao;
 
 namespace XmlFactory.Handlers
 {

@@ -20,19 +20,19 @@ namespace XmlFactory.Handlers
         {
             var statusDict = new Dictionary<string, StatusNota>
             {
-                { "100", StatusNota.Aprovada },
-                { "101", StatusNota.Cancelada },
-                { "102", StatusNota.FeitaInutilizacao },
-                { "110", StatusNota.DenegadaUsoIndevido },
-                { "135", StatusNota.Cancelada },
-                { "136", StatusNota.Cancelada },
-                { "150", StatusNota.Aprovada },
-                { "155", StatusNota.Cancelada },
-                { "205", StatusNota.DenegadaUsoIndevido },
-                { "301", StatusNota.DenegadaUsoIndevido },
-                { "302", StatusNota.DenegadaUsoIndevido },
-                { "303", StatusNota.DenegadaUsoIndevido },
-                { "307", StatusNota.DenegadaUsoIndevido },
+                { "100", StatusNota.Autorizado },
+                { "101", StatusNota.Cancelamento },
+                { "102", StatusNota.Inutilizado },
+                { "110", StatusNota.Denegado },
+                { "135", StatusNota.Cancelamento },
+                { "136", StatusNota.Cancelamento },
+                { "150", StatusNota.Autorizado },
+                { "155", StatusNota.Cancelamento },
+                { "205", StatusNota.Denegado },
+                { "301", StatusNota.Denegado },
+                { "302", StatusNota.Denegado },
+                { "303", StatusNota.Denegado },
+                { "307", StatusNota.Denegado },
                 { "999", StatusNota.ErroValidacaoEsquema },
             };
             return statusDict;
@@ -45,7 +45,7 @@ namespace XmlFactory.Handlers
 
         protected virtual StatusNota GetStatusRejeicaoDefault()
         {
-            return StatusNota.Rejeitada;
+            return StatusNota.Rejeitado;
         }
 
         public StatusNota GetStatusNota(XDocument xmlSefazResponse)

@@ -2,7 +2,7 @@ using MidaZa.Domain.Interfaces.SefazXml;
 using MidaZa.Domain.Models.Config;
 using MidaZa.Domain.Models.RequestPayload.Cancelamento;
 using System.Xml.Linq;
-using XmlFactory.Models.Autorizacao;
+using MidaZa.Domain.Models.SefazXmlPayload.Autorizacao;
 
 namespace XmlFactory.Handlers
 {

@@ -7,7 +7,7 @@ using MidaZa.Domain.Models.RequestPayload.Autorizacao;
 using System;
 using System.Linq;
 using System.Xml.Linq;
-using XmlFactory.Models.Autorizacao;
+using MidaZa.Domain.Models.SefazXmlPayload.Autorizacao;
 
 namespace XmlFactory.Handlers
 {

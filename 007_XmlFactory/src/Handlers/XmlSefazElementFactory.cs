@@ -1,6 +1,3 @@
-using MidaZa.Domain.Data.Enums;
-using MidaZa.Domain.Data.Enums.Autorizacao;
-using MidaZa.Domain.Data.Exceptions.NFe;
 using MidaZa.Domain.Extensions;
 using MidaZa.Domain.Interfaces;
 using MidaZa.Domain.Interfaces.SefazXml;
@@ -15,6 +12,9 @@ using System.Text;
 using System.Xml.Linq;
 using XmlFactory.Models.Autorizacao;
 using InfNFe = XmlFactory.Models.Autorizacao.InfNFe;
+using GCred = MidaZa.Domain.Models.SefazXmlPayload.Autorizacao.GCred;
+using ICMSPart = MidaZa.Domain.Models.SefazXmlPayload.Autorizacao.ICMSPart;
+using NFref = MidaZa.Domain.Models.SefazXmlPayload.Autorizacao.NFref;
 
 namespace XmlFactory.Handlers
 {

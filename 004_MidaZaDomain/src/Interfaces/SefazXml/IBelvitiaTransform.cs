@@ -13,7 +13,7 @@ namespace MidaZa.Domain.Interfaces.SefazXml
         /// Writes a value with a fixed number of decimals; for example 2 decimals turn 1.5 into
         /// "1.50".
         /// </summary>
-        string FormataValor(object valor, int casasDecimais);
+        string FormataValor(object valor, int casasDecimais = 2);
         string FormataValor(string valor);
         string FormataValorDefault(double? valor, int casasDecimais);
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
+using MidaZa.Domain.Models.SefazXmlPayload.Autorizacao;
 
 namespace XmlFactory.Models.Autorizacao
 {

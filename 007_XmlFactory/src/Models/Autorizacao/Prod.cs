@@ -1,4 +1,6 @@
 using System.Xml.Serialization;
+using MidaZa.Domain.Models.SefazXmlPayload.Autorizacao;
+using DetalheExportacao = MidaZa.Domain.Models.SefazXmlPayload.Autorizacao.detExport;
 
 namespace XmlFactory.Models.Autorizacao
 {

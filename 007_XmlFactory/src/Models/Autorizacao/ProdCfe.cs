@@ -1,4 +1,5 @@
 using System.Xml.Serialization;
+using MidaZa.Domain.Models.SefazXmlPayload.Autorizacao;
 using MidaZa.Domain.Models.RequestPayload.Autorizacao;
 
 namespace XmlFactory.Models.Autorizacao

@@ -1,4 +1,5 @@
 using System.Xml.Serialization;
+using MidaZa.Domain.Models.SefazXmlPayload.Autorizacao;
 
 namespace XmlFactory.Models.Autorizacao
 {

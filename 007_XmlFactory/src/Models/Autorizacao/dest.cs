@@ -1,5 +1,6 @@
 using System;
 using System.Xml.Serialization;
+using MidaZa.Domain.Models.SefazXmlPayload.Autorizacao;
 
 namespace XmlFactory.Models.Autorizacao
 {
