@@ -49,7 +49,11 @@ namespace Tests
 
         private static DataEmissor Emissor(params TipoProduto[] produtos) => new()
         {
-            Pessoa = new Pessoa { CNPJCPF = Cnpj, InscricaoEstadual = "111222333444", RazaoSocialNome = "Loja Teste Ltda", IdSolucao = 7, Endereco = new Endereco { UF = "SP" } },
+            Pessoa = new Pessoa
+            {
+                CNPJCPF = Cnpj, InscricaoEstadual = "111222333444", RazaoSocialNome = "Loja Teste Ltda", IdSolucao = 7, CodigoRegimeTributario = 3,
+                Endereco = new Endereco { UF = "SP", Logradouro = "Rua das Flores", Numero = "10", Bairro = "Centro", CodigoMunicipio = 3550308, Municipio = "Sao Paulo", Cep = "01001-000" }
+            },
             Produtos = produtos.Select(p => new Produto { Id = (int)p, TipoAmbiente = (int)SefazEnvironment.Homologacao }).ToList()
         };
 
@@ -70,6 +74,25 @@ namespace Tests
             signedXml.LoadXml((XmlElement)xml.GetElementsByTagName("Signature")[0]);
             return signedXml.CheckSignature();
         }
+
+        /// <summary>The state's QR-code address and CSC token, and the software's technical responsible.</summary>
+        private async Task PreparaCacheAsync(bool comSolucao)
+        {
+            foreach (var (produto, url) in new[] { (TipoProduto.NFCe, "https://nfce.sefaz.sp.test/qrcode?"), (TipoProduto.NFe, "") })
+            {
+                var wsSefaz = new WsSefazConfig { Produto = produto, SefazActionType = SefazAction.QrCode, UF = "SP", Version = "4.00", Enviroment = SefazEnvironment.Homologacao };
+                await _cache.SetAsync(CacheKeyNameBuilder.GenerateWsSefazKey(wsSefaz), new WsSefazCacheValue { UrlDanfe = url, UrlDanfeVersao = "2", UrlDanfeConsulta = "https://nfce.sefaz.sp.test/consulta" });
+            }
+
+            await _cache.SetAsync(CacheKeyNameBuilder.GenerateTokenKey(Cnpj, "SP"), new Token { IdGov = 1, Valor = "CSC-TESTE" });
+            await _cache.SetAsync(CacheKeyNameBuilder.GenerateSolucaoKey(7), comSolucao ? Solucao : null);
+        }
+
+        private static readonly SolucaoCacheValue Solucao = new()
+        {
+            ResponsavelTecnico = new DadosResponsavelTecnico { CNPJ = "16.716.114/0001-72", Contato = "Suporte", Email = "suporte@softwarehouse.test", Fone = "(11) 4000-1000" },
+            CsrtList = new List<DadosCsrt> { new() { UF = "SP", IdCsrt = 1, Csrt = "G8063VRTNDMO886SFNK5LDUDEI24XJ22YIPO" } }
+        };
 
         private static string Valor(XDocument documento, string tag) => documento.GetFirstElementByName(tag)?.Value;
 
@@ -119,9 +142,7 @@ namespace Tests
             var nfe = new XElement(ns + "NFe", new XElement(ns + "infNFe", new XAttribute("versao", "4.00"), new XAttribute("Id", "NFe" + Chave),
                 new XElement(ns + "ide", new XElement(ns + "mod", "65"), new XElement(ns + "dhEmi", "2024-05-10T10:00:00-03:00"), new XElement(ns + "tpAmb", "2")),
                 new XElement(ns + "total", new XElement(ns + "vNF", "10.00"))));
-            var wsSefaz = new WsSefazConfig { Produto = TipoProduto.NFCe, SefazActionType = SefazAction.QrCode, UF = "SP", Version = "4.00", Enviroment = SefazEnvironment.Homologacao };
-            await _cache.SetAsync(CacheKeyNameBuilder.GenerateWsSefazKey(wsSefaz), new WsSefazCacheValue { UrlDanfe = "https://nfce.sefaz.sp.test/qrcode?", UrlDanfeVersao = "2", UrlDanfeConsulta = "https://nfce.sefaz.sp.test/consulta" });
-            await _cache.SetAsync(CacheKeyNameBuilder.GenerateTokenKey(Cnpj, "SP"), new Token { IdGov = 1, Valor = "CSC-TESTE" });
+            await PreparaCacheAsync(comSolucao: false);
             var builder = new XmlSefazQrCodeBuilder(_cache, new UrlDanfeGenerator(new BelvitiaTransform(), new XmlSignatureGenerator()));
 
             Assert.True(await builder.GenerateQrCodeAsync(nfe, Emissor(), null, new ConfigurationXml(_cache)));
@@ -165,6 +186,95 @@ namespace Tests
 
             Assert.Equal("CFe" + Chave, canc.Root.Element("infCFe").Attribute("chCanc").Value);
             Assert.Equal((Cnpj, "003", "12345678909"), (Valor(canc, "CNPJ"), Valor(canc, "numeroCaixa"), Valor(canc, "CPF")));
+        }
+
+        private static T Nota<T>(T nota) where T : DadosNFCe
+        {
+            nota.dhEmi = "2024-05-10T10:00:00-03:00";
+            nota.CNPJ = Cnpj;
+            nota.serie = 1;
+            nota.nNF = 123;
+            nota.tpEmis = 1;
+            nota.natOp = "VENDA";
+            nota.IDCONS = "12345678909";
+            nota.xNome = "Jose da Silva";
+            nota.ItemNFCeList = new List<IItemNFCe> { Item("00"), Item("102") };
+            nota.PagNFCeList = new List<PagNFCePayload> { new() { TPag = 1, VPag = 60 } };
+            (nota.vBC, nota.vICMS, nota.vProd, nota.vPIS, nota.vCOFINS, nota.vNF, nota.vTroco) = (25, 4.5, 50, 0.82, 3.8, 50, 10);
+            nota.infCpl = "Volte sempre";
+            return nota;
+        }
+
+        /// <summary>Checks the layout order of infNFe, the key, the items and the totals, then signs and verifies.</summary>
+        private static async Task<XDocument> ConfereEAssinaAsync<T>(AutorizacaoXmlSefazHandlerBase<T> handler, XDocument nfe, string mod) where T : DadosNFCe
+        {
+            var infNFe = nfe.GetFirstElementByName("infNFe");
+            Assert.Equal(new[] { "ide", "emit", "dest", "det", "det", "total", "transp", "pag", "infAdic", "infRespTec" }, infNFe.Elements().Select(e => e.Name.LocalName));
+            var chave = infNFe.Attribute("Id").Value[3..];
+            Assert.Matches("^35240511222333000181" + mod + "001000000123" + "1[0-9]{9}$", chave);
+            Assert.Equal((chave.Substring(35, 8), chave[43..]), (Valor(nfe, "cNF"), Valor(nfe, "cDV")));
+            var dets = infNFe.Elements().Where(e => e.Name.LocalName == "det").ToList();
+            Assert.Equal(new[] { "1", "2" }, dets.Select(d => d.Attribute("nItem").Value));
+            Assert.Equal(new[] { "ICMS00", "ICMSSN102" }, dets.Select(d => d.GetFirstElementByName("ICMS").Elements().Single().Name.LocalName));
+            Assert.Equal(("NOTA FISCAL EMITIDA EM AMBIENTE DE HOMOLOGACAO - SEM VALOR FISCAL", "Cafe torrado 500g"), (dets[0].GetFirstElementByName("xProd").Value, dets[1].GetFirstElementByName("xProd").Value));
+            Assert.Equal(("12345678909", "50.00", "10.00"), (Valor(nfe, "CPF"), Valor(nfe, "vNF"), Valor(nfe, "vTroco")));
+            var respTec = infNFe.Elements().Last();
+            var hashCsrt = Convert.ToBase64String(SHA1.HashData(Encoding.UTF8.GetBytes("G8063VRTNDMO886SFNK5LDUDEI24XJ22YIPO" + chave)));
+            Assert.Equal(("16716114000172", "01", hashCsrt), (respTec.GetFirstElementByName("CNPJ").Value, respTec.GetFirstElementByName("idCSRT").Value, respTec.GetFirstElementByName("hashCSRT").Value));
+
+            var assinada = await handler.SignAsync(nfe, NovoCertificado());
+            Assert.True(AssinaturaConfere(assinada));
+            var lote = handler.GenerateLote(assinada, 7, false);
+            Assert.Equal(("000000000000007", "1", "NFe"), (Valor(lote, "idLote"), Valor(lote, "indSinc"), lote.Root.Elements().Last().Name.LocalName));
+            return assinada;
+        }
+
+        [Fact]
+        public async Task AutorizacaoXmlSefazHandler_GeraNFCeAssinadaComQrCode()
+        {
+            await PreparaCacheAsync(comSolucao: true);
+            var handler = new AutorizacaoXmlSefazHandler(_cache, new XmlSignatureGenerator(), new AutorizacaoKeyGenerator(), _configuration);
+
+            var nfce = await handler.TransformAsync(Nota(new DadosNFCe()), Emissor(TipoProduto.NFCe));
+
+            var assinada = await ConfereEAssinaAsync(handler, nfce, "65");
+            Assert.StartsWith("https://nfce.sefaz.sp.test/qrcode?p=" + assinada.GetChaveNotaFromIdAttribute() + "|2|2|1|", Valor(assinada, "qrCode"));
+            Assert.Equal(new[] { "infNFe", "infNFeSupl", "Signature" }, assinada.Root.Elements().Select(e => e.Name.LocalName));
+        }
+
+        [Fact]
+        public async Task AutorizacaoNFeXmlSefazHandler_GeraNFeAssinada()
+        {
+            await PreparaCacheAsync(comSolucao: true);
+            var handler = new AutorizacaoNFeXmlSefazHandler(_cache, new XmlSignatureGenerator(), new AutorizacaoKeyGenerator(), _configuration);
+
+            var nota = Nota(new DadosNFe());
+            nota.NFrefList = new List<NFrefPayload> { new() { RefNFe = Chave } };
+
+            var nfe = await handler.TransformAsync(nota, Emissor(TipoProduto.NFe));
+
+            var assinada = await ConfereEAssinaAsync(handler, nfe, "55");
+            Assert.Equal(("55", "1", "3550308", "3", "Rua das Flores"), (Valor(assinada, "mod"), Valor(assinada, "tpImp"), Valor(assinada, "cMunFG"), Valor(assinada, "CRT"), Valor(assinada, "xLgr")));
+            Assert.Equal(Chave, assinada.GetFirstElementByName("ide").GetFirstElementByName("refNFe").Value);
+            Assert.Null(assinada.GetFirstElementByName("infNFeSupl"));
+        }
+
+        [Fact]
+        public async Task ContingenciaXmlSefazHandler_CompletaNotaEmitidaSemResponsavelTecnico()
+        {
+            await PreparaCacheAsync(comSolucao: false);
+            var offline = await new AutorizacaoXmlSefazHandler(_cache, new XmlSignatureGenerator(), new AutorizacaoKeyGenerator(), _configuration)
+                .TransformAsync(Nota(new DadosNFCe()), Emissor(TipoProduto.NFCe));
+            Assert.Null(offline.GetFirstElementByName("infRespTec"));
+            await PreparaCacheAsync(comSolucao: true);
+            var handler = new ContingenciaXmlSefazHandler(_cache, new XmlSignatureGenerator(), _configuration);
+
+            var nfce = await handler.SignAsync(await handler.TransformAsync(new DadosXml { Xml = offline.ToString() }, Emissor(TipoProduto.NFCe)), NovoCertificado());
+
+            Assert.Equal("16716114000172", nfce.GetFirstElementByName("infRespTec").GetFirstElementByName("CNPJ").Value);
+            Assert.Single(nfce.Root.Descendants(), e => e.Name.LocalName == "qrCode");
+            Assert.True(AssinaturaConfere(nfce));
+            Assert.Equal("enviNFe", handler.GenerateLote(nfce, 1, true).Root.Name.LocalName);
         }
     }
 }

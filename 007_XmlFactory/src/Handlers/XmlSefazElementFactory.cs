@@ -11,7 +11,6 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Linq;
 using XmlFactory.Models.Autorizacao;
-using InfNFe = XmlFactory.Models.Autorizacao.InfNFe;
 using GCred = MidaZa.Domain.Models.SefazXmlPayload.Autorizacao.GCred;
 using ICMSPart = MidaZa.Domain.Models.SefazXmlPayload.Autorizacao.ICMSPart;
 using NFref = MidaZa.Domain.Models.SefazXmlPayload.Autorizacao.NFref;
