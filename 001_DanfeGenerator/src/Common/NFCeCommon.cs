@@ -6,7 +6,7 @@ namespace DanfeGenerator.Common
 {
     public class NFCeCommon
     {
-        public string GetInfoConsumidor(DanfeDataSet danfeDataSet)
+        public static string GetInfoConsumidor(DanfeDataSet danfeDataSet)
         {
             // Only the first recipient is read; an empty dest list throws instead of returning a
             // line.
@@ -38,20 +38,18 @@ namespace DanfeGenerator.Common
         /// Builds the delivery line from raw XML text by reading each tag's content, not from the
         /// data set.
         /// </summary>
-        public string GetInfoEntrega(string entrega)
+        public static string GetInfoEntrega(string entrega)
         {
-            var utilDanfeGenerator = new UtilDanfeGenerator();
-
-            var cpf = utilDanfeGenerator.GetConteudoTag(entrega, "CPF");
-            var cnpj = utilDanfeGenerator.GetConteudoTag(entrega, "CNPJ");
-            var nome = utilDanfeGenerator.GetConteudoTag(entrega, "xNome");
-            var logradouro = utilDanfeGenerator.GetConteudoTag(entrega, "xLgr");
-            var numero = utilDanfeGenerator.GetConteudoTag(entrega, "nro");
-            var complemento = utilDanfeGenerator.GetConteudoTag(entrega, "xCpl");
-            var bairro = utilDanfeGenerator.GetConteudoTag(entrega, "xBairro");
-            var codigoMunicipio = utilDanfeGenerator.GetConteudoTag(entrega, "cMun");
-            var nomeMunicipio = utilDanfeGenerator.GetConteudoTag(entrega, "xMun");
-            var uf = utilDanfeGenerator.GetConteudoTag(entrega, "UF");
+            var cpf = UtilDanfeGenerator.GetConteudoTag(entrega, "CPF");
+            var cnpj = UtilDanfeGenerator.GetConteudoTag(entrega, "CNPJ");
+            var nome = UtilDanfeGenerator.GetConteudoTag(entrega, "xNome");
+            var logradouro = UtilDanfeGenerator.GetConteudoTag(entrega, "xLgr");
+            var numero = UtilDanfeGenerator.GetConteudoTag(entrega, "nro");
+            var complemento = UtilDanfeGenerator.GetConteudoTag(entrega, "xCpl");
+            var bairro = UtilDanfeGenerator.GetConteudoTag(entrega, "xBairro");
+            var codigoMunicipio = UtilDanfeGenerator.GetConteudoTag(entrega, "cMun");
+            var nomeMunicipio = UtilDanfeGenerator.GetConteudoTag(entrega, "xMun");
+            var uf = UtilDanfeGenerator.GetConteudoTag(entrega, "UF");
 
             var responseTxt = new StringBuilder("CONSUMIDOR - ");
 

@@ -10,6 +10,14 @@ namespace DanfeGenerator.FastReport
     {
         public byte[] Export(DadosDanfe dadosDanfe, Report report)
         {
+            return Export(dadosDanfe, report, 600, 15, 320);
+        }
+
+        /// <summary>
+        /// Exports with the given PDF image resolution and JPEG quality and the PNG resolution.
+        /// </summary>
+        public static byte[] Export(DadosDanfe dadosDanfe, Report report, int imageDpi, int jpegQuality, int resolution)
+        {
             using (MemoryStream stream = new MemoryStream())
             {
                 // The format string is compared case-sensitively with the enum name; a value that
@@ -22,7 +30,7 @@ namespace DanfeGenerator.FastReport
                         // One combined image for all pages, so callers get a single PNG byte
                         // stream.
                         imageExport.SeparateFiles = false;
-                        imageExport.Resolution = 320;
+                        imageExport.Resolution = resolution;
                         report.Export(imageExport, stream);
                     }
                 }
@@ -30,8 +38,8 @@ namespace DanfeGenerator.FastReport
                 {
                     using (var pdf = new PDFSimpleExport())
                     {
-                        pdf.JpegQuality = 15;
-                        pdf.ImageDpi = 600;
+                        pdf.JpegQuality = jpegQuality;
+                        pdf.ImageDpi = imageDpi;
                         // Compression and text quality are set on the report itself, so they stay
                         // on the report after this export.
                         report.Compressed = false;

@@ -971,7 +971,7 @@ namespace FastReport
                 "\" AsString=\"\"/>\r\n    <Parameter Name";
             resourceText +=
                 "=\"p_Frete\" DataType=\"System.String\" AsString=\"\"/>\r\n    <Parameter Name=\"p_vNF\" DataTy" +
-                "pe=\"System.String\" AsString=\"\"/>\r\n    <Parameter Name=\"P_FormaPag\" DataType=\"System.S" +
+                "pe=\"System.String\" AsString=\"\"/>\r\n    <Parameter Name=\"p_FormaPag\" DataType=\"System.S" +
                 "tring\" AsString=\"\"/>\r\n    <Parameter Name=\"p_TipoPag\" DataType=\"System.String\" AsStr" +
                 "ing=\"\"/>\r\n    <Parameter Name=\"p_VlrPag\" DataType=\"System.String\" AsString=\"\"/>\r\n   " +
                 " <Parameter Name=\"p_Troco\" DataType=\"System.String\" AsString=\"\"/>\r\n    <Parameter Name" +

@@ -1,8 +1,12 @@
 using System;
+using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml;
 using System.Xml.Linq;
+using DanfeGenerator.Models;
+using FastReport;
 
 namespace DanfeGenerator.Helpers
 {
@@ -60,7 +64,7 @@ namespace DanfeGenerator.Helpers
             return sbChave.ToString().Trim();
         }
 
-        public string GetConteudoTag(string xml, string tag)
+        public static string GetConteudoTag(string xml, string tag)
         {
             var result = string.Empty;
 
@@ -116,6 +120,54 @@ namespace DanfeGenerator.Helpers
 
         public UtilDanfeGenerator()
         { }
+
+        /// <summary>
+        /// Shows the caller's logo in the picture when bytes were given; otherwise the layout's own
+        /// image stays.
+        /// </summary>
+        public static void SetBitmap(DadosDanfe dadosDanfe, PictureObject picture)
+        {
+            if (dadosDanfe.LogoBinary != null && dadosDanfe.LogoBinary.Length > 0)
+            {
+                picture.Image = new Bitmap(new MemoryStream(dadosDanfe.LogoBinary));
+            }
+        }
+
+        /// <summary>
+        /// Lookup address printed on the NFC-e: the key lookup address when given with the QR code
+        /// address, else the issuer state's lookup page for the environment, else the QR code
+        /// address up to its query string. Empty without a QR code address.
+        /// </summary>
+        public static string GetUrlDanfe(DadosDanfe dadosDanfe, DanfeDataSet danfeDataSet)
+        {
+            string result = string.Empty;
+            string UF = danfeDataSet.emit[0].UF;
+            string tpAmb = danfeDataSet.NFe[0].tpAmb;
+
+            if (!string.IsNullOrEmpty(dadosDanfe.UrlAutorizacao) && !string.IsNullOrEmpty(dadosDanfe.UrlAutorizacaoChave))
+            {
+                result = dadosDanfe.UrlAutorizacaoChave;
+            }
+            else if (!string.IsNullOrEmpty(dadosDanfe.UrlAutorizacao))
+            {
+                switch (tpAmb)
+                {
+                    case "2":
+                        result = Consts.HomologationQueryUrls.FirstOrDefault(x => x.Key == UF).Value;
+                        break;
+                    case "1":
+                        result = Consts.ProductionQueryUrls.FirstOrDefault(x => x.Key == UF).Value;
+                        break;
+                }
+
+                if (string.IsNullOrEmpty(result))
+                {
+                    result = dadosDanfe.UrlAutorizacao.Substring(0, dadosDanfe.UrlAutorizacao.IndexOf("?"));
+                }
+            }
+
+            return result;
+        }
 
         public UtilDanfeGenerator(XNamespace ns)
         {

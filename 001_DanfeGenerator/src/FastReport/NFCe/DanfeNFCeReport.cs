@@ -14,7 +14,7 @@ using FastReport.Data;
 
 namespace DanfeGenerator.FastReport.NFCe
 {
-    public class DanfeNfceReport : global::FastReport.DanfeNfce
+    public class DanfeNfceReport : global::FastReport.DanfeNfeVarejo
     {
         #region Private properties
 
@@ -447,13 +447,13 @@ namespace DanfeGenerator.FastReport.NFCe
 
         private string GetConsumidorInfo()
         {
-            var entregaTag = _utilDanfeGenerator.GetConteudoTag(_dadosDanfe.Xml, "entrega");
+            var entregaTag = UtilDanfeGenerator.GetConteudoTag(_dadosDanfe.Xml, "entrega");
             if (entregaTag.Length > 0)
             {
-                return _nfceCommon.GetInfoEntrega(entregaTag);
+                return NFCeCommon.GetInfoEntrega(entregaTag);
             }
             else
-                return _nfceCommon.GetInfoConsumidor(_danfeDataSet);
+                return NFCeCommon.GetInfoConsumidor(_danfeDataSet);
         }
 
         private string GetUrlDanfe()

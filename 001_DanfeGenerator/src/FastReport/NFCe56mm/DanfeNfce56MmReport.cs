@@ -16,7 +16,7 @@ namespace DanfeGenerator.FastReport.NFCe56mm
     /// Fills the 56 mm NFC-e layout through its band BeforePrint handlers. Parameter handles are
     /// fetched again at every page start, so no handler may run before StartPage.
     /// </summary>
-    internal class DanfeNfce56MmReport : DanfeNfce56Mm
+    internal class DanfeNfce56MmReport : global::FastReport.DanfeNfeVarejo56Mm
     {
         private readonly DadosDanfe _dadosDanfe;
         private readonly DanfeDataSet _danfeDataSet;
@@ -297,12 +297,12 @@ namespace DanfeGenerator.FastReport.NFCe56mm
         private string GetConsumidorInfo()
         {
             // A non-empty delivery tag takes priority over the consumer data.
-            var infoEntrega = _utilDanfeGenerator.GetConteudoTag(_dadosDanfe.Xml, "entrega");
+            var infoEntrega = UtilDanfeGenerator.GetConteudoTag(_dadosDanfe.Xml, "entrega");
 
             if (infoEntrega.Length > 0)
-                return _nfceCommon.GetInfoEntrega(infoEntrega);
+                return NFCeCommon.GetInfoEntrega(infoEntrega);
 
-            return _nfceCommon.GetInfoConsumidor(_danfeDataSet);
+            return NFCeCommon.GetInfoConsumidor(_danfeDataSet);
         }
 
         private void DivisaoIII_BeforePrint(object sender, EventArgs e)

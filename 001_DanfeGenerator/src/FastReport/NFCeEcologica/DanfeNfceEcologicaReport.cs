@@ -12,7 +12,7 @@ namespace DanfeGenerator.FastReport.NFCeEcologica
     /// Code-behind for the eco-layout receipt. Each band fills its parameters in BeforePrint, and
     /// most bands hide themselves when there is nothing to show.
     /// </summary>
-    public class DanfeNfceEcologicaReport : global::FastReport.DanfeNfceEcologica
+    public class DanfeNfceEcologicaReport : global::FastReport.DanfeNfeVarejoEcologica
     {
         /// <summary>
         /// Supplies the authorization URL, raw XML, printed message and footer flag. The grid data
@@ -403,14 +403,14 @@ namespace DanfeGenerator.FastReport.NFCeEcologica
         /// </summary>
         private string GetConsumidorInfo()
         {
-            var infoEntrega = _utilDanfeGenerator.GetConteudoTag(_dadosDanfe.Xml, "entrega");
+            var infoEntrega = UtilDanfeGenerator.GetConteudoTag(_dadosDanfe.Xml, "entrega");
 
             if (infoEntrega.Length > 0)
             {
-                return _nfceCommon.GetInfoEntrega(infoEntrega);
+                return NFCeCommon.GetInfoEntrega(infoEntrega);
             }
 
-            return _nfceCommon.GetInfoConsumidor(_danfeDataSet);
+            return NFCeCommon.GetInfoConsumidor(_danfeDataSet);
         }
         #endregion
 

@@ -58,7 +58,7 @@ namespace DanfeGenerator.FastReport.NFe
 
         private void AplicaCustomizacaoDanfe(CustomizacaoDanfe customizacao, DanfeNfeReport danfe)
         {
-            CustomizaCanhoto(customizacao.Canhoto, danfe);
+            CustomizaCanhoto((CustomizacaoCanhoto)customizacao.Canhoto, danfe);
         }
 
         private byte[] GerarDanfeNF(DadosDanfe dadosDanfe)

@@ -11,7 +11,7 @@ namespace DanfeGenerator.FastReport.NFeEtiqueta
     private byte[] GerarDanfeNF(DadosDanfe dadosDanfe)
     {
       var danfeDataSet = new DanfeGenerator()
-        .GenerateDanfe(dadosDanfe.Xml, null, "");
+        .GenerateDanfe(dadosDanfe.Xml, (byte[])null, "");
 
       return GerarBytes(danfeDataSet, dadosDanfe, Via.Consumidor, Formato.Normal);
     }

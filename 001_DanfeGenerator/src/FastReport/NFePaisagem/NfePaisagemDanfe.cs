@@ -44,7 +44,7 @@ namespace DanfeGenerator.FastReport.NFePaisagem
     private byte[] GerarDanfeNF(DadosDanfe dadosDanfe)
     {
       var danfeDataSet = new DanfeGenerator()
-        .GenerateDanfe(dadosDanfe.Xml, null, "");
+        .GenerateDanfe(dadosDanfe.Xml, (byte[])null, "");
 
       return GerarBytes(danfeDataSet, dadosDanfe, Via.Consumidor, Formato.Normal);
     }

@@ -8,7 +8,7 @@ namespace DanfeGenerator.FastReport.NFeSimplificada
         {
             var danfeGenerator = new DanfeGenerator();
             // No logo is passed here, so the simplified layout is always built without one.
-            var danfeDataSet = danfeGenerator.GenerateDanfe(dadosDanfe.Xml, null, "");
+            var danfeDataSet = danfeGenerator.GenerateDanfe(dadosDanfe.Xml, (byte[])null, "");
             var danfeBytes = GerarBytes(danfeDataSet, dadosDanfe, Via.Consumidor, Formato.Normal);
             return danfeBytes;
         }
