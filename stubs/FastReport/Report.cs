@@ -272,8 +272,17 @@ namespace FastReport
                 return null;
             var items = new List<PreparedObject>();
             height = band.Height;
-            foreach (var item in band.Objects)
-                height = Math.Max(height, Layout(item, 0, 0, items));
+            // An object that grows pushes down the objects under it by as much.
+            var placed = new List<(ReportComponentBase Item, float Shift, float Growth)>();
+            foreach (var item in band.Objects.OrderBy(o => o.Top))
+            {
+                var shift = placed.Where(p => p.Item.Top + p.Item.Height <= item.Top && p.Item.Left < item.Left + item.Width && item.Left < p.Item.Left + p.Item.Width)
+                    .Select(p => p.Shift + p.Growth).DefaultIfEmpty(0).Max();
+                var bottom = Layout(item, 0, shift, items);
+                if (item.Visible)
+                    placed.Add((item, shift, bottom - item.Top - item.Height));
+                height = Math.Max(height, bottom + shift);
+            }
             if (band.BorderLines != null)
                 items.Add(new PreparedObject { Kind = PreparedKind.Border, Bounds = new RectangleF(0, 0, band.Width, height), Border = band.BorderLines });
             return items;
