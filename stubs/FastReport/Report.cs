@@ -427,7 +427,9 @@ namespace FastReport
         public static List<string> Wrap(string text, Font font, float width)
         {
             var lines = new List<string>();
-            foreach (var paragraph in (text ?? "").Replace("\r\n", "\n").Split('\n'))
+            if (string.IsNullOrEmpty(text))
+                return lines;
+            foreach (var paragraph in text.Replace("\r\n", "\n").Split('\n'))
             {
                 var line = "";
                 foreach (var word in paragraph.Split(' '))

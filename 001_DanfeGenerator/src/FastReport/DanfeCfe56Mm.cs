@@ -129,26 +129,24 @@ namespace FastReport
           <TableCell Name='Table1Cell110' Text='[p_vValor]' Font='Arial, 7pt'/>
         </TableRow>
         <TableRow Name='Row2' AutoSize='true' MinHeight='12.00'>
-          <TableCell Name='Table1Cell21' Text='NumItem' Font='Arial, 7pt'/>
-          <TableCell Name='Table1Cell22' Text='cProd' Font='Arial, 7pt'/>
-          <TableCell Name='Table1Cell23' Text='xProd' Font='Arial, 7pt'/>
-          <TableCell Name='Table1Cell24' Text='qTrib' Font='Arial, 7pt'/>
-          <TableCell Name='Table1Cell25' Text='uTrib' Font='Arial, 7pt'/>
-          <TableCell Name='Table1Cell26' Text='vUnit' Font='Arial, 7pt'/>
-          <TableCell Name='Table1Cell27' Text='vTotTrib' Font='Arial, 7pt'/>
-          <TableCell Name='Table1Cell28' Text='vTotal' Font='Arial, 7pt'/>
-          <TableCell Name='Table1Cell29' Text='Descricao' Font='Arial, 7pt'/>
-          <TableCell Name='Table1Cell210' Text='vValor' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell21' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell22' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell23' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell24' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell25' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell26' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell27' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell28' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell29' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell210' Text='' Font='Arial, 7pt'/>
         </TableRow>
       </TableObject>
     </DataBand>
-    <DataBand Name='DivisaoVII' Width='196.56' Height='72.00'>
+    <DataBand Name='DivisaoVII' Width='196.56' Height='48.00'>
       <TextObject Name='txt_vTotBrutItens' Top='0.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_vTotBrutItens]' Font='Arial, 7pt'/>
       <TextObject Name='txt_TotDescAcrItem' Top='12.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_TotDescAcrItem]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_DescSubtot' Top='24.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_DescSubtot]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_VlrSubtot' Top='36.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_VlrSubtot]' Font='Arial, 7pt'/>
-      <TextObject Name='lblDescSubtot' Top='48.00' Width='196.56' Height='12.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
-      <TextObject Name='lblVlrSubtot' Top='60.00' Width='196.56' Height='12.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblDescSubtot' Top='24.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_DescSubtot]' Font='Arial, 7pt'/>
+      <TextObject Name='lblVlrSubtot' Top='36.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_VlrSubtot]' Font='Arial, 7pt'/>
     </DataBand>
     <DataBand Name='DivisaoVIII' Width='196.56' Height='36.00'>
       <TextObject Name='txt_VlrNF' Top='0.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_VlrNF]' Font='Arial, 7pt'/>

@@ -73,12 +73,10 @@ namespace FastReport
     </DataBand>
     <DataBand Name='DivisaoII' Width='196.56' Height='2.00'>
     </DataBand>
-    <DataBand Name='DivisaoIII' Width='196.56' Height='60.00'>
-      <TextObject Name='txt_DocCPF' Top='0.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_DocCPF]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_RazaoSocial' Top='12.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_RazaoSocial]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_TotalNF' Top='24.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_TotalNF]' Font='Arial, 7pt'/>
-      <TextObject Name='lblDocCPF' Top='36.00' Width='196.56' Height='12.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
-      <TextObject Name='lblRazaoSocial' Top='48.00' Width='196.56' Height='12.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoIII' Width='196.56' Height='36.00'>
+      <TextObject Name='txt_TotalNF' Top='0.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_TotalNF]' Font='Arial, 7pt'/>
+      <TextObject Name='lblDocCPF' Top='12.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_DocCPF]' Font='Arial, 7pt'/>
+      <TextObject Name='lblRazaoSocial' Top='24.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_RazaoSocial]' Font='Arial, 7pt'/>
     </DataBand>
     <DataBand Name='DivisaoIV' Width='196.56' Height='36.00'>
       <TextObject Name='txt_SerieSAT' Top='0.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_SerieSAT]' Font='Arial, 7pt'/>

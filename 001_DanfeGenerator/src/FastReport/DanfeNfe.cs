@@ -152,7 +152,7 @@ namespace FastReport
     <Parameter Name='p_NomeFant'/>
   </Dictionary>
   <ReportPage Name='NFe' PaperWidth='210' PaperHeight='297' LeftMargin='5' TopMargin='5' RightMargin='5' BottomMargin='5'>
-    <PageHeaderBand Name='PageHeader' Width='756.00' Height='475.80'>
+    <PageHeaderBand Name='PageHeader' Width='756.00' Height='427.80'>
       <TextObject Name='txt_numNF' Top='0.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_numNF]' Font='Arial, 8pt'/>
       <TextObject Name='txt_serie' Top='12.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_serie]' Font='Arial, 8pt'/>
       <TextObject Name='txt_tipoNF' Top='24.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_tipoNF]' Font='Arial, 8pt'/>
@@ -172,10 +172,10 @@ namespace FastReport
       <TextObject Name='txt_ProtAutorizacao' Top='192.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_ProtAutorizacao]' Font='Arial, 8pt'/>
       <BarcodeObject Name='bc_Barcode2' Top='204.00' Width='756.00' Height='24.00' Text='[p_Barcode2]' ShowText='true'/>
       <PictureObject Name='logoNFe' Top='228.00' Width='56.7' Height='37.8'/>
-      <TextObject Name='lblRecebProdTitle' Top='265.80' Width='756.00' Height='12.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='lblDataRecebTitle' Top='277.80' Width='756.00' Height='12.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='lblNatOpTitle' Top='289.80' Width='756.00' Height='12.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='txtRecebNomeEmit' Top='301.80' Width='756.00' Height='12.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+      <TextObject Name='lblRecebProdTitle' Top='265.80' Width='756.00' Height='12.00' CanGrow='true' Text='RECEBEMOS DE' Font='Arial, 8pt'/>
+      <TextObject Name='lblDataRecebTitle' Top='277.80' Width='756.00' Height='12.00' CanGrow='true' Text='DATA DE RECEBIMENTO' Font='Arial, 8pt'/>
+      <TextObject Name='lblNatOpTitle' Top='289.80' Width='756.00' Height='12.00' CanGrow='true' Text='NATUREZA DA OPERAÇÃO' Font='Arial, 8pt'/>
+      <TextObject Name='txtRecebNomeEmit' Top='301.80' Width='756.00' Height='12.00' CanGrow='true' Text='[p_NomeEmit]' Font='Arial, 8pt'/>
       <ContainerObject Name='Container1' Top='313.80' Width='756.00' Height='1'/>
       <ContainerObject Name='Container2' Top='314.80' Width='756.00' Height='1'/>
       <ContainerObject Name='Container3' Top='315.80' Width='756.00' Height='1'/>
@@ -183,17 +183,17 @@ namespace FastReport
       <ContainerObject Name='Container8' Top='317.80' Width='756.00' Height='1'/>
       <ContainerObject Name='Container10' Top='318.80' Width='756.00' Height='1'/>
       <BarcodeObject Name='Barcode2' Top='319.80' Width='756.00' Height='24.00' Text='[p_Barcode2]'/>
-      <TextObject Name='lblProtAutTitle' Top='343.80' Width='756.00' Height='12.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='lblSiteTitle' Top='355.80' Width='756.00' Height='12.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='lblInfProt' Top='367.80' Width='756.00' Height='12.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='lblConsultAutTitle' Top='379.80' Width='756.00' Height='12.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='lblHtmlFazenda' Top='391.80' Width='756.00' Height='12.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='CtDestName' Top='403.80' Width='756.00' Height='12.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='TxDestName' Top='415.80' Width='756.00' Height='12.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='TxVlrDestName' Top='427.80' Width='756.00' Height='12.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='CtVlrDoc' Top='439.80' Width='756.00' Height='12.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='TxValorNota' Top='451.80' Width='756.00' Height='12.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='TxVlrTotalNota' Top='463.80' Width='756.00' Height='12.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+      <TextObject Name='lblProtAutTitle' Top='343.80' Width='756.00' Height='12.00' CanGrow='true' Text='PROTOCOLO DE AUTORIZAÇÃO DE USO' Font='Arial, 8pt'/>
+      <TextObject Name='lblSiteTitle' Top='355.80' Width='756.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+      <TextObject Name='lblInfProt' Top='355.80' Width='756.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+      <TextObject Name='lblConsultAutTitle' Top='355.80' Width='756.00' Height='12.00' CanGrow='true' Text='Consulta de autenticidade no portal nacional da NF-e' Font='Arial, 8pt'/>
+      <TextObject Name='lblHtmlFazenda' Top='367.80' Width='756.00' Height='12.00' CanGrow='true' Text='www.nfe.fazenda.gov.br/portal' Font='Arial, 8pt'/>
+      <TextObject Name='CtDestName' Top='379.80' Width='756.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+      <TextObject Name='TxDestName' Top='379.80' Width='756.00' Height='12.00' CanGrow='true' Text='DESTINATÁRIO' Font='Arial, 8pt'/>
+      <TextObject Name='TxVlrDestName' Top='391.80' Width='756.00' Height='12.00' CanGrow='true' Text='[p_DestNome]' Font='Arial, 8pt'/>
+      <TextObject Name='CtVlrDoc' Top='403.80' Width='756.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+      <TextObject Name='TxValorNota' Top='403.80' Width='756.00' Height='12.00' CanGrow='true' Text='VALOR TOTAL' Font='Arial, 8pt'/>
+      <TextObject Name='TxVlrTotalNota' Top='415.80' Width='756.00' Height='12.00' CanGrow='true' Text='[p_VlrTotalNF]' Font='Arial, 8pt'/>
     </PageHeaderBand>
     <DataBand Name='DivisaoI' Width='756.00' Height='132.00'>
       <TextObject Name='txt_DestCNPJ' Top='0.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_DestCNPJ]' Font='Arial, 8pt'/>
@@ -208,7 +208,7 @@ namespace FastReport
       <TextObject Name='txt_DestIE' Top='108.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_DestIE]' Font='Arial, 8pt'/>
       <TextObject Name='txt_HrSaida' Top='120.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_HrSaida]' Font='Arial, 8pt'/>
     </DataBand>
-    <DataBand Name='DivisaoII' Width='756.00' Height='120.00'>
+    <DataBand Name='DivisaoII' Width='756.00' Height='108.00'>
       <TextObject Name='txt_NomeEntr' Top='0.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_NomeEntr]' Font='Arial, 8pt'/>
       <TextObject Name='txt_EnderEntr' Top='12.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_EnderEntr]' Font='Arial, 8pt'/>
       <TextObject Name='txt_MunEntr' Top='24.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_MunEntr]' Font='Arial, 8pt'/>
@@ -218,7 +218,7 @@ namespace FastReport
       <TextObject Name='txt_IEEntr' Top='72.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_IEEntr]' Font='Arial, 8pt'/>
       <TextObject Name='txt_CEPEntr' Top='84.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_CEPEntr]' Font='Arial, 8pt'/>
       <TextObject Name='txt_FoneEntr' Top='96.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_FoneEntr]' Font='Arial, 8pt'/>
-      <TextObject Name='lblInfosLocEntrTitle' Top='108.00' Width='756.00' Height='12.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+      <TextObject Name='lblInfosLocEntrTitle' Top='108.00' Width='756.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
     </DataBand>
     <DataBand Name='DivisaoIII' Width='756.00' Height='72.00'>
       <TextObject Name='txt_nDup' Top='0.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_nDup]' Font='Arial, 8pt'/>
@@ -341,7 +341,7 @@ namespace FastReport
     <DataBand Name='DivisaoVII' Width='756.00' Height='12.00'>
       <TextObject Name='txt_InfComplAdd' Top='0.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_InfComplAdd]' Font='Arial, 8pt'/>
     </DataBand>
-    <PageFooterBand Name='PageFooter1' Width='756.00' Height='121.80'>
+    <PageFooterBand Name='PageFooter1' Width='756.00' Height='109.80'>
       <TextObject Name='txt_IM' Top='0.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_IM]' Font='Arial, 8pt'/>
       <TextObject Name='txt_TotalISSQN' Top='12.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_TotalISSQN]' Font='Arial, 8pt'/>
       <TextObject Name='txt_BCISSQN' Top='24.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_BCISSQN]' Font='Arial, 8pt'/>
@@ -349,7 +349,7 @@ namespace FastReport
       <TextObject Name='txt_InfCompl' Top='48.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_InfCompl]' Font='Arial, 8pt'/>
       <TextObject Name='txt_MsgImpressao' Top='60.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_MsgImpressao]' Font='Arial, 8pt'/>
       <PictureObject Name='imgRodape' Top='72.00' Width='56.7' Height='37.8'/>
-      <TextObject Name='lblMsgRodape' Top='109.80' Width='756.00' Height='12.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+      <TextObject Name='lblMsgRodape' Top='109.80' Width='756.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
     </PageFooterBand>
   </ReportPage>
 </Report>";

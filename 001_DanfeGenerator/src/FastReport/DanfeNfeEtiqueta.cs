@@ -63,7 +63,7 @@ namespace FastReport
     <Parameter Name='p_InfoCompl'/>
   </Dictionary>
   <ReportPage Name='NFeEtiqueta' PaperWidth='100' PaperHeight='150' LeftMargin='3' TopMargin='3' RightMargin='3' BottomMargin='3'>
-    <DataBand Name='DivisaoI' Width='355.32' Height='144.00'>
+    <DataBand Name='DivisaoI' Width='355.32' Height='132.00'>
       <TextObject Name='txt_TipoNF' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_TipoNF]' Font='Arial, 7pt'/>
       <TextObject Name='txt_NumNota' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_NumNota]' Font='Arial, 7pt'/>
       <TextObject Name='txt_Serie' Top='24.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_Serie]' Font='Arial, 7pt'/>
@@ -72,9 +72,8 @@ namespace FastReport
       <BarcodeObject Name='bc_Barcode' Top='60.00' Width='355.32' Height='24.00' Text='[p_Barcode]' ShowText='true'/>
       <TextObject Name='txt_ChaveAcesso' Top='84.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_ChaveAcesso]' Font='Arial, 7pt'/>
       <TextObject Name='txt_ProtAut' Top='96.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_ProtAut]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_VlrTotalNota' Top='108.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_VlrTotalNota]' Font='Arial, 7pt'/>
-      <TextObject Name='lblVlrNFTitle' Top='120.00' Width='355.32' Height='12.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
-      <TextObject Name='lblVlrTotNF' Top='132.00' Width='355.32' Height='12.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblVlrNFTitle' Top='108.00' Width='355.32' Height='12.00' CanGrow='true' Text='VALOR TOTAL DA NOTA' Font='Arial, 7pt'/>
+      <TextObject Name='lblVlrTotNF' Top='120.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_VlrTotalNota]' Font='Arial, 7pt'/>
     </DataBand>
     <DataBand Name='DivisaoII' Width='355.32' Height='96.00'>
       <TextObject Name='txt_NomeEmit' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_NomeEmit]' Font='Arial, 7pt'/>
@@ -86,17 +85,16 @@ namespace FastReport
       <TextObject Name='txt_UFEmit' Top='72.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_UFEmit]' Font='Arial, 7pt'/>
       <TextObject Name='txt_CidadeEmit' Top='84.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_CidadeEmit]' Font='Arial, 7pt'/>
     </DataBand>
-    <DataBand Name='DivisaoIII' Width='355.32' Height='120.00'>
+    <DataBand Name='DivisaoIII' Width='355.32' Height='108.00'>
       <TextObject Name='txt_NomeDest' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_NomeDest]' Font='Arial, 7pt'/>
       <TextObject Name='txt_CnpjDest' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_CnpjDest]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_IEDest' Top='24.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_IEDest]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_EnderDest' Top='36.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_EnderDest]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_BairroDest' Top='48.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_BairroDest]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_CepDest' Top='60.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_CepDest]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_UFDest' Top='72.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_UFDest]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_CidadeDest' Top='84.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_CidadeDest]' Font='Arial, 7pt'/>
-      <TextObject Name='lblIEDest' Top='96.00' Width='355.32' Height='12.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
-      <TextObject Name='lblIEDestTitle' Top='108.00' Width='355.32' Height='12.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='txt_EnderDest' Top='24.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_EnderDest]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_BairroDest' Top='36.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_BairroDest]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_CepDest' Top='48.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_CepDest]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_UFDest' Top='60.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_UFDest]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_CidadeDest' Top='72.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_CidadeDest]' Font='Arial, 7pt'/>
+      <TextObject Name='lblIEDest' Top='84.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_IEDest]' Font='Arial, 7pt'/>
+      <TextObject Name='lblIEDestTitle' Top='96.00' Width='355.32' Height='12.00' CanGrow='true' Text='IE' Font='Arial, 7pt'/>
     </DataBand>
     <DataBand Name='DivisaoIV' Width='355.32' Height='60.00'>
       <TextObject Name='txt_TipoFrete' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_TipoFrete]' Font='Arial, 7pt'/>

@@ -98,10 +98,9 @@ namespace FastReport
         </TableRow>
       </TableObject>
     </DataBand>
-    <DataBand Name='DivisaoIII' Width='355.32' Height='36.00'>
-      <TextObject Name='txt_Desconto' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_Desconto]' Font='Arial, 7pt'/>
-      <TextObject Name='lblDescontoTitle' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
-      <TextObject Name='lblVlrDesconto' Top='24.00' Width='355.32' Height='12.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoIII' Width='355.32' Height='24.00'>
+      <TextObject Name='lblDescontoTitle' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='Desconto R$' Font='Arial, 7pt'/>
+      <TextObject Name='lblVlrDesconto' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_Desconto]' Font='Arial, 7pt'/>
     </DataBand>
     <DataBand Name='DivisaoIV' Width='355.32' Height='12.00'>
       <TextObject Name='txt_vlrOutros' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_vlrOutros]' Font='Arial, 7pt'/>
@@ -142,10 +141,9 @@ namespace FastReport
     <DataBand Name='DivisaoXIV' Width='355.32' Height='24.00'>
       <BarcodeObject Name='bc_Barcode' Top='0.00' Width='355.32' Height='24.00' Text='[p_Barcode]' ShowText='true'/>
     </DataBand>
-    <DataBand Name='DivisaoXV' Width='355.32' Height='36.00'>
-      <TextObject Name='txt_infoTributos' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_infoTributos]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_infAdicInfCpl' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_infAdicInfCpl]' Font='Arial, 7pt'/>
-      <TextObject Name='lblInfoTributos' Top='24.00' Width='355.32' Height='12.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoXV' Width='355.32' Height='24.00'>
+      <TextObject Name='txt_infAdicInfCpl' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_infAdicInfCpl]' Font='Arial, 7pt'/>
+      <TextObject Name='lblInfoTributos' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_infoTributos]' Font='Arial, 7pt'/>
     </DataBand>
     <DataBand Name='DivisaoXVI' Width='355.32' Height='12.00'>
       <TextObject Name='txt_vlrSubtotal' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_vlrSubtotal]' Font='Arial, 7pt'/>

@@ -917,6 +917,149 @@ namespace FastReport
       serialized += "EBT4bIOT30CrkJT2uA8y7eZhxZA7xIZEgwTUYDCuY4t+pg+cpMpmfXcQ5tEXO6x7/SPQdytxN+33BLunluV8HeqyNxHYg3ndYDA7O+jt5Rz12mvI9i+o5yNNT1b4Vg+JJJDrMRULcBL8nUlXu1x0+0TkDJoO6ew7kp/dL2eQ7lY6SouTsI0ErQB6PXe/HizSiKZcZ/01U8dbG03DMaby1epqPEYoy/mfDFEeN7nUE4ZZhpPAu6XixB01lASRwortLKUooTqJw9bux9AOuGdzJ0rqynNFXHI/Yz9NptxDvi1O3x+wpiN7ZeXLzHKRZ9EyFocbn8RKfya05YBfLHLOPE/VTyq0ZoYq93hLCu8phNoUnjUOJzBF4IeZ7yJObncem/3EkN8nFXdke99EA7AeD6Xvx6s0oimXGfxNVvLXR0RvEzNE4uwbr2S49JqCkR0qJYpM238oSXvyMQxRIjerl0HYcAbdzCHb4Sdd7N76gl9veiRbS0/cMUuF0ChxwEZwS7JOaMqeBHy3j839RCahPv9+upTrz+00oHjcVoamVytEvkg/wezfW7MDNoHwXeTedzDvL+ZOwhA1x7oEDdPKT2cSbwItI829KPOS7S1wfMw3oUxP5HbBeziwKvwM3AUkCtrRaA+aEPmBD6gQ+oEPqBD6gQ+oEPqBD6gQ+oEPqBD6gQ+oEPYPwNmEf9VHIa/64kk27wUJDoGvD0y+/w7+4/XZbXs1eHD89Wwzk5ye/7NQKhT+aGZ9+ywKD+phs/k22Zs73LvZQ+nnc/o/Of8nd/+U5Ke8Ua+DRw8HEXknJVxBjm5wCDVeISo8XWSjaheIuP3F/1QyjKT8rsBxi1NphyIEyKtq4pizhv90XZyjXWs9BN+WduR+IhMW054fxK/T1u/BL8uSDD6IvGoXqpn4g6RdTjFZXUeuV76vHn0i4NM16CRGIQaCE/EFBEdpORIJk4GLYMU+c5b3u23PEthIzUijMBSuX4uEGF1IrhwbkDWKYtuHcJfpWnT5mmdIE38vc3WIFl0jXATTPzHwv4tIbpC2WyHDK5aquxT4A0geYB4DHGbNCgP0cxWgZTSbJeBFKim1wNUh+sACYsrp4Lshc3E0CCKRU2Cu";
       serialized += "WT/dPRWInYLYHdImq3/icD7xL2GeKWEEy/4bdu0rSbzhJvmuVOKawmdh3k7qKSSySsQYRuMQrFTogUZJKKECfdGCFIbT4RNw8W9ILZ2nruP47l4fa6VJZB2e9z/Dbdj8X8hbqvmz5+f+Xf0jvhScuK3sBtn2FPoPydtcY35CbAuqKSSySko/PslRarconydjqbeC6R+ypBMxL06wqZxpERjdL2Ye8dA+j+C27h+JOKOKW8QNk1Tez3C6jf8l+9HHvL8n4B9CFRSyeQUFPp4jLpEiNHOe3E/V/xwexjcCi6FML/D/STsR4L34te3vduBHYjnHsMaX0riZjCNeu4i8hAkNc56/slHZqb3wi0P8xfsG4JKKukJmQ22AP+Aon4YfAsl/QXmBeBi8AeU/jSU9yD8ZIrL/fNiuiviZRVT6Ucwb+behYaBfN8k/Cdx2w+8EDwF+BJqAZgH+oDpOyX1DXF8Z92QKe4awg5LY6SouTsI0ErQB6PXe/HizSiKZcZ/01U8dbG03DMaby1epqPEYoy/mfDFEeN7nUE4ZZhpPAu6XixB01lASRwortLKUooTqJw9bux9AOuGdzJ0rqynNFXHI/Yz9NptxDvi1O3x+wpiN7ZeXLzHKRZ9EyFocbn8RKfya05YBfLHLOPE/VTyq0ZoYq93hLCu8phNoUnjUOJzBF4IeZ7yJObncem/3EkN8nFXdke99EA7AeD6Xvx6s0oimXGfxNVvLXR0RvEzNE4uwbr2S49JqCkR0qJYpM238oSXvyMQxRIjerl0HYcAbdzCHb4Sdd7N76gl9veiRbS0/cMUuF0ChxwEZwS7JOaMqeBHy3j839RCahPv9+upTrz+00oHjcVoamVytEvkg/wezfW7MDNoHwXeTedzDvL+ZOwhA1x7oEDdPKT2cSbwItI829KPOS7S1wfMw3oUxP5HbBeziwKvwM3AUkCtrRaA+aEPmBD6gQ+oEPqBD6gQ+oEPqBD6gQ+oEPqBD6gQ+oEPYPwNmEf9VHIa/64kk27wUJDoGvD0y+/w7+4/XZbXs1eHD89Wwzk5ye/7NQKhT+aGZ9+ywKD+phs/k22Zs73LvZQ+nnc/o/Of8nd/+U5Ke8Ua+DRw8HEXknJVxBjm5wCDVeISo8XWSjaheIuP3F/1QyjKT8r";
       serialized += "KWEBT4bIOT30CrkJT2uA8y7eZhxZA7xIZEgwTUYDCuY4t+pg+cpMpmfXcQ5tEXO6x7/SPQdytxN+33BLunluV8HeqyNxHYg3ndYDA7O+jt5Rz12mvI9i+o5yNNT1b4Vg+JJJDrMRULcBL8nUlXu1x0+0TkDJoO6ew7kp/dL2eQ7lY6SouTsI0ErQB6PXe/HizSiKZcZ/01U8dbG";
+      // The layout stopped inside the logo image: the image is closed here and the remaining bands follow.
+      serialized += @"""/>
+      <TextObject Name='lblCNPJxNome' Top='26.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_CNPJxNome]' Font='Arial, 7pt'/>
+      <TextObject Name='lblEndereco' Top='38.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_Endereco]' Font='Arial, 7pt'/>
+      <ChildBand Name='DivisaoII' Width='196.56' Height='2.00'>
+        <TextObject Name='lblPendenteAut' Top='0.00' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      </ChildBand>
+    </PageHeaderBand>
+    <DataBand Name='DivisaoIII' Width='196.56' Height='2.00'>
+    </DataBand>
+    <DataBand Name='DivisaoIV' Width='196.56' Height='36.00'>
+      <TableObject Name='Table1' Top='0.00' Width='196.56' Height='36.00'>
+        <TableColumn Name='Table1Column1' Width='32.76'/>
+        <TableColumn Name='Table1Column2' Width='32.76'/>
+        <TableColumn Name='Table1Column3' Width='32.76'/>
+        <TableColumn Name='Table1Column4' Width='32.76'/>
+        <TableColumn Name='Table1Column5' Width='32.76'/>
+        <TableColumn Name='Table1Column6' Width='32.76'/>
+        <TableRow Name='Row1' AutoSize='true' MinHeight='12.00'>
+          <TableCell Name='Table1Cell11' Text='[p_cProd]' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell12' Text='[p_xProd]' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell13' Text='[p_qTrib]' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell14' Text='[p_VlrUnit]' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell15' Text='[p_vTotal]' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell16' Text='[p_prodDesc]' Font='Arial, 7pt'/>
+        </TableRow>
+        <TableRow Name='Row2' AutoSize='true' MinHeight='12.00'>
+          <TableCell Name='Table1Cell21' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell22' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell23' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell24' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell25' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell26' Text='' Font='Arial, 7pt'/>
+        </TableRow>
+        <TableRow Name='Row3' AutoSize='true' MinHeight='12.00'>
+          <TableCell Name='Table1Cell31' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell32' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell33' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell34' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell35' Text='' Font='Arial, 7pt'/>
+          <TableCell Name='Table1Cell36' Text='' Font='Arial, 7pt'/>
+        </TableRow>
+      </TableObject>
+    </DataBand>
+    <DataBand Name='DivisaoV' Width='196.56' Height='48.00'>
+      <TextObject Name='txt_VlrTotal' Top='0.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_VlrTotal]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_VlrOutros' Top='12.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_VlrOutros]' Font='Arial, 7pt'/>
+      <TextObject Name='lblDesconto' Top='24.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_Desconto]' Font='Arial, 7pt'/>
+      <TextObject Name='lblQtdeItens' Top='36.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_QtdeItens]' Font='Arial, 7pt'/>
+      <TextObject Name='lblQtdeItensTitle' Top='48.00' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+    </DataBand>
+    <DataBand Name='DivisaoIbsCbs' Width='196.56' Height='48.00'>
+      <TextObject Name='txt_valorBaseIbsCbs' Top='0.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_valorBaseIbsCbs]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_valorCbs' Top='12.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_valorCbs]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_valorIbsUf' Top='24.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_valorIbsUf]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_valorIbsMun' Top='36.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_valorIbsMun]' Font='Arial, 7pt'/>
+    </DataBand>
+    <DataBand Name='DivisaoVI' Width='196.56' Height='48.00'>
+      <TextObject Name='lblChave' Top='0.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_Chave]' Font='Arial, 7pt'/>
+      <TextObject Name='lblChaveTitle' Top='12.00' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblConsumidor' Top='12.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_Consumidor]' Font='Arial, 7pt'/>
+      <TextObject Name='lblNumSerieNF' Top='24.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_NumSerieNF]' Font='Arial, 7pt'/>
+      <TextObject Name='lblUrlDanfe' Top='36.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_UrlDanfe]' Font='Arial, 7pt'/>
+    </DataBand>
+    <DataBand Name='DivisaoVII' Width='196.56' Height='12.00'>
+      <TextObject Name='lblMsgFiscal' Top='0.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_MsgFiscal]' Font='Arial, 7pt'/>
+    </DataBand>
+    <DataBand Name='DivisaoVIII' Width='196.56' Height='24.00'>
+      <TextObject Name='lblDtRecebimento' Top='0.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_DtRecebimento]' Font='Arial, 7pt'/>
+      <TextObject Name='lblNumProt' Top='12.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_NumProt]' Font='Arial, 7pt'/>
+    </DataBand>
+    <DataBand Name='DivisaoIX' Width='196.56' Height='36.00'>
+      <BarcodeObject Name='bc_QRCode' Top='0.00' Width='196.56' Height='24.00' Text='[p_QRCode]' ShowText='false'/>
+      <TextObject Name='lblAmbHomol' Top='24.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_AmbHomol]' Font='Arial, 7pt'/>
+    </DataBand>
+    <DataBand Name='DivisaoX' Width='196.56' Height='12.00'>
+      <TextObject Name='txt_VlrFrete' Top='0.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_VlrFrete]' Font='Arial, 7pt'/>
+    </DataBand>
+    <DataBand Name='DivisaoXI' Width='196.56' Height='48.00'>
+      <TextObject Name='txt_detPagtPag' Top='0.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_detPagtPag]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_vPag' Top='12.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_vPag]' Font='Arial, 7pt'/>
+      <TextObject Name='lblTroco' Top='24.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_Troco]' Font='Arial, 7pt'/>
+      <TextObject Name='lblTrocoTitle' Top='36.00' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblVlrNF' Top='36.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_VlrNF]' Font='Arial, 7pt'/>
+    </DataBand>
+    <DataBand Name='DivisaoXII' Width='196.56' Height='83.80'>
+      <BarcodeObject Name='Barcode' Top='0.00' Width='196.56' Height='24.00' Text=''/>
+      <PictureObject Name='imgRodape' Top='24.00' Width='56.7' Height='37.8'/>
+      <TextObject Name='lblAnotherMessageInfo' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblAutTitle' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblBarraTitle' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblCodTitle' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblDescrTitle' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblDescTitle' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblDetPag' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblDocumentoNFE' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblEmitidaContingencia' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblFormaPagTitle' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblFrete' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblFreteTitle' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblMsgRodape' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblQtdTitle' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblVlrOutro' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblVlrOutrosTitle' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblVlrPag' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblVlrPagoTitle' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblVlrPagTitle' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblVlrTot' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblVlrTotalTitle' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblVlTotalTitle' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='lblVlUnitTitle' Top='61.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <LineObject Name='Line1' Top='61.80' Width='196.56'/>
+      <LineObject Name='Line10' Top='63.80' Width='196.56'/>
+      <LineObject Name='Line11' Top='65.80' Width='196.56'/>
+      <LineObject Name='Line2' Top='67.80' Width='196.56'/>
+      <LineObject Name='Line3' Top='69.80' Width='196.56'/>
+      <LineObject Name='Line4' Top='71.80' Width='196.56'/>
+      <LineObject Name='Line5' Top='73.80' Width='196.56'/>
+      <LineObject Name='Line6' Top='75.80' Width='196.56'/>
+      <LineObject Name='Line7' Top='77.80' Width='196.56'/>
+      <LineObject Name='Line8' Top='79.80' Width='196.56'/>
+      <LineObject Name='Line9' Top='81.80' Width='196.56'/>
+      <TextObject Name='Text1' Top='83.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='Text2' Top='83.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='Text3' Top='83.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='Text4' Top='83.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='Text5' Top='83.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='Text6' Top='83.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='Text7' Top='83.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='Text8' Top='83.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+      <TextObject Name='Text9' Top='83.80' Width='196.56' Height='0.00' CanGrow='true' Text='' Font='Arial, 7pt'/>
+    </DataBand>
+    <DataBand Name='DivisaoXIII' Width='196.56' Height='24.00'>
+      <TextObject Name='lblInfoCompl' Top='0.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_InfoCompl]' Font='Arial, 7pt'/>
+      <TextObject Name='lblLeiDilma' Top='12.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_LeiDilma]' Font='Arial, 7pt'/>
+    </DataBand>
+    <DataBand Name='DivisaoInfoAdcII' Width='196.56' Height='12.00'>
+      <TextObject Name='txt_MsgDestConsumidor' Top='0.00' Width='196.56' Height='12.00' CanGrow='true' Text='[p_MsgDestConsumidor]' Font='Arial, 7pt'/>
+    </DataBand>
+    <PageFooterBand Name='PageFooter' Width='196.56' Height='2.00'>
+    </PageFooterBand>
+  </ReportPage>
+</Report>";
       base.LoadFromString(serialized);
       base.InternalInit();
     }
