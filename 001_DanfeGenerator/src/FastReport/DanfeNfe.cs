@@ -152,79 +152,79 @@ namespace FastReport
     <Parameter Name='p_NomeFant'/>
   </Dictionary>
   <ReportPage Name='NFe' PaperWidth='210' PaperHeight='297' LeftMargin='5' TopMargin='5' RightMargin='5' BottomMargin='5'>
-    <PageHeaderBand Name='PageHeader' Width='756.00' Height='427.80'>
-      <TextObject Name='txt_numNF' Top='0.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_numNF]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_serie' Top='12.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_serie]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_tipoNF' Top='24.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_tipoNF]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_NomeFant' Top='36.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_NomeFant]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_DestNome' Top='48.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_DestNome]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrTotalNF' Top='60.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_VlrTotalNF]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_NomeEmit' Top='72.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_NomeEmit]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_EndEmit' Top='84.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_EndEmit]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_CidadeUFEmit' Top='96.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_CidadeUFEmit]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_CepEmit' Top='108.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_CepEmit]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_TelEmit' Top='120.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_TelEmit]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_IEEmit' Top='132.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_IEEmit]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_IESTEmit' Top='144.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_IESTEmit]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_CNPJEmit' Top='156.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_CNPJEmit]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_chaveNFe' Top='168.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_chaveNFe]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_natOper' Top='180.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_natOper]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_ProtAutorizacao' Top='192.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_ProtAutorizacao]' Font='Arial, 8pt'/>
-      <BarcodeObject Name='bc_Barcode2' Top='204.00' Width='756.00' Height='24.00' Text='[p_Barcode2]' ShowText='true'/>
-      <PictureObject Name='logoNFe' Top='228.00' Width='56.7' Height='37.8'/>
-      <TextObject Name='lblRecebProdTitle' Top='265.80' Width='756.00' Height='12.00' CanGrow='true' Text='RECEBEMOS DE' Font='Arial, 8pt'/>
-      <TextObject Name='lblDataRecebTitle' Top='277.80' Width='756.00' Height='12.00' CanGrow='true' Text='DATA DE RECEBIMENTO' Font='Arial, 8pt'/>
-      <TextObject Name='lblNatOpTitle' Top='289.80' Width='756.00' Height='12.00' CanGrow='true' Text='NATUREZA DA OPERAÇÃO' Font='Arial, 8pt'/>
-      <TextObject Name='txtRecebNomeEmit' Top='301.80' Width='756.00' Height='12.00' CanGrow='true' Text='[p_NomeEmit]' Font='Arial, 8pt'/>
-      <ContainerObject Name='Container1' Top='313.80' Width='756.00' Height='1'/>
-      <ContainerObject Name='Container2' Top='314.80' Width='756.00' Height='1'/>
-      <ContainerObject Name='Container3' Top='315.80' Width='756.00' Height='1'/>
-      <ContainerObject Name='Container6' Top='316.80' Width='756.00' Height='1'/>
-      <ContainerObject Name='Container8' Top='317.80' Width='756.00' Height='1'/>
-      <ContainerObject Name='Container10' Top='318.80' Width='756.00' Height='1'/>
-      <BarcodeObject Name='Barcode2' Top='319.80' Width='756.00' Height='24.00' Text='[p_Barcode2]'/>
-      <TextObject Name='lblProtAutTitle' Top='343.80' Width='756.00' Height='12.00' CanGrow='true' Text='PROTOCOLO DE AUTORIZAÇÃO DE USO' Font='Arial, 8pt'/>
-      <TextObject Name='lblSiteTitle' Top='355.80' Width='756.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='lblInfProt' Top='355.80' Width='756.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='lblConsultAutTitle' Top='355.80' Width='756.00' Height='12.00' CanGrow='true' Text='Consulta de autenticidade no portal nacional da NF-e' Font='Arial, 8pt'/>
-      <TextObject Name='lblHtmlFazenda' Top='367.80' Width='756.00' Height='12.00' CanGrow='true' Text='www.nfe.fazenda.gov.br/portal' Font='Arial, 8pt'/>
-      <TextObject Name='CtDestName' Top='379.80' Width='756.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='TxDestName' Top='379.80' Width='756.00' Height='12.00' CanGrow='true' Text='DESTINATÁRIO' Font='Arial, 8pt'/>
-      <TextObject Name='TxVlrDestName' Top='391.80' Width='756.00' Height='12.00' CanGrow='true' Text='[p_DestNome]' Font='Arial, 8pt'/>
-      <TextObject Name='CtVlrDoc' Top='403.80' Width='756.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='TxValorNota' Top='403.80' Width='756.00' Height='12.00' CanGrow='true' Text='VALOR TOTAL' Font='Arial, 8pt'/>
-      <TextObject Name='TxVlrTotalNota' Top='415.80' Width='756.00' Height='12.00' CanGrow='true' Text='[p_VlrTotalNF]' Font='Arial, 8pt'/>
+    <PageHeaderBand Name='PageHeader' Width='756.00' Height='235.80'>
+      <TextObject Name='txt_numNF' Left='0.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_numNF]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_serie' Left='252.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_serie]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_tipoNF' Left='504.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_tipoNF]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_NomeFant' Left='0.00' Top='12.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_NomeFant]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_DestNome' Left='252.00' Top='12.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_DestNome]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrTotalNF' Left='504.00' Top='12.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_VlrTotalNF]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_NomeEmit' Left='0.00' Top='24.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_NomeEmit]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_EndEmit' Left='252.00' Top='24.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_EndEmit]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_CidadeUFEmit' Left='504.00' Top='24.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_CidadeUFEmit]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_CepEmit' Left='0.00' Top='36.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_CepEmit]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_TelEmit' Left='252.00' Top='36.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_TelEmit]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_IEEmit' Left='504.00' Top='36.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_IEEmit]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_IESTEmit' Left='0.00' Top='48.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_IESTEmit]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_CNPJEmit' Left='252.00' Top='48.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_CNPJEmit]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_chaveNFe' Left='504.00' Top='48.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_chaveNFe]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_natOper' Left='0.00' Top='60.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_natOper]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_ProtAutorizacao' Left='252.00' Top='60.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_ProtAutorizacao]' Font='Arial, 8pt'/>
+      <BarcodeObject Name='bc_Barcode2' Top='72.00' Width='756.00' Height='24.00' Text='[p_Barcode2]' ShowText='true'/>
+      <PictureObject Name='logoNFe' Top='96.00' Width='56.7' Height='37.8'/>
+      <TextObject Name='lblRecebProdTitle' Left='0.00' Top='133.80' Width='252.00' Height='12.00' CanGrow='true' Text='RECEBEMOS DE' Font='Arial, 8pt'/>
+      <TextObject Name='lblDataRecebTitle' Left='252.00' Top='133.80' Width='252.00' Height='12.00' CanGrow='true' Text='DATA DE RECEBIMENTO' Font='Arial, 8pt'/>
+      <TextObject Name='lblNatOpTitle' Left='504.00' Top='133.80' Width='252.00' Height='12.00' CanGrow='true' Text='NATUREZA DA OPERAÇÃO' Font='Arial, 8pt'/>
+      <TextObject Name='txtRecebNomeEmit' Left='0.00' Top='145.80' Width='252.00' Height='12.00' CanGrow='true' Text='[p_NomeEmit]' Font='Arial, 8pt'/>
+      <ContainerObject Name='Container1' Top='157.80' Width='756.00' Height='1'/>
+      <ContainerObject Name='Container2' Top='158.80' Width='756.00' Height='1'/>
+      <ContainerObject Name='Container3' Top='159.80' Width='756.00' Height='1'/>
+      <ContainerObject Name='Container6' Top='160.80' Width='756.00' Height='1'/>
+      <ContainerObject Name='Container8' Top='161.80' Width='756.00' Height='1'/>
+      <ContainerObject Name='Container10' Top='162.80' Width='756.00' Height='1'/>
+      <BarcodeObject Name='Barcode2' Top='163.80' Width='756.00' Height='24.00' Text='[p_Barcode2]'/>
+      <TextObject Name='lblProtAutTitle' Left='0.00' Top='187.80' Width='252.00' Height='12.00' CanGrow='true' Text='PROTOCOLO DE AUTORIZAÇÃO DE USO' Font='Arial, 8pt'/>
+      <TextObject Name='lblSiteTitle' Left='252.00' Top='187.80' Width='252.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+      <TextObject Name='lblInfProt' Left='504.00' Top='187.80' Width='252.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+      <TextObject Name='lblConsultAutTitle' Left='0.00' Top='199.80' Width='252.00' Height='12.00' CanGrow='true' Text='Consulta de autenticidade no portal nacional da NF-e' Font='Arial, 8pt'/>
+      <TextObject Name='lblHtmlFazenda' Left='252.00' Top='199.80' Width='252.00' Height='12.00' CanGrow='true' Text='www.nfe.fazenda.gov.br/portal' Font='Arial, 8pt'/>
+      <TextObject Name='CtDestName' Left='504.00' Top='199.80' Width='252.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+      <TextObject Name='TxDestName' Left='0.00' Top='211.80' Width='252.00' Height='12.00' CanGrow='true' Text='DESTINATÁRIO' Font='Arial, 8pt'/>
+      <TextObject Name='TxVlrDestName' Left='252.00' Top='211.80' Width='252.00' Height='12.00' CanGrow='true' Text='[p_DestNome]' Font='Arial, 8pt'/>
+      <TextObject Name='CtVlrDoc' Left='504.00' Top='211.80' Width='252.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+      <TextObject Name='TxValorNota' Left='0.00' Top='223.80' Width='252.00' Height='12.00' CanGrow='true' Text='VALOR TOTAL' Font='Arial, 8pt'/>
+      <TextObject Name='TxVlrTotalNota' Left='252.00' Top='223.80' Width='252.00' Height='12.00' CanGrow='true' Text='[p_VlrTotalNF]' Font='Arial, 8pt'/>
     </PageHeaderBand>
-    <DataBand Name='DivisaoI' Width='756.00' Height='132.00'>
-      <TextObject Name='txt_DestCNPJ' Top='0.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_DestCNPJ]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_DtEmi' Top='12.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_DtEmi]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_DestEndereco' Top='24.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_DestEndereco]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_DestBairro' Top='36.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_DestBairro]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_DestCEP' Top='48.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_DestCEP]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_DtEntSai' Top='60.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_DtEntSai]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_DestMunicipio' Top='72.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_DestMunicipio]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_DestFone' Top='84.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_DestFone]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_DestUF' Top='96.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_DestUF]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_DestIE' Top='108.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_DestIE]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_HrSaida' Top='120.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_HrSaida]' Font='Arial, 8pt'/>
+    <DataBand Name='DivisaoI' Width='756.00' Height='48.00'>
+      <TextObject Name='txt_DestCNPJ' Left='0.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_DestCNPJ]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_DtEmi' Left='252.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_DtEmi]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_DestEndereco' Left='504.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_DestEndereco]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_DestBairro' Left='0.00' Top='12.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_DestBairro]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_DestCEP' Left='252.00' Top='12.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_DestCEP]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_DtEntSai' Left='504.00' Top='12.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_DtEntSai]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_DestMunicipio' Left='0.00' Top='24.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_DestMunicipio]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_DestFone' Left='252.00' Top='24.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_DestFone]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_DestUF' Left='504.00' Top='24.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_DestUF]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_DestIE' Left='0.00' Top='36.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_DestIE]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_HrSaida' Left='252.00' Top='36.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_HrSaida]' Font='Arial, 8pt'/>
     </DataBand>
-    <DataBand Name='DivisaoII' Width='756.00' Height='108.00'>
-      <TextObject Name='txt_NomeEntr' Top='0.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_NomeEntr]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_EnderEntr' Top='12.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_EnderEntr]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_MunEntr' Top='24.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_MunEntr]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_CNPJEntr' Top='36.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_CNPJEntr]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_BairroEntr' Top='48.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_BairroEntr]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_UFEntr' Top='60.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_UFEntr]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_IEEntr' Top='72.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_IEEntr]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_CEPEntr' Top='84.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_CEPEntr]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_FoneEntr' Top='96.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_FoneEntr]' Font='Arial, 8pt'/>
-      <TextObject Name='lblInfosLocEntrTitle' Top='108.00' Width='756.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+    <DataBand Name='DivisaoII' Width='756.00' Height='36.00'>
+      <TextObject Name='txt_NomeEntr' Left='0.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_NomeEntr]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_EnderEntr' Left='252.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_EnderEntr]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_MunEntr' Left='504.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_MunEntr]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_CNPJEntr' Left='0.00' Top='12.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_CNPJEntr]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_BairroEntr' Left='252.00' Top='12.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_BairroEntr]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_UFEntr' Left='504.00' Top='12.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_UFEntr]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_IEEntr' Left='0.00' Top='24.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_IEEntr]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_CEPEntr' Left='252.00' Top='24.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_CEPEntr]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_FoneEntr' Left='504.00' Top='24.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_FoneEntr]' Font='Arial, 8pt'/>
+      <TextObject Name='lblInfosLocEntrTitle' Left='0.00' Top='36.00' Width='252.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
     </DataBand>
-    <DataBand Name='DivisaoIII' Width='756.00' Height='72.00'>
-      <TextObject Name='txt_nDup' Top='0.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_nDup]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_DtVenc' Top='12.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_DtVenc]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_vDup' Top='24.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_vDup]' Font='Arial, 8pt'/>
-      <TableObject Name='Table2' Top='36.00' Width='756.00' Height='36.00'>
+    <DataBand Name='DivisaoIII' Width='756.00' Height='48.00'>
+      <TextObject Name='txt_nDup' Left='0.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_nDup]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_DtVenc' Left='252.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_DtVenc]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_vDup' Left='504.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_vDup]' Font='Arial, 8pt'/>
+      <TableObject Name='Table2' Top='12.00' Width='756.00' Height='36.00'>
         <TableColumn Name='Table2Column1' Width='756.00'/>
         <TableRow Name='Row1' AutoSize='true' MinHeight='12.00'>
           <TableCell Name='Table2Cell11' Text='' Font='Arial, 8pt'/>
@@ -237,36 +237,36 @@ namespace FastReport
         </TableRow>
       </TableObject>
     </DataBand>
-    <DataBand Name='DivisaoIV' Width='756.00' Height='132.00'>
-      <TextObject Name='txt_vlrBC' Top='0.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_vlrBC]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_vlrICMS' Top='12.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_vlrICMS]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_BCST' Top='24.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_BCST]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_ICMSST' Top='36.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_ICMSST]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrTotalProd' Top='48.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_VlrTotalProd]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrFrete' Top='60.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_VlrFrete]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrSeguro' Top='72.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_VlrSeguro]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrDesconto' Top='84.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_VlrDesconto]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrOutro' Top='96.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_VlrOutro]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrTotalIPI' Top='108.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_VlrTotalIPI]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrAproxTrib' Top='120.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_VlrAproxTrib]' Font='Arial, 8pt'/>
+    <DataBand Name='DivisaoIV' Width='756.00' Height='48.00'>
+      <TextObject Name='txt_vlrBC' Left='0.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_vlrBC]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_vlrICMS' Left='252.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_vlrICMS]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_BCST' Left='504.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_BCST]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_ICMSST' Left='0.00' Top='12.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_ICMSST]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrTotalProd' Left='252.00' Top='12.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_VlrTotalProd]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrFrete' Left='504.00' Top='12.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_VlrFrete]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrSeguro' Left='0.00' Top='24.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_VlrSeguro]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrDesconto' Left='252.00' Top='24.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_VlrDesconto]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrOutro' Left='504.00' Top='24.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_VlrOutro]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrTotalIPI' Left='0.00' Top='36.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_VlrTotalIPI]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrAproxTrib' Left='252.00' Top='36.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_VlrAproxTrib]' Font='Arial, 8pt'/>
     </DataBand>
-    <DataBand Name='DivisaoV' Width='756.00' Height='192.00'>
-      <TextObject Name='txt_NomeTransp' Top='0.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_NomeTransp]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_modFrete' Top='12.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_modFrete]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_veicRNTC' Top='24.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_veicRNTC]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_veiPlaca' Top='36.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_veiPlaca]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_veicUF' Top='48.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_veicUF]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_Documento' Top='60.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_Documento]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_TranspEnder' Top='72.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_TranspEnder]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_TranspMun' Top='84.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_TranspMun]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_TranspUF' Top='96.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_TranspUF]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_TranspIE' Top='108.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_TranspIE]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_TranspQtdVol' Top='120.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_TranspQtdVol]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_TranspEsp' Top='132.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_TranspEsp]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_TranspMarca' Top='144.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_TranspMarca]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_TranspNumVol' Top='156.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_TranspNumVol]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_TranpPesoBruto' Top='168.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_TranpPesoBruto]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_TranspPesoLiq' Top='180.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_TranspPesoLiq]' Font='Arial, 8pt'/>
+    <DataBand Name='DivisaoV' Width='756.00' Height='72.00'>
+      <TextObject Name='txt_NomeTransp' Left='0.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_NomeTransp]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_modFrete' Left='252.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_modFrete]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_veicRNTC' Left='504.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_veicRNTC]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_veiPlaca' Left='0.00' Top='12.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_veiPlaca]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_veicUF' Left='252.00' Top='12.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_veicUF]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_Documento' Left='504.00' Top='12.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_Documento]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_TranspEnder' Left='0.00' Top='24.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_TranspEnder]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_TranspMun' Left='252.00' Top='24.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_TranspMun]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_TranspUF' Left='504.00' Top='24.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_TranspUF]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_TranspIE' Left='0.00' Top='36.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_TranspIE]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_TranspQtdVol' Left='252.00' Top='36.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_TranspQtdVol]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_TranspEsp' Left='504.00' Top='36.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_TranspEsp]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_TranspMarca' Left='0.00' Top='48.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_TranspMarca]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_TranspNumVol' Left='252.00' Top='48.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_TranspNumVol]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_TranpPesoBruto' Left='504.00' Top='48.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_TranpPesoBruto]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_TranspPesoLiq' Left='0.00' Top='60.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_TranspPesoLiq]' Font='Arial, 8pt'/>
     </DataBand>
     <DataBand Name='DivisaoVI' Width='756.00' Height='36.00'>
       <TableObject Name='Table1' Top='0.00' Width='756.00' Height='36.00'>
@@ -339,17 +339,17 @@ namespace FastReport
       </TableObject>
     </DataBand>
     <DataBand Name='DivisaoVII' Width='756.00' Height='12.00'>
-      <TextObject Name='txt_InfComplAdd' Top='0.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_InfComplAdd]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_InfComplAdd' Left='0.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_InfComplAdd]' Font='Arial, 8pt'/>
     </DataBand>
-    <PageFooterBand Name='PageFooter1' Width='756.00' Height='109.80'>
-      <TextObject Name='txt_IM' Top='0.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_IM]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_TotalISSQN' Top='12.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_TotalISSQN]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_BCISSQN' Top='24.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_BCISSQN]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrISSQN' Top='36.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_VlrISSQN]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_InfCompl' Top='48.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_InfCompl]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_MsgImpressao' Top='60.00' Width='756.00' Height='12.00' CanGrow='true' Text='[p_MsgImpressao]' Font='Arial, 8pt'/>
-      <PictureObject Name='imgRodape' Top='72.00' Width='56.7' Height='37.8'/>
-      <TextObject Name='lblMsgRodape' Top='109.80' Width='756.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+    <PageFooterBand Name='PageFooter1' Width='756.00' Height='61.80'>
+      <TextObject Name='txt_IM' Left='0.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_IM]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_TotalISSQN' Left='252.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_TotalISSQN]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_BCISSQN' Left='504.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_BCISSQN]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrISSQN' Left='0.00' Top='12.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_VlrISSQN]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_InfCompl' Left='252.00' Top='12.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_InfCompl]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_MsgImpressao' Left='504.00' Top='12.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_MsgImpressao]' Font='Arial, 8pt'/>
+      <PictureObject Name='imgRodape' Top='24.00' Width='56.7' Height='37.8'/>
+      <TextObject Name='lblMsgRodape' Left='0.00' Top='61.80' Width='252.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
     </PageFooterBand>
   </ReportPage>
 </Report>";

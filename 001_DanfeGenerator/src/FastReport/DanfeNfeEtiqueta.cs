@@ -63,48 +63,48 @@ namespace FastReport
     <Parameter Name='p_InfoCompl'/>
   </Dictionary>
   <ReportPage Name='NFeEtiqueta' PaperWidth='100' PaperHeight='150' LeftMargin='3' TopMargin='3' RightMargin='3' BottomMargin='3'>
-    <DataBand Name='DivisaoI' Width='355.32' Height='132.00'>
-      <TextObject Name='txt_TipoNF' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_TipoNF]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_NumNota' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_NumNota]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_Serie' Top='24.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_Serie]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_NatOp' Top='36.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_NatOp]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_DataEmissao' Top='48.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_DataEmissao]' Font='Arial, 7pt'/>
-      <BarcodeObject Name='bc_Barcode' Top='60.00' Width='355.32' Height='24.00' Text='[p_Barcode]' ShowText='true'/>
-      <TextObject Name='txt_ChaveAcesso' Top='84.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_ChaveAcesso]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_ProtAut' Top='96.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_ProtAut]' Font='Arial, 7pt'/>
-      <TextObject Name='lblVlrNFTitle' Top='108.00' Width='355.32' Height='12.00' CanGrow='true' Text='VALOR TOTAL DA NOTA' Font='Arial, 7pt'/>
-      <TextObject Name='lblVlrTotNF' Top='120.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_VlrTotalNota]' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoI' Width='355.32' Height='84.00'>
+      <TextObject Name='txt_TipoNF' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_TipoNF]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_NumNota' Left='177.66' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_NumNota]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_Serie' Left='0.00' Top='12.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_Serie]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_NatOp' Left='177.66' Top='12.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_NatOp]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_DataEmissao' Left='0.00' Top='24.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_DataEmissao]' Font='Arial, 7pt'/>
+      <BarcodeObject Name='bc_Barcode' Top='36.00' Width='355.32' Height='24.00' Text='[p_Barcode]' ShowText='true'/>
+      <TextObject Name='txt_ChaveAcesso' Left='0.00' Top='60.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_ChaveAcesso]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_ProtAut' Left='177.66' Top='60.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_ProtAut]' Font='Arial, 7pt'/>
+      <TextObject Name='lblVlrNFTitle' Left='0.00' Top='72.00' Width='177.66' Height='12.00' CanGrow='true' Text='VALOR TOTAL DA NOTA' Font='Arial, 7pt'/>
+      <TextObject Name='lblVlrTotNF' Left='177.66' Top='72.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_VlrTotalNota]' Font='Arial, 7pt'/>
     </DataBand>
-    <DataBand Name='DivisaoII' Width='355.32' Height='96.00'>
-      <TextObject Name='txt_NomeEmit' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_NomeEmit]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_CnpjEmit' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_CnpjEmit]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_IEEmit' Top='24.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_IEEmit]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_EnderEmit' Top='36.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_EnderEmit]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_BairroEmit' Top='48.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_BairroEmit]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_CepEmit' Top='60.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_CepEmit]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_UFEmit' Top='72.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_UFEmit]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_CidadeEmit' Top='84.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_CidadeEmit]' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoII' Width='355.32' Height='48.00'>
+      <TextObject Name='txt_NomeEmit' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_NomeEmit]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_CnpjEmit' Left='177.66' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_CnpjEmit]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_IEEmit' Left='0.00' Top='12.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_IEEmit]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_EnderEmit' Left='177.66' Top='12.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_EnderEmit]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_BairroEmit' Left='0.00' Top='24.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_BairroEmit]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_CepEmit' Left='177.66' Top='24.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_CepEmit]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_UFEmit' Left='0.00' Top='36.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_UFEmit]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_CidadeEmit' Left='177.66' Top='36.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_CidadeEmit]' Font='Arial, 7pt'/>
     </DataBand>
-    <DataBand Name='DivisaoIII' Width='355.32' Height='108.00'>
-      <TextObject Name='txt_NomeDest' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_NomeDest]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_CnpjDest' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_CnpjDest]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_EnderDest' Top='24.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_EnderDest]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_BairroDest' Top='36.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_BairroDest]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_CepDest' Top='48.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_CepDest]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_UFDest' Top='60.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_UFDest]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_CidadeDest' Top='72.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_CidadeDest]' Font='Arial, 7pt'/>
-      <TextObject Name='lblIEDest' Top='84.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_IEDest]' Font='Arial, 7pt'/>
-      <TextObject Name='lblIEDestTitle' Top='96.00' Width='355.32' Height='12.00' CanGrow='true' Text='IE' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoIII' Width='355.32' Height='60.00'>
+      <TextObject Name='txt_NomeDest' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_NomeDest]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_CnpjDest' Left='177.66' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_CnpjDest]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_EnderDest' Left='0.00' Top='12.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_EnderDest]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_BairroDest' Left='177.66' Top='12.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_BairroDest]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_CepDest' Left='0.00' Top='24.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_CepDest]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_UFDest' Left='177.66' Top='24.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_UFDest]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_CidadeDest' Left='0.00' Top='36.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_CidadeDest]' Font='Arial, 7pt'/>
+      <TextObject Name='lblIEDest' Left='177.66' Top='36.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_IEDest]' Font='Arial, 7pt'/>
+      <TextObject Name='lblIEDestTitle' Left='0.00' Top='48.00' Width='177.66' Height='12.00' CanGrow='true' Text='IE' Font='Arial, 7pt'/>
     </DataBand>
-    <DataBand Name='DivisaoIV' Width='355.32' Height='60.00'>
-      <TextObject Name='txt_TipoFrete' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_TipoFrete]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_QntVol' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_QntVol]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_Especie' Top='24.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_Especie]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_PesoBruto' Top='36.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_PesoBruto]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_PesoLiq' Top='48.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_PesoLiq]' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoIV' Width='355.32' Height='36.00'>
+      <TextObject Name='txt_TipoFrete' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_TipoFrete]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_QntVol' Left='177.66' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_QntVol]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_Especie' Left='0.00' Top='12.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_Especie]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_PesoBruto' Left='177.66' Top='12.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_PesoBruto]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_PesoLiq' Left='0.00' Top='24.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_PesoLiq]' Font='Arial, 7pt'/>
     </DataBand>
     <DataBand Name='DivisaoV' Width='355.32' Height='12.00'>
-      <TextObject Name='txt_InfoCompl' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_InfoCompl]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_InfoCompl' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_InfoCompl]' Font='Arial, 7pt'/>
     </DataBand>
   </ReportPage>
 </Report>";

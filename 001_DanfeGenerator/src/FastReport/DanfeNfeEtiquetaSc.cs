@@ -74,11 +74,11 @@ namespace FastReport
     <Parameter Name='p_vlrSubtotal'/>
   </Dictionary>
   <ReportPage Name='NFeEtiqueSC' PaperWidth='100' PaperHeight='150' LeftMargin='3' TopMargin='3' RightMargin='3' BottomMargin='3' UnlimitedHeight='true'>
-    <DataBand Name='ReportTitle' Width='355.32' Height='48.00'>
-      <TextObject Name='txt_emitNome' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_emitNome]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_emitCNPJ' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_emitCNPJ]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_emitIE' Top='24.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_emitIE]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_emitEndereco' Top='36.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_emitEndereco]' Font='Arial, 7pt'/>
+    <DataBand Name='ReportTitle' Width='355.32' Height='24.00'>
+      <TextObject Name='txt_emitNome' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_emitNome]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_emitCNPJ' Left='177.66' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_emitCNPJ]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_emitIE' Left='0.00' Top='12.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_emitIE]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_emitEndereco' Left='177.66' Top='12.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_emitEndereco]' Font='Arial, 7pt'/>
     </DataBand>
     <DataBand Name='DivisaoII' Width='355.32' Height='12.00'>
       <TableObject Name='Table1' Top='0.00' Width='355.32' Height='12.00'>
@@ -98,55 +98,55 @@ namespace FastReport
         </TableRow>
       </TableObject>
     </DataBand>
-    <DataBand Name='DivisaoIII' Width='355.32' Height='24.00'>
-      <TextObject Name='lblDescontoTitle' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='Desconto R$' Font='Arial, 7pt'/>
-      <TextObject Name='lblVlrDesconto' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_Desconto]' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoIII' Width='355.32' Height='12.00'>
+      <TextObject Name='lblDescontoTitle' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='Desconto R$' Font='Arial, 7pt'/>
+      <TextObject Name='lblVlrDesconto' Left='177.66' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_Desconto]' Font='Arial, 7pt'/>
     </DataBand>
     <DataBand Name='DivisaoIV' Width='355.32' Height='12.00'>
-      <TextObject Name='txt_vlrOutros' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_vlrOutros]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_vlrOutros' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_vlrOutros]' Font='Arial, 7pt'/>
     </DataBand>
     <DataBand Name='DivisaoV' Width='355.32' Height='12.00'>
-      <TextObject Name='txt_vlrFrete' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_vlrFrete]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_vlrFrete' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_vlrFrete]' Font='Arial, 7pt'/>
     </DataBand>
     <DataBand Name='DivisaoVI' Width='355.32' Height='12.00'>
-      <TextObject Name='txt_vNF' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_vNF]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_vNF' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_vNF]' Font='Arial, 7pt'/>
     </DataBand>
-    <DataBand Name='DivisaoVII' Width='355.32' Height='36.00'>
-      <TextObject Name='txt_tPag' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_tPag]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_vPag' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_vPag]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_Troco' Top='24.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_Troco]' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoVII' Width='355.32' Height='24.00'>
+      <TextObject Name='txt_tPag' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_tPag]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_vPag' Left='177.66' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_vPag]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_Troco' Left='0.00' Top='12.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_Troco]' Font='Arial, 7pt'/>
       <ChildBand Name='Child' Width='355.32' Height='2.00'>
       </ChildBand>
     </DataBand>
-    <DataBand Name='DivisaoIX' Width='355.32' Height='24.00'>
-      <TextObject Name='txt_urlAutorizacao' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_urlAutorizacao]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_chave' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_chave]' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoIX' Width='355.32' Height='12.00'>
+      <TextObject Name='txt_urlAutorizacao' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_urlAutorizacao]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_chave' Left='177.66' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_chave]' Font='Arial, 7pt'/>
     </DataBand>
     <DataBand Name='DivisaoX' Width='355.32' Height='12.00'>
-      <TextObject Name='txt_infoConsumidor' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_infoConsumidor]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_infoConsumidor' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_infoConsumidor]' Font='Arial, 7pt'/>
     </DataBand>
-    <DataBand Name='DivisaoXI' Width='355.32' Height='36.00'>
-      <TextObject Name='txt_nNF' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_nNF]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_nSerie' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_nSerie]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_dhEmi' Top='24.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_dhEmi]' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoXI' Width='355.32' Height='24.00'>
+      <TextObject Name='txt_nNF' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_nNF]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_nSerie' Left='177.66' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_nSerie]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_dhEmi' Left='0.00' Top='12.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_dhEmi]' Font='Arial, 7pt'/>
     </DataBand>
-    <DataBand Name='DivisaoXII' Width='355.32' Height='24.00'>
-      <TextObject Name='txt_nProtAut' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_nProtAut]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_dhRecbto' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_dhRecbto]' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoXII' Width='355.32' Height='12.00'>
+      <TextObject Name='txt_nProtAut' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_nProtAut]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_dhRecbto' Left='177.66' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_dhRecbto]' Font='Arial, 7pt'/>
     </DataBand>
-    <DataBand Name='DivisaoXIII' Width='355.32' Height='24.00'>
-      <TextObject Name='txt_tpNF' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_tpNF]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_tipoViaDocumento' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_tipoViaDocumento]' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoXIII' Width='355.32' Height='12.00'>
+      <TextObject Name='txt_tpNF' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_tpNF]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_tipoViaDocumento' Left='177.66' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_tipoViaDocumento]' Font='Arial, 7pt'/>
     </DataBand>
     <DataBand Name='DivisaoXIV' Width='355.32' Height='24.00'>
       <BarcodeObject Name='bc_Barcode' Top='0.00' Width='355.32' Height='24.00' Text='[p_Barcode]' ShowText='true'/>
     </DataBand>
-    <DataBand Name='DivisaoXV' Width='355.32' Height='24.00'>
-      <TextObject Name='txt_infAdicInfCpl' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_infAdicInfCpl]' Font='Arial, 7pt'/>
-      <TextObject Name='lblInfoTributos' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_infoTributos]' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoXV' Width='355.32' Height='12.00'>
+      <TextObject Name='txt_infAdicInfCpl' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_infAdicInfCpl]' Font='Arial, 7pt'/>
+      <TextObject Name='lblInfoTributos' Left='177.66' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_infoTributos]' Font='Arial, 7pt'/>
     </DataBand>
     <DataBand Name='DivisaoXVI' Width='355.32' Height='12.00'>
-      <TextObject Name='txt_vlrSubtotal' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_vlrSubtotal]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_vlrSubtotal' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_vlrSubtotal]' Font='Arial, 7pt'/>
     </DataBand>
   </ReportPage>
 </Report>";

@@ -126,82 +126,82 @@ namespace FastReport
     <Parameter Name='p_NomeTransp'/>
   </Dictionary>
   <ReportPage Name='NFePaisagem' PaperWidth='297' PaperHeight='210' LeftMargin='5' TopMargin='5' RightMargin='5' BottomMargin='5'>
-    <PageHeaderBand Name='Header' Width='1084.86' Height='192.00'>
-      <TextObject Name='txt_NomeEmit' Top='0.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_NomeEmit]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_EnderEmit' Top='12.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_EnderEmit]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_FoneEmit' Top='24.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_FoneEmit]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_TipoNF' Top='36.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_TipoNF]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_nNF' Top='48.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_nNF]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_SerieNF' Top='60.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_SerieNF]' Font='Arial, 8pt'/>
-      <BarcodeObject Name='bc_Barcode' Top='72.00' Width='1084.86' Height='24.00' Text='[p_Barcode]' ShowText='true'/>
-      <TextObject Name='txt_Chave' Top='96.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_Chave]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_NatOp' Top='108.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_NatOp]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_ProtAut' Top='120.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_ProtAut]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_IE' Top='132.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_IE]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_IETrib' Top='144.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_IETrib]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_CnpjEmit' Top='156.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_CnpjEmit]' Font='Arial, 8pt'/>
-      <TextObject Name='CtrDestName' Top='168.00' Width='1084.86' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='TxtDestName' Top='168.00' Width='1084.86' Height='12.00' CanGrow='true' Text='DESTINATÁRIO' Font='Arial, 8pt'/>
-      <TextObject Name='CtrVlDoc' Top='180.00' Width='1084.86' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='TxtValorNota' Top='180.00' Width='1084.86' Height='12.00' CanGrow='true' Text='VALOR TOTAL' Font='Arial, 8pt'/>
+    <PageHeaderBand Name='Header' Width='1084.86' Height='84.00'>
+      <TextObject Name='txt_NomeEmit' Left='0.00' Top='0.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_NomeEmit]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_EnderEmit' Left='271.21' Top='0.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_EnderEmit]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_FoneEmit' Left='542.43' Top='0.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_FoneEmit]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_TipoNF' Left='813.64' Top='0.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_TipoNF]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_nNF' Left='0.00' Top='12.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_nNF]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_SerieNF' Left='271.21' Top='12.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_SerieNF]' Font='Arial, 8pt'/>
+      <BarcodeObject Name='bc_Barcode' Top='24.00' Width='1084.86' Height='24.00' Text='[p_Barcode]' ShowText='true'/>
+      <TextObject Name='txt_Chave' Left='0.00' Top='48.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_Chave]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_NatOp' Left='271.21' Top='48.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_NatOp]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_ProtAut' Left='542.43' Top='48.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_ProtAut]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_IE' Left='813.64' Top='48.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_IE]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_IETrib' Left='0.00' Top='60.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_IETrib]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_CnpjEmit' Left='271.21' Top='60.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_CnpjEmit]' Font='Arial, 8pt'/>
+      <TextObject Name='CtrDestName' Left='542.43' Top='60.00' Width='271.21' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+      <TextObject Name='TxtDestName' Left='813.64' Top='60.00' Width='271.21' Height='12.00' CanGrow='true' Text='DESTINATÁRIO' Font='Arial, 8pt'/>
+      <TextObject Name='CtrVlDoc' Left='0.00' Top='72.00' Width='271.21' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+      <TextObject Name='TxtValorNota' Left='271.21' Top='72.00' Width='271.21' Height='12.00' CanGrow='true' Text='VALOR TOTAL' Font='Arial, 8pt'/>
     </PageHeaderBand>
-    <DataBand Name='DivisaoI' Width='1084.86' Height='708.00'>
-      <TextObject Name='txt_NomeDest' Top='0.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_NomeDest]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_CnpjDest' Top='12.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_CnpjDest]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_EnderDest' Top='24.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_EnderDest]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_BairroDest' Top='36.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_BairroDest]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_CepDest' Top='48.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_CepDest]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_MunicipioDest' Top='60.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_MunicipioDest]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_FoneDest' Top='72.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_FoneDest]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_UFDest' Top='84.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_UFDest]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_IEDest' Top='96.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_IEDest]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_DtEmis' Top='108.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_DtEmis]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_DtEntrSaid' Top='120.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_DtEntrSaid]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_HoraSaida' Top='132.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_HoraSaida]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_NomeTransp' Top='144.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_NomeTransp]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_TipoFrete' Top='156.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_TipoFrete]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_PlacaVeic' Top='168.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_PlacaVeic]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_UfVeiculo' Top='180.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_UfVeiculo]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_CodAntt' Top='192.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_CodAntt]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_EnderTransp' Top='204.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_EnderTransp]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_MunTransp' Top='216.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_MunTransp]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_UFTransp' Top='228.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_UFTransp]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_IETransp' Top='240.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_IETransp]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_CnpjTransp' Top='252.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_CnpjTransp]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_QtdTransp' Top='264.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_QtdTransp]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_EspecieTransp' Top='276.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_EspecieTransp]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_MarcaVeic' Top='288.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_MarcaVeic]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_PesoBruto' Top='300.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_PesoBruto]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_PesoLiq' Top='312.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_PesoLiq]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_NumVeic' Top='324.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_NumVeic]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_NumFatura' Top='336.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_NumFatura]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrFatura' Top='348.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_VlrFatura]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrDesconto' Top='360.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_VlrDesconto]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrLiquido' Top='372.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_VlrLiquido]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_NumDupl' Top='384.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_NumDupl]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_DtVencDupl' Top='396.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_DtVencDupl]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrDup' Top='408.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_VlrDup]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_NumDupl2' Top='420.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_NumDupl2]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_DtVencDupl2' Top='432.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_DtVencDupl2]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrDupl2' Top='444.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_VlrDupl2]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_NumDupl3' Top='456.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_NumDupl3]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_DtVencDupl3' Top='468.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_DtVencDupl3]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrDupl3' Top='480.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_VlrDupl3]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_NumDupl4' Top='492.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_NumDupl4]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_DtVencDupl4' Top='504.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_DtVencDupl4]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrDupl4' Top='516.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_VlrDupl4]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_BaseICMS' Top='528.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_BaseICMS]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrICMS' Top='540.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_VlrICMS]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_IcmsST' Top='552.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_IcmsST]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrIcmsSubs' Top='564.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_VlrIcmsSubs]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrTotProdImp' Top='576.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_VlrTotProdImp]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrFrete' Top='588.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_VlrFrete]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrSeguro' Top='600.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_VlrSeguro]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrDescImp' Top='612.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_VlrDescImp]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_OutrasDesp' Top='624.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_OutrasDesp]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrTotIPI' Top='636.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_VlrTotIPI]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrAproxTrib' Top='648.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_VlrAproxTrib]' Font='Arial, 8pt'/>
-      <TableObject Name='Table1' Top='660.00' Width='1084.86' Height='24.00'>
+    <DataBand Name='DivisaoI' Width='1084.86' Height='204.00'>
+      <TextObject Name='txt_NomeDest' Left='0.00' Top='0.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_NomeDest]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_CnpjDest' Left='271.21' Top='0.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_CnpjDest]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_EnderDest' Left='542.43' Top='0.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_EnderDest]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_BairroDest' Left='813.64' Top='0.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_BairroDest]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_CepDest' Left='0.00' Top='12.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_CepDest]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_MunicipioDest' Left='271.21' Top='12.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_MunicipioDest]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_FoneDest' Left='542.43' Top='12.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_FoneDest]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_UFDest' Left='813.64' Top='12.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_UFDest]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_IEDest' Left='0.00' Top='24.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_IEDest]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_DtEmis' Left='271.21' Top='24.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_DtEmis]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_DtEntrSaid' Left='542.43' Top='24.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_DtEntrSaid]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_HoraSaida' Left='813.64' Top='24.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_HoraSaida]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_NomeTransp' Left='0.00' Top='36.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_NomeTransp]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_TipoFrete' Left='271.21' Top='36.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_TipoFrete]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_PlacaVeic' Left='542.43' Top='36.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_PlacaVeic]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_UfVeiculo' Left='813.64' Top='36.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_UfVeiculo]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_CodAntt' Left='0.00' Top='48.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_CodAntt]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_EnderTransp' Left='271.21' Top='48.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_EnderTransp]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_MunTransp' Left='542.43' Top='48.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_MunTransp]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_UFTransp' Left='813.64' Top='48.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_UFTransp]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_IETransp' Left='0.00' Top='60.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_IETransp]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_CnpjTransp' Left='271.21' Top='60.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_CnpjTransp]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_QtdTransp' Left='542.43' Top='60.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_QtdTransp]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_EspecieTransp' Left='813.64' Top='60.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_EspecieTransp]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_MarcaVeic' Left='0.00' Top='72.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_MarcaVeic]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_PesoBruto' Left='271.21' Top='72.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_PesoBruto]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_PesoLiq' Left='542.43' Top='72.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_PesoLiq]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_NumVeic' Left='813.64' Top='72.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_NumVeic]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_BaseICMS' Left='0.00' Top='84.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_BaseICMS]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrICMS' Left='271.21' Top='84.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_VlrICMS]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_IcmsST' Left='542.43' Top='84.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_IcmsST]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrIcmsSubs' Left='813.64' Top='84.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_VlrIcmsSubs]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrTotProdImp' Left='0.00' Top='96.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_VlrTotProdImp]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrFrete' Left='271.21' Top='96.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_VlrFrete]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrSeguro' Left='542.43' Top='96.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_VlrSeguro]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrDescImp' Left='813.64' Top='96.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_VlrDescImp]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_OutrasDesp' Left='0.00' Top='108.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_OutrasDesp]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrTotIPI' Left='271.21' Top='108.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_VlrTotIPI]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrAproxTrib' Left='542.43' Top='108.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_VlrAproxTrib]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_NumFatura' Left='813.64' Top='108.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_NumFatura]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrFatura' Left='0.00' Top='120.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_VlrFatura]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrDesconto' Left='271.21' Top='120.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_VlrDesconto]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrLiquido' Left='542.43' Top='120.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_VlrLiquido]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_NumDupl' Left='813.64' Top='120.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_NumDupl]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_DtVencDupl' Left='0.00' Top='132.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_DtVencDupl]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrDup' Left='271.21' Top='132.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_VlrDup]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_NumDupl2' Left='542.43' Top='132.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_NumDupl2]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_DtVencDupl2' Left='813.64' Top='132.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_DtVencDupl2]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrDupl2' Left='0.00' Top='144.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_VlrDupl2]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_NumDupl3' Left='271.21' Top='144.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_NumDupl3]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_DtVencDupl3' Left='542.43' Top='144.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_DtVencDupl3]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrDupl3' Left='813.64' Top='144.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_VlrDupl3]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_NumDupl4' Left='0.00' Top='156.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_NumDupl4]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_DtVencDupl4' Left='271.21' Top='156.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_DtVencDupl4]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrDupl4' Left='542.43' Top='156.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_VlrDupl4]' Font='Arial, 8pt'/>
+      <TableObject Name='Table1' Top='168.00' Width='1084.86' Height='24.00'>
         <TableColumn Name='Table1Column1' Width='77.49'/>
         <TableColumn Name='Table1Column2' Width='77.49'/>
         <TableColumn Name='Table1Column3' Width='77.49'/>
@@ -249,20 +249,20 @@ namespace FastReport
           <TableCell Name='Table1Cell214' Text='[p_AliqIpiProd]' Font='Arial, 8pt'/>
         </TableRow>
       </TableObject>
-      <TextObject Name='nFat' Top='684.00' Width='1084.86' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='vOrig' Top='684.00' Width='1084.86' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='vDesc' Top='684.00' Width='1084.86' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='vLiq' Top='684.00' Width='1084.86' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
-      <TextObject Name='TxtVlrDestName' Top='684.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_NomeDest]' Font='Arial, 8pt'/>
-      <TextObject Name='TxtVlrTotalNota' Top='696.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_VlrTotalNota]' Font='Arial, 8pt'/>
+      <TextObject Name='nFat' Left='0.00' Top='192.00' Width='271.21' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+      <TextObject Name='vOrig' Left='271.21' Top='192.00' Width='271.21' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+      <TextObject Name='vDesc' Left='542.43' Top='192.00' Width='271.21' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+      <TextObject Name='vLiq' Left='813.64' Top='192.00' Width='271.21' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
+      <TextObject Name='TxtVlrDestName' Left='0.00' Top='192.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_NomeDest]' Font='Arial, 8pt'/>
+      <TextObject Name='TxtVlrTotalNota' Left='271.21' Top='192.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_VlrTotalNota]' Font='Arial, 8pt'/>
     </DataBand>
-    <DataBand Name='DataFooter1' Width='1084.86' Height='72.00'>
-      <TextObject Name='txt_ReservFisco' Top='0.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_ReservFisco]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrTotServ' Top='12.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_VlrTotServ]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_CalcIssqn' Top='24.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_CalcIssqn]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_VlrIssqn' Top='36.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_VlrIssqn]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_InscMun' Top='48.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_InscMun]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_InfoCompl' Top='60.00' Width='1084.86' Height='12.00' CanGrow='true' Text='[p_InfoCompl]' Font='Arial, 8pt'/>
+    <DataBand Name='DataFooter1' Width='1084.86' Height='24.00'>
+      <TextObject Name='txt_ReservFisco' Left='0.00' Top='0.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_ReservFisco]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrTotServ' Left='271.21' Top='0.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_VlrTotServ]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_CalcIssqn' Left='542.43' Top='0.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_CalcIssqn]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_VlrIssqn' Left='813.64' Top='0.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_VlrIssqn]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_InscMun' Left='0.00' Top='12.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_InscMun]' Font='Arial, 8pt'/>
+      <TextObject Name='txt_InfoCompl' Left='271.21' Top='12.00' Width='271.21' Height='12.00' CanGrow='true' Text='[p_InfoCompl]' Font='Arial, 8pt'/>
     </DataBand>
   </ReportPage>
 </Report>";

@@ -66,26 +66,26 @@ namespace FastReport
       <BarcodeObject Name='bc_Barcode' Top='0.00' Width='355.32' Height='24.00' Text='[p_Barcode]' ShowText='true'/>
     </DataBand>
     <DataBand Name='DivisaoII' Width='355.32' Height='12.00'>
-      <TextObject Name='txt_Chave' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_Chave]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_Chave' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_Chave]' Font='Arial, 7pt'/>
     </DataBand>
     <DataBand Name='DivisaoIII' Width='355.32' Height='12.00'>
-      <TextObject Name='txt_TipoEmis' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_TipoEmis]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_TipoEmis' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_TipoEmis]' Font='Arial, 7pt'/>
     </DataBand>
-    <DataBand Name='DivisaoIV' Width='355.32' Height='48.00'>
-      <TextObject Name='txt_NomeEmit' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_NomeEmit]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_EnderecoEmit' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_EnderecoEmit]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_CidadeUFEmit' Top='24.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_CidadeUFEmit]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_CNPJIEEmit' Top='36.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_CNPJIEEmit]' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoIV' Width='355.32' Height='24.00'>
+      <TextObject Name='txt_NomeEmit' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_NomeEmit]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_EnderecoEmit' Left='177.66' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_EnderecoEmit]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_CidadeUFEmit' Left='0.00' Top='12.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_CidadeUFEmit]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_CNPJIEEmit' Left='177.66' Top='12.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_CNPJIEEmit]' Font='Arial, 7pt'/>
     </DataBand>
-    <DataBand Name='DivisaoV' Width='355.32' Height='36.00'>
-      <TextObject Name='txt_TipoNF' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_TipoNF]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_NotaSerie' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_NotaSerie]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_DtEmi' Top='24.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_DtEmi]' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoV' Width='355.32' Height='24.00'>
+      <TextObject Name='txt_TipoNF' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_TipoNF]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_NotaSerie' Left='177.66' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_NotaSerie]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_DtEmi' Left='0.00' Top='12.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_DtEmi]' Font='Arial, 7pt'/>
     </DataBand>
-    <DataBand Name='DivisaoVI' Width='355.32' Height='36.00'>
-      <TextObject Name='txt_NomeDest' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_NomeDest]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_EnderecoDest' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_EnderecoDest]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_CNPJIEDest' Top='24.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_CNPJIEDest]' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoVI' Width='355.32' Height='24.00'>
+      <TextObject Name='txt_NomeDest' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_NomeDest]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_EnderecoDest' Left='177.66' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_EnderecoDest]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_CNPJIEDest' Left='0.00' Top='12.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_CNPJIEDest]' Font='Arial, 7pt'/>
     </DataBand>
     <DataBand Name='DivisaoVII' Width='355.32' Height='12.00'>
       <TableObject Name='Table1' Top='0.00' Width='355.32' Height='12.00'>
@@ -111,17 +111,17 @@ namespace FastReport
         </TableRow>
       </TableObject>
     </DataBand>
-    <DataBand Name='DivisaoIX' Width='355.32' Height='24.00'>
-      <TextObject Name='txt_QtdTotalItens' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_QtdTotalItens]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_vNF' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_vNF]' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoIX' Width='355.32' Height='12.00'>
+      <TextObject Name='txt_QtdTotalItens' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_QtdTotalItens]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_vNF' Left='177.66' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_vNF]' Font='Arial, 7pt'/>
     </DataBand>
-    <DataBand Name='DivisaoX' Width='355.32' Height='36.00'>
-      <TextObject Name='txt_nDup' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_nDup]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_DtVenc' Top='12.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_DtVenc]' Font='Arial, 7pt'/>
-      <TextObject Name='txt_vDup' Top='24.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_vDup]' Font='Arial, 7pt'/>
+    <DataBand Name='DivisaoX' Width='355.32' Height='24.00'>
+      <TextObject Name='txt_nDup' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_nDup]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_DtVenc' Left='177.66' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_DtVenc]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_vDup' Left='0.00' Top='12.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_vDup]' Font='Arial, 7pt'/>
     </DataBand>
     <PageFooterBand Name='PageFooter' Width='355.32' Height='12.00'>
-      <TextObject Name='txt_InfoComplementar' Top='0.00' Width='355.32' Height='12.00' CanGrow='true' Text='[p_InfoComplementar]' Font='Arial, 7pt'/>
+      <TextObject Name='txt_InfoComplementar' Left='0.00' Top='0.00' Width='177.66' Height='12.00' CanGrow='true' Text='[p_InfoComplementar]' Font='Arial, 7pt'/>
     </PageFooterBand>
   </ReportPage>
 </Report>";
