@@ -1,3 +1,5 @@
+using System.Drawing;
+using System.IO;
 using DanfeGenerator.FastReport;
 using DanfeGenerator.Models;
 using Xunit;
@@ -52,8 +54,7 @@ namespace Tests
         public void Prints_document_key_values(DanfeType type)
         {
             var text = PdfText(Print(type, Document(type)));
-            System.IO.File.WriteAllText("/tmp/danfe_" + type + ".txt", text);
-            System.IO.File.WriteAllBytes("/tmp/danfe_" + type + ".png", Print(type, Document(type), "PNG"));
+
             Assert.Contains(Issuer, text);
             Assert.Contains("35,25", text);
             Assert.Contains(Key(type), Compact(text));
@@ -62,6 +63,55 @@ namespace Tests
                 Assert.Contains(Item1, text);
                 Assert.Contains(Item2, text);
             }
+        }
+
+        [Fact]
+        public void Prints_png_of_the_receipt_width()
+        {
+            var png = Print(DanfeType.NFCeDanfe, NfeProc(nfce: true), "PNG");
+
+            using var image = new Bitmap(new MemoryStream(png));
+            // 80 mm at the export's 320 dpi.
+            Assert.Equal(1008, image.Width);
+            Assert.True(image.Height > image.Width);
+        }
+
+        [Fact]
+        public void Unknown_render_format_gives_no_bytes()
+        {
+            Assert.Empty(Print(DanfeType.NFCeDanfe, NfeProc(nfce: true), "IMAGE"));
+        }
+
+        [Fact]
+        public void Contingency_nfce_prints_consumer_and_establishment_copies()
+        {
+            var text = PdfText(Print(DanfeType.NFCeDanfe, NfeProc(nfce: true, tpEmis: "9"), tipo: (int)TipoEmissaoDanfe.NormalContingencia));
+
+            Assert.Contains("EMITIDA EM CONTINGÊNCIA", text);
+            Assert.Contains("Via Consumidor", text);
+            Assert.True(text.IndexOf("Via Consumidor") < text.IndexOf("Via Estabelecimento"));
+        }
+
+        [Fact]
+        public void Summary_nfce_leaves_the_items_out()
+        {
+            var text = PdfText(Print(DanfeType.NFCeDanfe, NfeProc(nfce: true), tipo: (int)TipoEmissaoDanfe.Resumido));
+
+            Assert.DoesNotContain(Item1, text);
+            Assert.Contains("35,25", text);
+        }
+
+        [Fact]
+        public void Cfe_text_print_lists_items_totals_and_key()
+        {
+            var lines = new DanfeGenerator.DanfeGenerator().GenerateDanfeText(Cfe()).Split(System.Environment.NewLine);
+
+            Assert.Equal(Issuer, lines[0].Trim());
+            Assert.Contains("1 001 " + Item1 + " 2.0000 UN X 15.50 (1.00) 31.00", lines);
+            Assert.Contains(lines, l => l.StartsWith("TOTAL R$") && l.EndsWith(" 35.25") && l.Length == 64);
+            Assert.Contains(lines, l => l.StartsWith("Dinheiro") && l.EndsWith(" 50.00"));
+            Assert.Contains("15/01/2024 - 10:30:00", lines.Select(l => l.Trim()));
+            Assert.Contains("3524  0112  3456", lines.Last(l => l.Length > 0));
         }
     }
 }
