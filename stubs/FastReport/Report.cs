@@ -19,7 +19,7 @@ using FastReport.Utils;
 
 namespace FastReport
 {
-    public class Report : Base, IDisposable
+    public class Report : Base
     {
         private static readonly Dictionary<string, Func<Base>> Types = new Dictionary<string, Func<Base>>
         {
@@ -167,8 +167,6 @@ namespace FastReport
         }
 
         public void Export(ExportBase export, Stream stream) => export.Export(this, stream);
-
-        public void Dispose() { }
 
         private void StartPage()
         {
