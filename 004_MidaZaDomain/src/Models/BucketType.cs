@@ -8,6 +8,11 @@ namespace MidaZa.Domain.Models
         StatusFinal = 1,
         Rejeicao = 2,
         EventoCancelamento = 3,
-        Evento = 4
+        Evento = 4,
+
+        Distribuicao = StatusFinal,
+        Rejection = Rejeicao,
+        Cancellation = EventoCancelamento,
+        Event = Evento
     }
 }

@@ -97,6 +97,12 @@ namespace MidaZa.Domain.Models
         ConsultaPendenciasContribuinte = 102,
 
         [SefazWsdlOperation("CancelarArquivo")]
-        CancelarArquivo = 103
+        CancelarArquivo = 103,
+
+        [SefazWsdlOperation("RecepcaoEvento")]
+        Cancel = EventosCancelamento,
+
+        [SefazWsdlOperation("Inutilizacao")]
+        Inutilizar = Inutilizacao
     }
 }

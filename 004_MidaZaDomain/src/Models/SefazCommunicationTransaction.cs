@@ -6,6 +6,8 @@ namespace MidaZa.Domain.Models
     public enum SefazCommunicationTransaction : int
     {
         Entrance = 0,
-        Failure = 1
+        Failure = 1,
+
+        Fail = Failure
     }
 }

@@ -25,6 +25,20 @@ namespace MidaZa.Domain.Models
         /// </summary>
         IBS,
         CBS,
-        IS
+        IS,
+
+        /// <summary>
+        /// Other spellings of the members above; ISTot and IBSCBSTot name the totals groups.
+        /// </summary>
+        CRED_SN = CREDSN,
+        ICMSSTFCP = ICMSFCPST,
+        ICMSUFDEST = ICMSUFDest,
+        ICMSFCPUFDEST = ICMSFCPUFDest,
+        PIS_ST = PISST,
+        COFINS_ST = COFINSST,
+        IBS_CBS_IBS = IBS,
+        IBS_CBS_CBS = CBS,
+        ISTot = 17,
+        IBSCBSTot = 18
     }
 }

@@ -8,6 +8,8 @@ namespace MidaZa.Domain.Models
         NormalSincrono = 1,
         NormalAssincrono = 2,
         Contingencia = 3,
-        Inutilizacao = 4
+        Inutilizacao = 4,
+
+        SEFAZ = NormalSincrono
     }
 }

@@ -10,6 +10,14 @@ namespace MidaZa.Domain.Models
         Client = 2,
         Uf = 3,
         Denied = 4,
-        DeniedTime = 5
+        DeniedTime = 5,
+
+        /// <summary>
+        /// ConsultaCadastro: no contingency applies; Manual: set for the issuer; Scan: set for
+        /// the state by the circuit breaker.
+        /// </summary>
+        ConsultaCadastro = None,
+        Manual = Emissor,
+        Scan = Uf
     }
 }

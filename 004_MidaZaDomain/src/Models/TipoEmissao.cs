@@ -7,6 +7,10 @@ namespace MidaZa.Domain.Models
     {
         None = 0,
         Normal = 1,
-        Contingencia = 9
+        Contingencia = 9,
+
+        SefazOnline = Normal,
+        WEBSERVICE = Normal,
+        ContingenciaOffLineNFCe = Contingencia
     }
 }

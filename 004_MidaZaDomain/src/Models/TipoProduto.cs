@@ -17,6 +17,8 @@ namespace MidaZa.Domain.Models
         /// </summary>
         GuardaNFe = 20,
         GuardaNFCe = 22,
-        GuardaCFe = 27
+        GuardaCFe = 27,
+
+        NFCE = NFCe
     }
 }

@@ -45,7 +45,7 @@ public abstract class TaxStrategy : ITaxStrategy
 
         var tokens = TokenizedExpression(bm);
 
-        var expr = new AsyncExpression(bm);
+        var expr = new Expression(bm);
 
         // Each identifier in the formula must match a public PaymentContext property,
         // case-insensitively; an unknown name aborts the whole calculation.

@@ -81,7 +81,7 @@ namespace MidaZa.Common.DataConsolidationPayload.DataConsolidationPayloadStrateg
                     Envio = DateTimeOffset.UtcNow.ToBrasilStateStandardTime(uf),
                     GrupoServico = (byte)wsSefaz.GrupoServico,
                     IdTpServico = (byte)wsSefaz.IdServicoTipo,
-                    StatusEmail = (byte)EmailStatus.AguardandoEnvio,
+                    StatusEmail = (byte)StatusEmailEnvio.AwaitingSend,
                     UF = uf.ToString(),
                     VersaoSchema = versaoSchema,
                 };

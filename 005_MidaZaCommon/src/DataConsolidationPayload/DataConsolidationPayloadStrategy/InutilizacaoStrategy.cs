@@ -70,7 +70,7 @@ namespace MidaZa.Common.DataConsolidationPayload.DataConsolidationPayloadStrateg
         protected override byte GetTipoAutorizacao(TipoEmissao tipoEmissao)
         {
             // Every voided number reports the same authorization type, whatever the emission type.
-            return (byte)FinalidadeInutilizadaEvento.Inutilizada;
+            return (byte)TipoAutorizacao.Inutilizacao;
         }
 
         protected override TipoEmissao GetTipoEmissao(IDataConsolidationContext context)

@@ -15,5 +15,7 @@ namespace MidaZa.Domain.Models.RequestPayload.Autorizacao
         public GrupoCBSTot GCBS { get; set; }
 
         public GrupoMonoTot GMono { get; set; }
+
+        public GrupoEstornoCredito GEstornoCred { get; set; }
     }
 }

@@ -20,5 +20,16 @@ namespace MidaZa.Domain.Models.RequestPayload.Autorizacao
         public GrupoTransferenciaCredito gTransfCred { get; set; }
 
         public GrupoCreditoPresumidoIBSZFM gCredPresIBSZFM { get; set; }
+
+        /// <summary>
+        /// Groups of the NT 2025.002 v1.30 layout; the v1.20 calculation clears them.
+        /// </summary>
+        public byte? IndDoacao { get; set; }
+
+        public GrupoAjusteCompetencia gAjusteCompet { get; set; }
+
+        public GrupoEstornoCredito gEstornoCred { get; set; }
+
+        public GrupoCreditoPresumidoOperacao gCredPresOper { get; set; }
     }
 }

@@ -1,0 +1,2 @@
+// Namespaces that files of this project import and that hold no type.
+namespace MidaZa.Domain.ExtensionMethods { }
