@@ -250,11 +250,13 @@ namespace Tests
             Assert.Equal(StatusCodes.Status200OK, (await CallAsync("b")).StatusCode);
         }
 
+        private static readonly XDocument XmlLote = XDocument.Parse($"<enviNFe versao=\"4.00\"><NFe><infNFe Id=\"NFe{Chave}\"><ide><tpAmb>2</tpAmb>" +
+            "<tpEmis>1</tpEmis><dhEmi>2024-05-10T10:00:00-03:00</dhEmi></ide></infNFe><Signature /></NFe></enviNFe>");
+
         [Fact]
         public async Task DataConsolidation_PicksTheStrategyOfTheStatus()
         {
-            var xmlLote = XDocument.Parse($"<enviNFe versao=\"4.00\"><NFe><infNFe Id=\"NFe{Chave}\"><ide><tpAmb>2</tpAmb><tpEmis>1</tpEmis>" +
-                "<dhEmi>2024-05-10T10:00:00-03:00</dhEmi></ide></infNFe><Signature /></NFe></enviNFe>");
+            var xmlLote = XmlLote;
             var resposta = XDocument.Parse("<retEnviNFe versao=\"4.00\"><cStat>104</cStat><protNFe><infProt><cStat>539</cStat>" +
                 "<xMotivo>Rejeicao: Duplicidade de NF-e</xMotivo></infProt></protNFe></retEnviNFe>");
             var context = new ConsolidationContext { Cnpj = Cnpj, NumeroNota = 123, StartProcessTime = DateTimeOffset.Now, Serie = "1", StatusNota = StatusNota.Rejeitado, XmlLote = xmlLote, XmlSefazResponse = resposta };
@@ -269,6 +271,27 @@ namespace Tests
             Assert.Empty(nota.NotaLotes);
             context.StatusNota = StatusNota.Recebida;
             await Assert.ThrowsAsync<InvalidOperationException>(() => handler.FillDadosNotaAsync(context, null, new MemoryCache()));
+        }
+
+        [Fact]
+        public async Task DataConsolidation_CancellationTakesTheStateFromTheEventId()
+        {
+            var cache = new MemoryCache();
+            var wsSefaz = new WsSefazConfig { Enviroment = SefazEnvironment.Homologacao, Produto = TipoProduto.NFCe, SefazActionType = SefazAction.EventosCancelamento, UF = "SP", Version = "1.00" };
+            await cache.SetAsync(CacheKeyNameBuilder.GenerateWsSefazKey(wsSefaz), new WsSefazCacheValue { GrupoServico = 4 });
+            var context = new ConsolidationContext
+            {
+                Action = SefazAction.EventosCancelamento, StatusNota = StatusNota.Cancelamento, StartProcessTime = DateTimeOffset.Now, XmlLote = XmlLote,
+                XmlLoteCancelamento = XDocument.Parse($"<envEvento versao=\"1.00\"><idLote>7</idLote><evento><infEvento Id=\"ID110111{Chave}01\"><chNFe>{Chave}</chNFe></infEvento></evento></envEvento>"),
+                XmlSefazResponseCancelamento = XDocument.Parse("<retEnvEvento><retEvento><infEvento><cStat>135</cStat><xMotivo>Evento registrado</xMotivo>" +
+                    "<nProt>135240000000002</nProt><dhRegEvento>2024-05-10T11:00:00-03:00</dhRegEvento></infEvento></retEvento></retEnvEvento>"),
+                XmlSefazResponse = XDocument.Parse("<retEnviNFe><protNFe><infProt><nProt>135240000000001</nProt><dhRecbto>2024-05-10T10:00:05-03:00</dhRecbto></infProt></protNFe></retEnviNFe>")
+            };
+
+            var nota = (Nfc)(await new DataConsolidationPayloadHandler().FillDadosNotaAsync(context, null, cache)).Nota;
+
+            Assert.Equal(("135", "135240000000002"), (nota.CodStatus, nota.ProtocoloCancela));
+            Assert.Equal(("SP", 4), (nota.NotaEventos.Single().UF, nota.NotaEventos.Single().GrupoServico));
         }
     }
 }

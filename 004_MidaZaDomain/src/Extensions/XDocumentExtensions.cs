@@ -9,8 +9,6 @@ namespace MidaZa.Domain.Extensions
     /// </summary>
     public static class XDocumentExtensions
     {
-        private const int ChaveLength = 44;
-
         public static XElement GetFirstElementByName(this XDocument document, string name) =>
             document?.Root?.GetFirstElementByName(name);
 
@@ -30,8 +28,9 @@ namespace MidaZa.Domain.Extensions
             element?.DescendantsAndSelf().Attributes().FirstOrDefault(a => a.Name.LocalName == name);
 
         /// <summary>
-        /// The access key held in the first Id attribute: "NFe" + key in a note, "ID" + event type
-        /// + key + sequence in an event.
+        /// The digits of the first Id attribute: the key of a note ("NFe" + key); in an event
+        /// ("ID" + event type + key + sequence) the state code is at 6, as the cancellation
+        /// consolidation reads it; in a voiding ("ID" + state + ...) at 0.
         /// </summary>
         public static string GetChaveNotaFromIdAttribute(this XDocument document) =>
             document?.Root?.GetChaveNotaFromIdAttribute();
@@ -41,8 +40,7 @@ namespace MidaZa.Domain.Extensions
             var id = element.GetFirstAttributeByName("Id")?.Value;
             if (id is null) return null;
 
-            var digits = Regex.Replace(id, "[^0-9]", string.Empty);
-            return digits.Length > ChaveLength ? digits.Substring(6, ChaveLength) : digits;
+            return Regex.Replace(id, "[^0-9]", string.Empty);
         }
 
         /// <summary>

@@ -97,12 +97,6 @@ namespace MidaZa.Domain.Models
         ConsultaPendenciasContribuinte = 102,
 
         [SefazWsdlOperation("CancelarArquivo")]
-        CancelarArquivo = 103,
-
-        [SefazWsdlOperation("RecepcaoEvento")]
-        Cancel = EventosCancelamento,
-
-        [SefazWsdlOperation("Inutilizacao")]
-        Inutilizar = Inutilizacao
+        CancelarArquivo = 103
     }
 }

@@ -43,25 +43,9 @@ namespace MidaZa.Domain.Models
         EvoValidacao = 99,
 
         /// <summary>
-        /// Other spellings used by the cloud libraries, with the values of the members above.
-        /// AutorizadaComRejeicao and CanceladaNFCe are statuses of their own: the storage bucket
-        /// map needs them apart from Autorizado and Cancelamento; CanceladaNFCe carries the code
-        /// of a registered cancellation event (135).
+        /// Statuses the storage bucket map keeps apart from Autorizado and Cancelamento;
+        /// CanceladaNFCe carries the code of a registered cancellation event (135).
         /// </summary>
-        Autorizada = Autorizado,
-        COM_PROTOCOLO = Autorizado,
-        Rejeitada = Rejeitado,
-        Cancelada = Cancelamento,
-        CANCELADA = Cancelamento,
-        Inutilizada = Inutilizado,
-        InutilizadaOuDenegda = Inutilizado,
-        Denegada = Denegado,
-        NEGADA_USO = Denegado,
-        INUTILIZACAO_REPROVADA = InutilizacaoReprovada,
-        CANCELAMENTO_REJEITADO = CancelamentoRejeitado,
-        CONTINGENCIA_FSDA = EnviarParaContingencia,
-        XmlCompleto = ProcessoIncompleto,
-        AnaliseValidacaoPendente = ProcessoIncompletoBelviTia,
         AutorizadaComRejeicao = 13,
         CanceladaNFCe = 135
     }

@@ -17,8 +17,6 @@ namespace MidaZa.Domain.Models
         /// </summary>
         GuardaNFe = 20,
         GuardaNFCe = 22,
-        GuardaCFe = 27,
-
-        NFCE = NFCe
+        GuardaCFe = 27
     }
 }

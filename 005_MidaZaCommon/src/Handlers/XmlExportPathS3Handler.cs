@@ -66,12 +66,12 @@ namespace MidaZa.Common.Handlers
         {
             return new Dictionary<StatusNota, BucketType>
             {
-                { StatusNota.Rejeitada, BucketType.Distribuicao },
-                { StatusNota.Denegada, BucketType.Cancellation },
-                { StatusNota.Cancelada, BucketType.Distribuicao },
+                { StatusNota.Rejeitado, BucketType.Distribuicao },
+                { StatusNota.Denegado, BucketType.Cancellation },
+                { StatusNota.Cancelamento, BucketType.Distribuicao },
                 { StatusNota.AutorizadaComRejeicao, BucketType.Distribuicao },
                 { StatusNota.CanceladaNFCe, BucketType.Distribuicao },
-                { StatusNota.Inutilizada, BucketType.Distribuicao }
+                { StatusNota.Inutilizado, BucketType.Distribuicao }
             };
         }
 
@@ -102,7 +102,7 @@ namespace MidaZa.Common.Handlers
         {
             // Passing Autorizada forces the key-based year and month, so events are filed under
             // the note's month and not the event's receipt date.
-            var (ano, mes) = GetMesAnoFromChaveAcesso(chaveAcesso, StatusNota.Autorizada, dataHoraRecebimento);
+            var (ano, mes) = GetMesAnoFromChaveAcesso(chaveAcesso, StatusNota.Autorizado, dataHoraRecebimento);
             // Event type number and sequence are added to the file name so several events for one
             // note do not overwrite each other, e.g. "key-110111-1".
             var fileName = $"{chaveAcesso}-{(int)tipoEvento}-{sequencia}";

@@ -13,7 +13,7 @@ namespace MidaZa.Common.DataConsolidationPayload.DataConsolidationPayloadStrateg
     /// <summary>
     /// Representa a estratégia de preenchimento de informações para retorno de autorização
     /// </summary>
-    [StatusNotaStrategyId(StatusNota.Autorizada)]
+    [StatusNotaStrategyId(StatusNota.Autorizado)]
     public class AutorizacaoStrategy : BaseStrategy
     {
         /// <summary>

@@ -12,7 +12,7 @@ namespace MidaZa.Common.DataConsolidationPayload.DataConsolidationPayloadStrateg
     /// Handles a cancellation the tax authority rejected, so the invoice keeps its authorized state
     /// and the record reports it as still protocolled.
     /// </summary>
-    [StatusNotaStrategyId(StatusNota.CANCELAMENTO_REJEITADO)]
+    [StatusNotaStrategyId(StatusNota.CancelamentoRejeitado)]
     public class CancelamentoRejeicaoStrategy : BaseStrategy
     {
         protected override async Task<DadosNota> ApplyStrategyAsync(IDataConsolidationContext context, string xmlDistribuicao, ICache cache)
@@ -46,7 +46,7 @@ namespace MidaZa.Common.DataConsolidationPayload.DataConsolidationPayloadStrateg
         /// A rejected cancellation leaves the invoice as authorized, so the current status is
         /// COM_PROTOCOLO rather than the strategy's own status.
         /// </summary>
-        protected override StatusNota GetCurrentStatusNota(IDataConsolidationContext context) => StatusNota.COM_PROTOCOLO;
+        protected override StatusNota GetCurrentStatusNota(IDataConsolidationContext context) => StatusNota.Autorizado;
         protected override string GetSefazResponseTag() => "retEvento";
         protected override System.Xml.Linq.XDocument GetXmlLote(IDataConsolidationContext context) => context.XmlLoteCancelamento;
         /// <summary>

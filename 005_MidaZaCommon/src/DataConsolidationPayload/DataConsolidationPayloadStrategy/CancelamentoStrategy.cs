@@ -11,7 +11,7 @@ using System.Xml.Linq;
 
 namespace MidaZa.Common.DataConsolidationPayload.DataConsolidationPayloadStrategy
 {
-    [StatusNotaStrategyId(StatusNota.CANCELADA)]
+    [StatusNotaStrategyId(StatusNota.Cancelamento)]
     public class CancelamentoStrategy : BaseStrategy
     {
         /// <summary>
@@ -54,7 +54,7 @@ namespace MidaZa.Common.DataConsolidationPayload.DataConsolidationPayloadStrateg
             var wsSefazConfig = new WsSefazConfig
             {
                 Enviroment = enviroment,
-                Produto = TipoProduto.NFCE,
+                Produto = TipoProduto.NFCe,
                 SefazActionType = context.Action,
                 UF = uf,
                 Version = versaoSchema

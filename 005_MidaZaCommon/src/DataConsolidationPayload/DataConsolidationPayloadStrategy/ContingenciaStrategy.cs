@@ -15,7 +15,7 @@ namespace MidaZa.Common.DataConsolidationPayload.DataConsolidationPayloadStrateg
     /// Records an invoice issued offline, before any authority reply exists, so status code and
     /// message are fixed values.
     /// </summary>
-    [StatusNotaStrategyId(StatusNota.CONTINGENCIA_FSDA)]
+    [StatusNotaStrategyId(StatusNota.EnviarParaContingencia)]
     public class ContingenciaStrategy : BaseStrategy
     {
         /// <summary>

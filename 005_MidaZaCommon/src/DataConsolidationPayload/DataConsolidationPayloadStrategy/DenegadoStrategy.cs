@@ -13,7 +13,7 @@ namespace MidaZa.Common.DataConsolidationPayload.DataConsolidationPayloadStrateg
     /// Handles an invoice the authority refused for use, keeping any offline-issue date and reason
     /// from the lot alongside the refusal.
     /// </summary>
-    [StatusNotaStrategyId(StatusNota.NEGADA_USO)]
+    [StatusNotaStrategyId(StatusNota.Denegado)]
     public class DenegadoStrategy : BaseStrategy
     {
         protected override async Task<DadosNota> ApplyStrategyAsync(IDataConsolidationContext context, string xmlDistribuicao, ICache cache)

@@ -10,7 +10,7 @@ using System.Xml.Linq;
 
 namespace MidaZa.Common.DataConsolidationPayload.DataConsolidationPayloadStrategy
 {
-    [StatusNotaStrategyId(StatusNota.INUTILIZACAO_REPROVADA)]
+    [StatusNotaStrategyId(StatusNota.InutilizacaoReprovada)]
     public class InutilizacaoReprovadaStrategy : BaseStrategy
     {
         protected override async Task<DadosNota> ApplyStrategyAsync(IDataConsolidationContext context, string xmlDistribuicao, ICache cache)

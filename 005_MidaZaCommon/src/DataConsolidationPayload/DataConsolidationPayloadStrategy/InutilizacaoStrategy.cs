@@ -10,7 +10,7 @@ using MidaZa.Domain.Models.Queue.DataConsolidationPayload;
 
 namespace MidaZa.Common.DataConsolidationPayload.DataConsolidationPayloadStrategy
 {
-    [StatusNotaStrategyId(StatusNota.InutilizadaOuDenegda)]
+    [StatusNotaStrategyId(StatusNota.Inutilizado)]
     public class InutilizacaoStrategy : BaseStrategy
     {
         /// <summary>

@@ -12,8 +12,8 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace MidaZa.Common.DataConsolidationPayload.DataConsolidationPayloadStrategy
 {
-    [StatusNotaStrategyId(StatusNota.XmlCompleto)]
-    [StatusNotaStrategyId(StatusNota.AnaliseValidacaoPendente)]
+    [StatusNotaStrategyId(StatusNota.ProcessoIncompleto)]
+    [StatusNotaStrategyId(StatusNota.ProcessoIncompletoBelviTia)]
     public class ProcessoIncompletoStrategy : BaseStrategy
     {
         /// <summary>
@@ -47,8 +47,8 @@ namespace MidaZa.Common.DataConsolidationPayload.DataConsolidationPayloadStrateg
         {
             Dictionary<SefazAction, string> elementsAction = new Dictionary<SefazAction, string>()
             {
-                { SefazAction.Cancel, "envEvento" },
-                { SefazAction.Inutilizar, "inutNFe" },
+                { SefazAction.EventosCancelamento, "envEvento" },
+                { SefazAction.Inutilizacao, "inutNFe" },
             };
 
             return elementsAction;
@@ -70,7 +70,7 @@ namespace MidaZa.Common.DataConsolidationPayload.DataConsolidationPayloadStrateg
 
             // A cancellation is signed inside its own batch, so it is looked up there and not in
             // the invoice batch.
-            if (context.Action.Equals(SefazAction.Cancel))
+            if (context.Action.Equals(SefazAction.EventosCancelamento))
             {
                 return GetXmlLote(context.XmlLoteCancelamento, context.Nota?.XmlLote, elementToSearch);
             }

@@ -10,7 +10,7 @@ using MidaZa.Domain.Models.Queue.DataConsolidationPayload;
 
 namespace MidaZa.Common.DataConsolidationPayload.DataConsolidationPayloadStrategy
 {
-    [StatusNotaStrategyId(StatusNota.Rejeitada)]
+    [StatusNotaStrategyId(StatusNota.Rejeitado)]
     public class RejeicaoStrategy : BaseStrategy
     {
         protected override async Task<DadosNota> ApplyStrategyAsync(IDataConsolidationContext context, string xmlDistribuicao, ICache cache)
