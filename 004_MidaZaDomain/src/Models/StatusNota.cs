@@ -56,6 +56,13 @@ namespace MidaZa.Domain.Models
         CancelamentoCfeEventoEnviado = 66,
         EmissaoContingencia = 67,
         Inutilizacao = 68,
-        ErroValidacaoEsquema = 69
+        ErroValidacaoEsquema = 69,
+
+        /// <summary>
+        /// Statuses the storage bucket map keeps apart from Autorizado and Cancelamento;
+        /// CanceladaNFCe carries the code of a registered cancellation event (135).
+        /// </summary>
+        AutorizadaComRejeicao = 13,
+        CanceladaNFCe = 135
     }
 }

@@ -10,7 +10,7 @@ using MidaZa.Domain.Models.Queue.DataConsolidationPayload;
 
 namespace MidaZa.Common.DataConsolidationPayload.DataConsolidationPayloadStrategy
 {
-    [StatusNotaStrategyId(StatusNota.InutilizadaOuDenegda)]
+    [StatusNotaStrategyId(StatusNota.Inutilizado)]
     public class InutilizacaoStrategy : BaseStrategy
     {
         /// <summary>
@@ -70,7 +70,7 @@ namespace MidaZa.Common.DataConsolidationPayload.DataConsolidationPayloadStrateg
         protected override byte GetTipoAutorizacao(TipoEmissao tipoEmissao)
         {
             // Every voided number reports the same authorization type, whatever the emission type.
-            return (byte)FinalidadeInutilizadaEvento.Inutilizada;
+            return (byte)TipoAutorizacao.Inutilizacao;
         }
 
         protected override TipoEmissao GetTipoEmissao(IDataConsolidationContext context)
