@@ -19,15 +19,19 @@ namespace MidaZa.Domain.Models
         GuardaNFCe = 22,
         GuardaCFe = 27,
         /// <summary>
-        /// Spellings of the client: the monitor's contingency list is the NFC-e's, its storage
-        /// count the NFC-e storage's, and the SAT sale is the CF-e.
+        /// Other spellings of the products above. The client's monitor lists the NFC-e's
+        /// contingency (Monitoria) and counts the NFC-e storage (TvCorporativa); its SAT sale is the
+        /// CF-e.
         /// </summary>
-        Nfe = 1,
-        NFC = 2,
-        NFCE = 2,
-        Monitoria = 2,
-        CFE = 7,
-        SAT = 7,
-        TvCorporativa = 22
+        NFE = NFe,
+        Nfe = NFe,
+        NFCE = NFCe,
+        CFE_SAT = CFe,
+        SATSefaz = CFe,
+        NFC = NFCe,
+        Monitoria = NFCe,
+        CFE = CFe,
+        SAT = CFe,
+        TvCorporativa = GuardaNFCe
     }
 }
