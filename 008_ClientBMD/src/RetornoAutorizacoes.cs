@@ -35,7 +35,7 @@ namespace Client.BMD
 
         public string URL_Autorizacao { get; set; }
 
-        public string CodStatus { get; set; }
+        public string CodStatus { get; set; } = "";
 
         public DateTime? ConsultaExterna { get; set; }
 

@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using Client.BLL.Produtos;
+using Client.BMD;
+using Client.BMD.Context;
+using Client.Common.Helpers;
+using Client.Common.Logs;
+using Client.Common.Models;
+using Client.DAL;
+using Client.DAL.SettingsDomain;
+using Client.Tools.IO;
+using DanfeGenerator.FastReport;
+using MidaZa.Domain.Models;
+using MidaZa.Domain.Models.Config;
+using MidaZa.Domain.Models.RequestPayload.Autorizacao;
+using MidaZa.Domain.Models.RequestPayload.Cancelamento;
+using MidaZa.Domain.Models.RequestPayload.Consulta;
+using MidaZa.Domain.Models.RequestPayload.Inutilizacao;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The client's products on a SQLite database of their own, talking to a small HTTP responder
+    /// that answers the cloud routes the operations call.
+    /// </summary>
+    [Collection("ClientDatabase")]
+    public class ClientBllTests : IDisposable
+    {
+        private const string Cnpj = "11222333000181";
+        private readonly ClientCoreDBContext _db;
+        private readonly LoggerAdapter _logger;
+        private readonly Nuvem _nuvem = new();
+
+        public ClientBllTests()
+        {
+            var pasta = Path.Combine(Path.GetTempPath(), "clientbll-" + Guid.NewGuid().ToString("N"));
+            AppDirectories.DataBase = Path.Combine(pasta, "DataBase");
+            AppDirectories.Log = Path.Combine(pasta, "Log");
+            _logger = new LoggerAdapter(AppDirectories.Log);
+            _db = new ClientCoreDBContext();
+            var database = new DatabaseSqlite(_db);
+            if (!database.VerificaSeExisteBancoDeDados()) database.GerarDataBase();
+
+            var headers = Enumerable.Range(0, 5).Select(i => new Dictionary<string, string> { ["H" + i] = "v" + i });
+            new ComunicacoesDal(_db).Save(new Comunicacoes { URL = _nuvem.Url, ordem = 1, token_autenticacao = JsonSerializerHelper.Serialize(headers) });
+            var autenticacao = new AutenticacaoDal(_db).Get();
+            (autenticacao.UserName, autenticacao.Password) = ("pdv", "senha");
+            new AutenticacaoDal(_db).Update(autenticacao);
+            var config = new ConfiguracoesDal(_db).GetConfiguracoes();
+            config.IntegradorInput = Directory.CreateDirectory(Path.Combine(pasta, "Input")).FullName;
+            config.IntegradorOutput = Directory.CreateDirectory(Path.Combine(pasta, "Output")).FullName;
+            new ConfiguracoesDal(_db).Update(config);
+            Emissor(e => { });
+        }
+
+        public void Dispose()
+        {
+            _nuvem.Dispose();
+            _db.Dispose();
+        }
+
+        private void Emissor(Action<DadosEmissor> ajuste)
+        {
+            var dados = new DadosEmissor
+            {
+                CnpjCpf = Cnpj, UF = "SP", Ambiente = 2, Dias_Retroacao_Emissao_NFe = 5, Estado_Utiliza_CFe_SAT = 0,
+                Emissor_Situacao_ProdutosList = new() { new() { Produto = 1, Ativo = 1 }, new() { Produto = 2, Ativo = 1 } }
+            };
+            ajuste(dados);
+            var emit = new EmitDal(_db).GetAll().FirstOrDefault() ?? new Emit { CNPJ = Cnpj };
+            emit.dadosEmissor = dados.Serialize();
+            if (emit.Id_emit == 0) new EmitDal(_db).Save(emit); else new EmitDal(_db).Update(emit);
+        }
+
+        private Contexto NFCe() => new(new NFCe(_db, _logger, new HttpClientEvo("app")));
+
+        private static DadosXml Nota(string modelo, DateTime emissao) => new()
+        {
+            Xml = $"<NFe><infNFe Id=\"NFe35240111222333000181{modelo}0010000000101000000108\" versao=\"4.00\"><ide><mod>{modelo}</mod>" +
+                  $"<serie>1</serie><nNF>10</nNF><dhEmi>{emissao:yyyy-MM-ddTHH:mm:sszzz}</dhEmi><tpEmis>1</tpEmis><tpAmb>2</tpAmb>" +
+                  $"</ide><emit><CNPJ>{Cnpj}</CNPJ></emit></infNFe></NFe>"
+        };
+
+        [Fact]
+        public void Autoriza_RecusaEmissorInativoEProdutoNaoHabilitado()
+        {
+            Emissor(e => { e.Inativo = 1; e.MotivoInativacao = "Emissor bloqueado"; });
+            var inativo = NFCe().Autoriza(Nota("65", DateTime.Now));
+            Assert.Equal(("M0002", "Emissor bloqueado"), (inativo.cStat, inativo.xMotivo));
+
+            Emissor(e => e.Emissor_Situacao_ProdutosList.RemoveAll(p => p.Produto == 2));
+            Assert.Equal("M0010", NFCe().Autoriza(Nota("65", DateTime.Now)).cStat);
+
+            Emissor(e => e.Emissor_Situacao_ProdutosList[1].Ativo = 0);
+            Assert.Equal("M0011", NFCe().Autoriza(Nota("65", DateTime.Now)).cStat);
+            Assert.Empty(_nuvem.Pedidos);
+        }
+
+        [Fact]
+        public void Autoriza_NFeRecusaEmissaoAlemDosDiasDeRetroacao()
+        {
+            var nfe = new Contexto(new NFe(_db, _logger, new DanfeGeneratorFactory(), new HttpClientEvo("app")));
+            var retorno = nfe.Autoriza(Nota("55", DateTime.Today.AddDays(-6)));
+
+            Assert.Equal(new Erros().RetornaCodErro(CodigosErro.EMIT_NAOHABILITADO_DATA_RETRO), retorno.cStat);
+            Assert.Contains(DateTime.Today.AddDays(-6).ToString("dd/MM/yyyy"), retorno.xMotivo);
+        }
+
+        [Fact]
+        public void NFCe_CancelaConsultaEInutilizaPelaNuvem()
+        {
+            _nuvem.Respostas["api/NFCWebApi/ConsultaNFCeNumero"] = "{\"cStat\":\"100\",\"xMotivo\":\"Autorizado\"}";
+            _nuvem.Respostas["api/MIDWebApi/RecebeNotasProcessoIncompleto"] = "{\"cStat\":\"135\",\"xMotivo\":\"Evento registrado\"}";
+            var chave = "35240111222333000181650010000000101000000108";
+
+            var consulta = NFCe().Consulta(new DadosConsulta { Cnpj = Cnpj, NNF = 10, Serie = 1 }, true, true);
+            Assert.Equal("100", consulta.cStat);
+
+            var cancela = NFCe().Cancela(new DadosCancelamento { ChNFe = chave, XJust = "Cancelamento de teste" });
+            Assert.Equal("135", cancela.cStat);
+            var enviado = JsonSerializerHelper.Deserialize<Dictionary<string, object>>(_nuvem.Pedidos.Last().Corpo);
+            Assert.Equal((10L, 10L, "Cancelamento de teste"), ((long)enviado["nNF"], (long)enviado["nNF_Fim"], (string)enviado["XJust"]));
+            Assert.Equal((int)SituacaoNota.Cancelada, new RetornoAutorizacoesDal(_db).GetQuery().Single().situacao);
+
+            _nuvem.Respostas["api/MIDWebApi/RecebeNotasProcessoIncompleto"] = "{\"cStat\":\"102\",\"xMotivo\":\"Inutilizado\"}";
+            var inutiliza = NFCe().Inutiliza(new DadosInutilizacao { Cnpj = Cnpj, Serie = 1, NNfIni = 11, NNfFin = 11, XJust = "Numeracao pulada" });
+            Assert.Equal("102", inutiliza.cStat);
+            Assert.Equal((int)SituacaoNota.Inutilizada, new RetornoAutorizacoesDal(_db).GetQuery().Single(r => r.numeroNota == 11).situacao);
+        }
+
+        [Fact]
+        public void NFCe_CancelaRecusaNotaQueOClientNaoTem()
+        {
+            var retorno = NFCe().Cancela(new DadosCancelamento { ChNFe = "35240111222333000181650010000000991000000995", XJust = "Cancelamento de teste" });
+
+            Assert.Equal(new Erros().RetornaCodErro(CodigosErro.NAO_ENCONTRADO_REGISTRO), retorno.cStat);
+            Assert.Empty(_nuvem.Pedidos);
+        }
+
+        /// <summary>
+        /// Answers each route with the JSON given for it and keeps what it received.
+        /// </summary>
+        private sealed class Nuvem : IDisposable
+        {
+            private readonly HttpListener _listener = new();
+
+            public Nuvem()
+            {
+                var porta = new TcpListener(IPAddress.Loopback, 0);
+                porta.Start();
+                Url = $"http://127.0.0.1:{((IPEndPoint)porta.LocalEndpoint).Port}/";
+                porta.Stop();
+                _listener.Prefixes.Add(Url);
+                _listener.Start();
+                Task.Run(Atende);
+            }
+
+            public string Url { get; }
+
+            public Dictionary<string, string> Respostas { get; } = new();
+
+            public List<(string Rota, string Corpo)> Pedidos { get; } = new();
+
+            private async Task Atende()
+            {
+                while (_listener.IsListening)
+                {
+                    var contexto = await _listener.GetContextAsync();
+                    var rota = contexto.Request.Url!.AbsolutePath.TrimStart('/');
+                    var corpo = new StreamReader(contexto.Request.InputStream).ReadToEnd();
+                    Pedidos.Add((rota, WebUtility.UrlDecode(corpo)));
+                    var resposta = Encoding.UTF8.GetBytes(Respostas.TryGetValue(rota, out var json) ? json : "");
+                    contexto.Response.StatusCode = json == null ? 404 : 200;
+                    await contexto.Response.OutputStream.WriteAsync(resposta);
+                    contexto.Response.Close();
+                }
+            }
+
+            public void Dispose() => _listener.Close();
+        }
+    }
+    public class ClientCommonTests
+    {
+        [Fact]
+        public void Erros_RetornaErroComCodigoEComplemento()
+        {
+            var retorno = new Erros().RetornaErro(CodigosErro.C0013, "chNFe");
+            Assert.Equal(("C0013", "Campo chNFe não informado."), (retorno.cStat, retorno.xMotivo));
+            retorno = new Erros().RetornaErro(CodigosErro.ERRO_COMUNICACAO, "sem resposta");
+            Assert.Equal(("MC042", "Falha de comunicação com o SAT. sem resposta"), (retorno.cStat, retorno.xMotivo));
+        }
+    }
+}
