@@ -29,15 +29,21 @@ namespace Client.BLL.Common
         }
 
         /// <summary>
-        /// nfeProc of the note with the authority's answer (protNFe); a cancellation answer given
-        /// goes after it. The note is taken from the document as it comes, bare or already in an
-        /// nfeProc.
+        /// nfeProc of the note (NFe, bare or already in an nfeProc) with the authority's protocol:
+        /// the protNFe of the answer given, else the one the document holds. A cancellation answer
+        /// given last goes after the protocol.
         /// </summary>
-        public static string TransformarXmlDistribuicaoAutorizacaoECancelamento(string xml, string protocolo, string versao,
+        public static string TransformarXmlDistribuicaoAutorizacaoECancelamento(string xml, string retorno, string versao,
             string retornoCancelamento = null)
         {
-            return $"<nfeProc versao=\"{versao}\" xmlns=\"{NamespaceNFe}\">" + ElementoCompleto(xml, "NFe") +
-                   ElementoCompleto(protocolo, "protNFe") + (retornoCancelamento ?? "") + "</nfeProc>";
+            var protocolo = UtilTransformadores.GetConteudoTag(retorno, "protNFe");
+            if (string.IsNullOrEmpty(protocolo))
+            {
+                protocolo = UtilTransformadores.GetConteudoTag(xml, "protNFe");
+            }
+
+            return $"<nfeProc versao=\"{versao}\" xmlns=\"{NamespaceNFe}\">" + UtilTransformadores.GetConteudoTag(xml, "NFe") +
+                   protocolo + (retornoCancelamento ?? "") + "</nfeProc>";
         }
 
         /// <summary>
@@ -45,16 +51,10 @@ namespace Client.BLL.Common
         /// </summary>
         public static string TransformarXmlDistribuicaoEvento(string xmlEvento, string retornoEvento)
         {
-            var evento = ElementoCompleto(xmlEvento, "evento");
+            var evento = UtilTransformadores.GetConteudoTag(xmlEvento, "evento");
             var versao = UtilTransformadores.GetConteudoAtributo(evento, "versao");
             return $"<procEventoNFe versao=\"{versao}\" xmlns=\"{NamespaceNFe}\">" + evento +
-                   ElementoCompleto(retornoEvento, "retEvento") + "</procEventoNFe>";
-        }
-
-        private static string ElementoCompleto(string xml, string tag)
-        {
-            var conteudo = UtilTransformadores.GetConteudoTag(xml, tag);
-            return conteudo.StartsWith("<" + tag) ? conteudo : $"<{tag}>{conteudo}</{tag}>";
+                   UtilTransformadores.GetConteudoTag(retornoEvento, "retEvento") + "</procEventoNFe>";
         }
 
         private static int DigitoVerificador(string chave)

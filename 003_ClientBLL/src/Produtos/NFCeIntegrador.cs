@@ -515,7 +515,7 @@ namespace Client.BLL.Produtos
                         // The authorization document and the cancellation return are merged into
                         // one distribution XML, using the version attribute read from the
                         // authorization document.
-                        string xmlDistribuicao = XmlSefaz.TransformarXmlDistribuicaoAutorizacaoECancelamento(sXmlDistribuido, xmlCancelamento, UtilTransformadores.GetConteudoTag(sXmlDistribuido, "versao"), null);
+                        string xmlDistribuicao = XmlSefaz.TransformarXmlDistribuicaoAutorizacaoECancelamento(sXmlDistribuido, xmlCancelamento, UtilTransformadores.GetConteudoAtributoRecursivo(sXmlDistribuido, "versao"), null);
                         string xmlEvento = XmlSefaz.TransformarXmlDistribuicaoEvento(notaCancelada.xmlEnvio.DecodeToZIP(), xmlCancelamento);
 
                         // Whether the record existed is captured before the null branch below
