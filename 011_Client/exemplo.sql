@@ -10,8 +10,8 @@ VALUES ('http://127.0.0.1:5080/', 0, 1, 1, 0);
 INSERT INTO emissorPrincipal (Id_emissorPrincipal, CNPJ, Indica_Acesso_Servidor) VALUES (1, '11222333000181', 1);
 
 INSERT INTO emit (CNPJ, xNome, xFant, UF, Id_emissorPrincipal, Indica_Usuario_Autenticacao, Lx_Tipo_Filial,
-                  Indica_Emissor, Permite_Contingencia, dadosEmissor)
-VALUES ('11222333000181', 'LOJA EXEMPLO LTDA', 'LOJA EXEMPLO', 'SP', 1, 1, 0, 1, 1,
+                  Indica_Emissor, Permite_Contingencia, ChaveAcessoValidador, dadosEmissor)
+VALUES ('11222333000181', 'LOJA EXEMPLO LTDA', 'LOJA EXEMPLO', 'SP', 1, 1, 0, 1, 1, '25CFE38D-3B92-46C0-91CA-CFF751A82D3D',
 '{"CnpjCpf":"11222333000181","RazaoSocial":"LOJA EXEMPLO LTDA","InscrEstadual":"111111111111","CRT":3,
 "Logradouro":"RUA DAS FLORES","Numero":"100","Bairro":"CENTRO","CodMunicipioIBge":3550308,"DescMunicipio":"SAO PAULO",
 "UF":"SP","Cep":"01001000","DDD":"11","Telefone":"33334444","Ambiente":2,"Ambiente_Homologacao":1,"Inativo":0,

@@ -41,7 +41,7 @@ namespace Tests
             Assert.Contains("GetStatusClient", erro.ToString());
         }
 
-        private static string RepositoryRoot()
+        internal static string RepositoryRoot()
         {
             var pasta = new DirectoryInfo(AppContext.BaseDirectory);
             while (!File.Exists(Path.Combine(pasta.FullName, "Fiscal.slnx")))

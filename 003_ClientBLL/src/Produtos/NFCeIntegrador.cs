@@ -543,9 +543,9 @@ namespace Client.BLL.Produtos
                         retornoAutorizacoes.data_alteracao = DateTime.Now;
 
                         if (bIdNull)
-                            RetornoAutorizacoesBLL.AtualizarRetornoAutorizacoes(retornoAutorizacoes);
-                        else
                             RetornoAutorizacoesBLL.Salvar(retornoAutorizacoes);
+                        else
+                            RetornoAutorizacoesBLL.AtualizarRetornoAutorizacoes(retornoAutorizacoes);
 
                         // The pending flag is cleared only after the record is written, so a
                         // failure in the write leaves the note to be tried again.
