@@ -147,7 +147,7 @@ namespace Tests
         /// <summary>
         /// Answers each route with the JSON given for it and keeps what it received.
         /// </summary>
-        private sealed class Nuvem : IDisposable
+        internal sealed class Nuvem : IDisposable
         {
             private readonly HttpListener _listener = new();
 

@@ -1,13 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
 using Client.BLL;
+using Client.BLL.Classes.IntegradorFiscal;
 using Client.BMD;
+using Client.BMD.Context;
 using Client.Common.Helpers;
 using Client.Common.Models;
-using Client.BMD.Context;
 using Client.DAL;
 using Client.Tools.IO;
 using Microsoft.EntityFrameworkCore;
@@ -121,19 +123,28 @@ namespace Tests
         }
 
         [Fact]
-        public void VFPe_PagamentoComCartaoRecebeARespostaFiscalEEntraNaConciliacao()
+        public void VFPe_PagamentoComCartaoRecebeARespostaFiscalEConciliaComANuvem()
         {
+            using var nuvem = new ClientBllTests.Nuvem();
+            nuvem.Respostas["api/MIDWebApi/SincronizaRequisicoesIntegradorMFE"] = "true";
             using (var db = new ClientCoreDBContext())
+            {
                 db.Database.ExecuteSqlRaw(File.ReadAllText(Path.Combine(Exemplos, "..", "exemplo.sql")).Replace("{", "{{").Replace("}", "}}"));
+                var cabecalhos = Enumerable.Range(0, 5).Select(i => new Dictionary<string, string> { ["H" + i] = "v" + i });
+                db.Database.ExecuteSqlRaw("UPDATE comunicacoes SET URL = {0}, token_autenticacao = {1}", nuvem.Url, JsonSerializerHelper.Serialize(cabecalhos));
+            }
 
             var pagamento = JsonConvert.DeserializeObject<RetornoPadrao>(Executa("VFPe", "IniciarVenda", Path.Combine(Exemplos, "pagamento.json")));
             using (var db = new ClientCoreDBContext())
                 db.Database.ExecuteSqlRaw(Exemplo("validador.sql").Replace("{", "{{").Replace("}", "}}"));
             Executa("Servicos");
 
-            var conciliacao = JsonConvert.DeserializeObject<RetornoPadrao>(Executa("VFPe", "GetRetornoConciliacaoByChaveNota", "23261211222333000181599000043210000016578871"));
-            var resposta = conciliacao.RetornoIntegradorList.Single();
-            Assert.Equal((7001L, 7001L, pagamento.RetornoIntegradorList.Single().IdReferenciaClient), (resposta.IdFila, resposta.IdPagamento, resposta.IdReferenciaClient));
+            var corpo = nuvem.Pedidos.Single(p => p.Rota == "api/MIDWebApi/SincronizaRequisicoesIntegradorMFE").Corpo;
+            var conciliacao = JsonConvert.DeserializeObject<List<MidConcilicacaoIntegrador>>(corpo).Single();
+            Assert.Equal((7001L, 7001L, (int)pagamento.RetornoIntegradorList.Single().IdReferenciaClient, 1),
+                (conciliacao.IdFila, conciliacao.IdPagamento, conciliacao.IdReferencia, conciliacao.RetornoRespostaFiscal));
+            using (var db = new ClientCoreDBContext())
+                Assert.Equal(1, db.requisicaoIntegrador.Single(r => r.Etapa == 4).SincronizadoMID);
         }
     }
 }
