@@ -13,6 +13,7 @@ namespace Integrador
 {
     internal sealed class Mfe
     {
+        // The device's serial number and state (the MF-e is Ceará's, cUF 23, until AtivarSAT names another).
         private const string NumeroSerie = "900004321";
         private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
