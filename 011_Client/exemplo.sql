@@ -20,3 +20,10 @@ VALUES ('11222333000181', 'LOJA EXEMPLO LTDA', 'LOJA EXEMPLO', 'SP', 1, 1, 0, 1,
 "UrlDanfeConsulta":"https://www.homologacao.nfce.fazenda.sp.gov.br/consulta","CNPJ_Software_House":"10615281000140",
 "ValidadeCertificado":"2030-12-31T00:00:00","Emissor_Situacao_ProdutosList":[{"Produto":1,"Ativo":1},{"Produto":2,"Ativo":1},
 {"Produto":5,"Ativo":1},{"Produto":7,"Ativo":1}]}');
+
+-- SAT: the Elgin Linker that stubs/SatDevice stands in for, and its activation code. The station
+-- sells through it once configuracoes.utilizaSAT is 1 (see the README). The DANFE reads the issuer's
+-- print settings.
+UPDATE configuracoes SET fabricante = 5, modeloSAT = 7, codigoAtivacaoSAT = '12345678';
+UPDATE emit SET dadosEmissor = json_set(dadosEmissor, '$.MensagemImpressao', json('{"GerarValoresItens":true}'))
+WHERE CNPJ = '11222333000181';

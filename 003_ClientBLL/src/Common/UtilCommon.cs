@@ -1253,9 +1253,9 @@ namespace Client.BLL.Common
                 var oSat = new Produtos.Sat(_logger, "Consulta_Protocolo", string.Empty, _db);
                 var partes = xml.retornoSAT.Split('|');
                 var ret_sat = oSat.Parse("EnviarDadosVenda", partes);
-                // Only cfeautorizacaohandler rows are treated as authorizations. Every other API
+                // Only sale rows (Autoriza_NFCe) are treated as authorizations. Every other API
                 // value goes to the cancellation path.
-                if (xml.API == "cfeautorizacaohandler")
+                if (xml.API == "Autoriza_NFCe")
                 {
                     var (nCFe, nserieSAT) = GetNumberAndSerial(ret_sat);
                     oRetorno = oSat.Retorno_Autorizacao(xml.Session.ToString(), ret_sat, nCFe, nserieSAT);

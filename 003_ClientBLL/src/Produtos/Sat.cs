@@ -128,7 +128,7 @@ namespace Client.BLL.Produtos
             montaXMLParams.VersaoQRCode = "";
             montaXMLParams.UtilizaSat = true;
 
-            string s_Dados_Enviados = "";
+            string s_Dados_Enviados = XmlSat.MontaXmlVenda(montaXMLParams);
             string t_XML_Gerado = $"Usando Session={SessionGlobal} Tempo Geração XML={InfrastructureUtil.Tempo_Processamento(now)}";
             _logger.LogAsInformation(t_XML_Gerado, s_Dados_Enviados);
             string validScmea = Valida_Schema_NFCe(s_Dados_Enviados);
@@ -225,7 +225,7 @@ namespace Client.BLL.Produtos
 
                     var side = GetConteudoTag(ret_sat.arquivoCFeBase64, "ide");
                     retornoAutorizcao.nSerieSAT = GetConteudoTag(side, "nserieSAT");
-                    retornoAutorizcao.XmlCompactado = ret_sat.arquivoCFeBase64.ToBase64Decode();
+                    retornoAutorizcao.XmlCompactado = ret_sat.arquivoCFeBase64.EncodeToZIP();
                     retornoAutorizcao.xUrlDanfe = ret_sat.chaveConsulta + "|" + ret_sat.timeStamp + "|" + ret_sat.valorTotalCFe + "|" + xSideCar + "|" + ret_sat.assinaturaQRCOD;
                     tableJson.URL_Autorizacao = retornoAutorizcao.xUrlDanfe;
                     tableJson.chave_Autorizacao = retornoAutorizcao.chNFe;
@@ -1200,7 +1200,7 @@ namespace Client.BLL.Produtos
                 (
                     comunicacao.ExecutaHttp
                     (
-                        TipoHttp.GET,
+                        TipoHttp.POST,
                         ApiUrlConsultaAssinatura,
                         dadosAssinaturaSatSerializados,
                         "application/json; charset=utf-8"
@@ -2233,13 +2233,13 @@ namespace Client.BLL.Produtos
             int session_Sat = json_to_BD.Session.Value;
             RetornoSat ret_sat = null;
 
-            DefineAssinaturaSat(config, emissorApi);
+            dadosCancelamento.SignAC = DefineAssinaturaSat(config, emissorApi);
 
             Stopwatch stopWatch = new Stopwatch();
 
             stopWatch.Start();
 
-            string xMLCanceladaGerada = "";
+            string xMLCanceladaGerada = XmlSat.MontaXmlCancelamento(dadosCancelamento, emissorApi.CNPJ_Software_House);
             TimeSpan ts = stopWatch.Elapsed;
             // Format and display the TimeSpan value.
             string time = ts.Duration().ToString();
@@ -3235,7 +3235,7 @@ namespace Client.BLL.Produtos
             Stopwatch stopWatch = new Stopwatch();
             stopWatch.Start();
 
-            string xMLAutorizacaoGerada = "";
+            string xMLAutorizacaoGerada = XmlSat.MontaXmlVenda(montaXMLParams);
 
             jsonToReturn.ret_padrao = new RetornoPadrao();
 

@@ -7,6 +7,8 @@ namespace Client.Common.Fake
     {
         public const string FromCfe =
             "{\"TpAmb\":2,\"natOp\":\"VENDA\",\"serie\":1,\"nNF\":1,\"indPag\":\"0\",\"tpEmis\":1,\"tpImp\":4," +
-            "\"vNF\":1.00,\"vItem\":1.00,\"infCpl\":\"TESTE FIM A FIM\"}";
+            "\"vNF\":1.00,\"vItem\":1.00,\"infCpl\":\"TESTE FIM A FIM\"," +
+            "\"ItemNFCeList\":[{\"cProd\":\"1\",\"xProd\":\"TESTE FIM A FIM\",\"CFOP\":5102,\"uCom\":\"UN\",\"qCom\":1,\"vUnCom\":1.00," +
+            "\"indRegra\":\"A\",\"CST_CSOSN\":\"40\",\"CST_PIS\":\"07\",\"CST_COF\":\"07\"}],\"PagNFCeList\":[{\"TPag\":1,\"VPag\":1.00}]}";
     }
 }
