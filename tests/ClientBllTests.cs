@@ -4,8 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
-using System.Threading.Tasks;
+using System.Text.RegularExpressions;
+using CloudApi;
 using Client.BLL.Produtos;
 using Client.BMD;
 using Client.BMD.Context;
@@ -27,8 +27,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The client's products on a SQLite database of their own, talking to a small HTTP responder
-    /// that answers the cloud routes the operations call.
+    /// The client's products on a SQLite database of their own, talking to the cloud API stand-in
+    /// started on a free port with the issuer and the login of the database.
     /// </summary>
     [Collection("ClientDatabase")]
     public class ClientBllTests : IDisposable
@@ -36,7 +36,7 @@ namespace Tests
         private const string Cnpj = "11222333000181";
         private readonly ClientCoreDBContext _db;
         private readonly LoggerAdapter _logger;
-        private readonly Nuvem _nuvem = new();
+        private readonly CloudApiServer _nuvem;
 
         public ClientBllTests()
         {
@@ -48,16 +48,27 @@ namespace Tests
             var database = new DatabaseSqlite(_db);
             if (!database.VerificaSeExisteBancoDeDados()) database.GerarDataBase();
 
+            // A token the cloud never gave: the first call is refused and the client logs in again.
             var headers = Enumerable.Range(0, 5).Select(i => new Dictionary<string, string> { ["H" + i] = "v" + i });
-            new ComunicacoesDal(_db).Save(new Comunicacoes { URL = _nuvem.Url, ordem = 1, token_autenticacao = JsonSerializerHelper.Serialize(headers) });
+            var porta = PortaLivre();
+            new ComunicacoesDal(_db).Save(new Comunicacoes { URL = $"http://127.0.0.1:{porta}/", ordem = 1, token_autenticacao = JsonSerializerHelper.Serialize(headers) });
             var autenticacao = new AutenticacaoDal(_db).Get();
-            (autenticacao.UserName, autenticacao.Password) = ("pdv", "senha");
+            (autenticacao.UserName, autenticacao.Password, autenticacao.applicationId) = ("pdv", "senha", "pdv-app");
             new AutenticacaoDal(_db).Update(autenticacao);
             var config = new ConfiguracoesDal(_db).GetConfiguracoes();
             config.IntegradorInput = Directory.CreateDirectory(Path.Combine(pasta, "Input")).FullName;
             config.IntegradorOutput = Directory.CreateDirectory(Path.Combine(pasta, "Output")).FullName;
             new ConfiguracoesDal(_db).Update(config);
-            Emissor(e => { });
+            _nuvem = CloudApiServer.Start(porta, "pdv", "senha", Emissor(e => { }));
+        }
+
+        public static int PortaLivre()
+        {
+            var porta = new TcpListener(IPAddress.Loopback, 0);
+            porta.Start();
+            var numero = ((IPEndPoint)porta.LocalEndpoint).Port;
+            porta.Stop();
+            return numero;
         }
 
         public void Dispose()
@@ -66,7 +77,7 @@ namespace Tests
             _db.Dispose();
         }
 
-        private void Emissor(Action<DadosEmissor> ajuste)
+        private DadosEmissor Emissor(Action<DadosEmissor> ajuste)
         {
             var dados = new DadosEmissor
             {
@@ -77,9 +88,12 @@ namespace Tests
             var emit = new EmitDal(_db).GetAll().FirstOrDefault() ?? new Emit { CNPJ = Cnpj };
             emit.dadosEmissor = dados.Serialize();
             if (emit.Id_emit == 0) new EmitDal(_db).Save(emit); else new EmitDal(_db).Update(emit);
+            return dados;
         }
 
-        private Contexto NFCe() => new(new NFCe(_db, _logger, new HttpClientEvo("app")));
+        private Contexto NFCe() => new(NFCe2());
+
+        private NFCe NFCe2() => new(_db, "127.0.0.1", _logger, new HttpClientEvo("pdv-app"), new DanfeGeneratorFactory());
 
         private static DadosXml Nota(string modelo, DateTime emissao) => new()
         {
@@ -100,7 +114,7 @@ namespace Tests
 
             Emissor(e => e.Emissor_Situacao_ProdutosList[1].Ativo = 0);
             Assert.Equal("M0011", NFCe().Autoriza(Nota("65", DateTime.Now)).cStat);
-            Assert.Empty(_nuvem.Pedidos);
+            Assert.Empty(new RetornoAutorizacoesDal(_db).GetQuery());
         }
 
         [Fact]
@@ -113,23 +127,31 @@ namespace Tests
             Assert.Contains(DateTime.Today.AddDays(-6).ToString("dd/MM/yyyy"), retorno.xMotivo);
         }
 
-        [Fact]
-        public void NFCe_CancelaConsultaEInutilizaPelaNuvem()
+        /// <summary>An NFC-e of today with two items and its QR code, numbered as asked.</summary>
+        private static DadosXml NFCeDoDia(long numero) => new()
         {
-            _nuvem.Respostas["api/NFCWebApi/ConsultaNFCeNumero"] = "{\"cStat\":\"100\",\"xMotivo\":\"Autorizado\"}";
-            _nuvem.Respostas["api/MIDWebApi/RecebeNotasProcessoIncompleto"] = "{\"cStat\":\"135\",\"xMotivo\":\"Evento registrado\"}";
-            var chave = "35240111222333000181650010000000101000000108";
+            GeraDanfe = true,
+            Xml = Regex.Match(DanfeDocuments.NfeProc(true), "<NFe>.*</NFe>").Value.Replace("12345678000195", Cnpj)
+                .Replace("<NFe>", "<NFe xmlns=\"http://www.portalfiscal.inf.br/nfe\">")
+                .Replace("2024-01-15T10:30:00-03:00", DateTime.Now.ToString("yyyy-MM-ddTHH:mm:sszzz"))
+                .Replace("<nNF>123</nNF>", $"<nNF>{numero}</nNF>").Replace("000000123", numero.ToString("D9"))
+        };
+
+        [Fact]
+        public void NFCe_AutorizaConsultaCancelaEInutilizaPelaNuvem()
+        {
+            var autorizada = NFCe().Autoriza(NFCeDoDia(10));
+            Assert.Equal(("100", 15), (autorizada.cStat, autorizada.nProt?.Length));
+            Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString(autorizada.Danfe));
+            var chave = autorizada.chNFe;
 
             var consulta = NFCe().Consulta(new DadosConsulta { Cnpj = Cnpj, NNF = 10, Serie = 1 }, true, true);
-            Assert.Equal("100", consulta.cStat);
+            Assert.Equal(("100", autorizada.nProt), (consulta.cStat, consulta.nProt));
 
             var cancela = NFCe().Cancela(new DadosCancelamento { ChNFe = chave, XJust = "Cancelamento de teste" });
             Assert.Equal("135", cancela.cStat);
-            var enviado = JsonSerializerHelper.Deserialize<Dictionary<string, object>>(_nuvem.Pedidos.Last().Corpo);
-            Assert.Equal((10L, 10L, "Cancelamento de teste"), ((long)enviado["nNF"], (long)enviado["nNF_Fim"], (string)enviado["XJust"]));
             Assert.Equal((int)SituacaoNota.Cancelada, new RetornoAutorizacoesDal(_db).GetQuery().Single().situacao);
 
-            _nuvem.Respostas["api/MIDWebApi/RecebeNotasProcessoIncompleto"] = "{\"cStat\":\"102\",\"xMotivo\":\"Inutilizado\"}";
             var inutiliza = NFCe().Inutiliza(new DadosInutilizacao { Cnpj = Cnpj, Serie = 1, NNfIni = 11, NNfFin = 11, XJust = "Numeracao pulada" });
             Assert.Equal("102", inutiliza.cStat);
             Assert.Equal((int)SituacaoNota.Inutilizada, new RetornoAutorizacoesDal(_db).GetQuery().Single(r => r.numeroNota == 11).situacao);
@@ -141,49 +163,6 @@ namespace Tests
             var retorno = NFCe().Cancela(new DadosCancelamento { ChNFe = "35240111222333000181650010000000991000000995", XJust = "Cancelamento de teste" });
 
             Assert.Equal(new Erros().RetornaCodErro(CodigosErro.NAO_ENCONTRADO_REGISTRO), retorno.cStat);
-            Assert.Empty(_nuvem.Pedidos);
-        }
-
-        /// <summary>
-        /// Answers each route with the JSON given for it and keeps what it received.
-        /// </summary>
-        private sealed class Nuvem : IDisposable
-        {
-            private readonly HttpListener _listener = new();
-
-            public Nuvem()
-            {
-                var porta = new TcpListener(IPAddress.Loopback, 0);
-                porta.Start();
-                Url = $"http://127.0.0.1:{((IPEndPoint)porta.LocalEndpoint).Port}/";
-                porta.Stop();
-                _listener.Prefixes.Add(Url);
-                _listener.Start();
-                Task.Run(Atende);
-            }
-
-            public string Url { get; }
-
-            public Dictionary<string, string> Respostas { get; } = new();
-
-            public List<(string Rota, string Corpo)> Pedidos { get; } = new();
-
-            private async Task Atende()
-            {
-                while (_listener.IsListening)
-                {
-                    var contexto = await _listener.GetContextAsync();
-                    var rota = contexto.Request.Url!.AbsolutePath.TrimStart('/');
-                    var corpo = new StreamReader(contexto.Request.InputStream).ReadToEnd();
-                    Pedidos.Add((rota, WebUtility.UrlDecode(corpo)));
-                    var resposta = Encoding.UTF8.GetBytes(Respostas.TryGetValue(rota, out var json) ? json : "");
-                    contexto.Response.StatusCode = json == null ? 404 : 200;
-                    await contexto.Response.OutputStream.WriteAsync(resposta);
-                    contexto.Response.Close();
-                }
-            }
-
-            public void Dispose() => _listener.Close();
         }
     }
     public class ClientCommonTests

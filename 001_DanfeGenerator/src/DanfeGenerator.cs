@@ -901,8 +901,8 @@ namespace DanfeGenerator
 
                 var prodRow = ds1.prod[iCounter];
 
-                string ds1Prodvdesc = prodRow.vDesc,
-                            ds1Prodvoutro = prodRow.vOutro,
+                string ds1Prodvdesc = prodRow.IsvDescNull() ? string.Empty : prodRow.vDesc,
+                            ds1Prodvoutro = prodRow.IsvOutroNull() ? string.Empty : prodRow.vOutro,
                             ds1Prodvfrete = prodRow.IsvFreteNull() ? string.Empty : prodRow.vFrete,
                             ds1Prodvseg = prodRow.IsvSegNull() ? string.Empty : prodRow.vSeg;
 
@@ -1502,8 +1502,8 @@ namespace DanfeGenerator
 
                 var prodRow = ds1.prod[iCounter];
 
-                string ds1Prodvdesc = prodRow.vDesc,
-                            ds1Prodvoutro = prodRow.vOutro,
+                string ds1Prodvdesc = prodRow.IsvDescNull() ? string.Empty : prodRow.vDesc,
+                            ds1Prodvoutro = prodRow.IsvOutroNull() ? string.Empty : prodRow.vOutro,
                             ds1Prodvfrete = prodRow.IsvFreteNull() ? string.Empty : prodRow.vFrete,
                             ds1Prodvseg = prodRow.IsvSegNull() ? string.Empty : prodRow.vSeg;
 

@@ -2248,7 +2248,7 @@ namespace Client.BLL.Common
                 var gerarValoresItens = true;
                 var imprimeRodape = true;
                 var renderReportFormat = string.Empty;
-                gerarValoresItens = dadosEmissor.MensagemImpressao.GerarValoresItens ?? false;
+                gerarValoresItens = dadosEmissor.MensagemImpressao?.GerarValoresItens ?? false;
                 imprimeRodape = dadosEmissor.RodapeDanfe != null && dadosEmissor.RodapeDanfe.Logo != null &&
                                 dadosEmissor.RodapeDanfe.Mensagem != null;
                 renderReportFormat = RenderReportFormat.PDF.ToString();
