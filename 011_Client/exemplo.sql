@@ -22,8 +22,5 @@ VALUES ('11222333000181', 'LOJA EXEMPLO LTDA', 'LOJA EXEMPLO', 'SP', 1, 1, 0, 1,
 {"Produto":5,"Ativo":1},{"Produto":7,"Ativo":1}]}');
 
 -- SAT: the Elgin Linker that stubs/SatDevice stands in for, and its activation code. The station
--- sells through it once configuracoes.utilizaSAT is 1 (see the README). The DANFE reads the issuer's
--- print settings.
+-- sells through it once configuracoes.utilizaSAT is 1 (see the README).
 UPDATE configuracoes SET fabricante = 5, modeloSAT = 7, codigoAtivacaoSAT = '12345678';
-UPDATE emit SET dadosEmissor = json_set(dadosEmissor, '$.MensagemImpressao', json('{"GerarValoresItens":true}'))
-WHERE CNPJ = '11222333000181';
