@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using System.Text;
 using System.Xml.Linq;
 using Client.BLL;
@@ -125,7 +128,7 @@ namespace Tests
         [Fact]
         public void VFPe_PagamentoComCartaoRecebeARespostaFiscalEConciliaComANuvem()
         {
-            using var nuvem = new ClientBllTests.Nuvem();
+            using var nuvem = new Nuvem();
             nuvem.Respostas["api/MIDWebApi/SincronizaRequisicoesIntegradorMFE"] = "true";
             using (var db = new ClientCoreDBContext())
             {
@@ -145,6 +148,48 @@ namespace Tests
                 (conciliacao.IdFila, conciliacao.IdPagamento, conciliacao.IdReferencia, conciliacao.RetornoRespostaFiscal));
             using (var db = new ClientCoreDBContext())
                 Assert.Equal(1, db.requisicaoIntegrador.Single(r => r.Etapa == 4).SincronizadoMID);
+        }
+
+        /// <summary>
+        /// Answers each route with the JSON given for it and keeps what it received.
+        /// </summary>
+        internal sealed class Nuvem : IDisposable
+        {
+            private readonly HttpListener _listener = new();
+
+            public Nuvem()
+            {
+                var porta = new TcpListener(IPAddress.Loopback, 0);
+                porta.Start();
+                Url = $"http://127.0.0.1:{((IPEndPoint)porta.LocalEndpoint).Port}/";
+                porta.Stop();
+                _listener.Prefixes.Add(Url);
+                _listener.Start();
+                Task.Run(Atende);
+            }
+
+            public string Url { get; }
+
+            public Dictionary<string, string> Respostas { get; } = new();
+
+            public List<(string Rota, string Corpo)> Pedidos { get; } = new();
+
+            private async Task Atende()
+            {
+                while (_listener.IsListening)
+                {
+                    var contexto = await _listener.GetContextAsync();
+                    var rota = contexto.Request.Url!.AbsolutePath.TrimStart('/');
+                    var corpo = new StreamReader(contexto.Request.InputStream).ReadToEnd();
+                    Pedidos.Add((rota, WebUtility.UrlDecode(corpo)));
+                    var resposta = Encoding.UTF8.GetBytes(Respostas.TryGetValue(rota, out var json) ? json : "");
+                    contexto.Response.StatusCode = json == null ? 404 : 200;
+                    await contexto.Response.OutputStream.WriteAsync(resposta);
+                    contexto.Response.Close();
+                }
+            }
+
+            public void Dispose() => _listener.Close();
         }
     }
 }
