@@ -128,7 +128,7 @@ namespace Tests
         }
 
         /// <summary>An NFC-e of today with two items and its QR code, numbered as asked.</summary>
-        private static DadosXml NFCeDoDia(long numero) => new()
+        public static DadosXml NFCeDoDia(long numero) => new()
         {
             GeraDanfe = true,
             Xml = Regex.Match(DanfeDocuments.NfeProc(true), "<NFe>.*</NFe>").Value.Replace("12345678000195", Cnpj)

@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using Client.BMD;
 using Client.BMD.Context;
+using Client.Common.External.Model;
+using Client.Common.Models;
 using Client.DAL;
 using Client.Tools.IO;
 using CloudApi;
@@ -118,6 +121,97 @@ namespace Tests
             inutilizacao.NNfFin = 7;
             inutilizacao.NNfIni = 7;
             Assert.Equal("241", Executa<RetornoPadrao>("NFe", "Inutiliza", inutilizacao).cStat);
+        }
+            private static string Hoje => DateTime.Today.ToString("yyyy-MM-dd");
+
+        private RetornoPadrao NFCe(long numero) => Executa<RetornoPadrao>("NFCe", "AutorizaXml", ClientBllTests.NFCeDoDia(numero));
+
+        [Fact]
+        public void Mid_RespondeDasNotasAutorizadasNaExecucao()
+        {
+            Assert.Equal("100", NFCe(20).cStat);
+            var cancelada = NFCe(21);
+            Assert.Equal("135", Executa<RetornoPadrao>("NFCe", "Cancela", new DadosCancelamento { ChNFe = cancelada.chNFe, XJust = "Venda cancelada no caixa" }).cStat);
+            var periodo = new { CNPJ = Cnpj, DataInicial = Hoje, DataFinal = Hoje };
+
+            Assert.Equal("21", Executa<RetornoPadrao>("NFCe", "GetUltimaNota", Cnpj, "1").UltimoDocumento);
+            var fechamento = Executa<List<DadosConsultaFechamento>>("Mid", "ConsultaFechamento", periodo).Single();
+            Assert.Equal((1, 1), (fechamento.Autorizadas, fechamento.Canceladas));
+            var sintetico = Executa<List<DadosConsultaNf>>("Mid", "ConsultaNfSintetico", new { CNPJ = Cnpj, Produto = 2, DataInicial = Hoje, DataFinal = Hoje }).Single();
+            Assert.Equal(("20", "21", 2), (sintetico.NfNumeroInicial, sintetico.NfNumeroFinal, sintetico.TotalEmitidas));
+            var canceladas = Executa<RetornoNotasCanceladasInutilizadas>("Mid", "ConsultaNotasInutilizadasCanceladas", new { cnpj = Cnpj });
+            Assert.Equal(cancelada.chNFe, (string)canceladas.Dados["Canceladas"][0]["chNFe"]);
+            Assert.Equal(21, (int)Executa<RetornoNotasRangeStatus>("Mid", "ConsultaNotasRange", new { cnpj = Cnpj }).Dados["Faixas"][0]["nNFFin"]);
+            Assert.Equal("2 nota(s) do emitente.", Executa<NotaDetalheCabecalho>("Mid", "GetNotaDetalhes", new { CNPJ = Cnpj }).Message);
+            Assert.Contains("2 documento(s)", Executa<Newtonsoft.Json.Linq.JObject>("Mid", "AgendarDownload",
+                new { CNPJ = Cnpj, IdProduto = 2, DataInicial = Hoje, DataFinal = Hoje, Email = "fiscal@loja.test" })["Item1"]["Mensagem"].ToString());
+            Assert.Equal("Os dados do PDV foram enviados para a Nuvem.", Executa<RetornoPadrao>("Mid", "EnviaDadosPdv", new { Nome = "CAIXA 1", Versao = "1.0", IdSolucao = 7 }).xMotivo);
+
+            using var rsa = System.Security.Cryptography.RSA.Create(2048);
+            var validade = DateTime.Today.AddMonths(6);
+            var pfx = new System.Security.Cryptography.X509Certificates.CertificateRequest("CN=LOJA EXEMPLO LTDA:" + Cnpj, rsa, System.Security.Cryptography.HashAlgorithmName.SHA256,
+                System.Security.Cryptography.RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTime.Today.AddDays(-1), validade).Export(System.Security.Cryptography.X509Certificates.X509ContentType.Pfx, "1234");
+            Assert.Equal("M0000", Executa<RetornoPadrao>("Mid", "UploadCertificadoC", new { CNPJ = Cnpj, Certificado = Convert.ToBase64String(pfx), Senha = "1234" }).cStat);
+            using (var db = new ClientCoreDBContext())
+            {
+                var emit = new EmitDal(db).GetAll().Single();
+                emit.dadosEmissor = emit.dadosEmissor.Replace("2030-12-31T00:00:00", "2020-01-01T00:00:00");
+                new EmitDal(db).Update(emit);
+            }
+            Assert.StartsWith(validade.ToString("yyyy-MM-dd"), Executa<RetornoPadrao>("NFCe", "GetValidadeCertificado", new DadosConsulta { Cnpj = Cnpj }).dhRetorno);
+        }
+
+        [Fact]
+        public void NFEntrada_RecebeManifestaEListaAsNotasDoDestinatario()
+        {
+            var recebida = new DadosXml { Xml = DanfeDocuments.NfeProc(false).Replace("98765432000198", Cnpj) };
+            Assert.Equal("M0075", Executa<RetornoPadrao>("NFEntrada", "RecebeNF", recebida).cStat);
+
+            var confirmacao = new DadosCancelamento { ChNFe = DanfeDocuments.NfeKey, CNPJDest = Cnpj, TpEvento = 210200 };
+            Assert.Equal("135", Executa<RetornoPadrao>("NFEntrada", "Manifesta", confirmacao).cStat);
+            var semNFe = new DadosCancelamento { ChNFe = DanfeDocuments.NfeKey.Replace("0000004561", "0000004571"), CNPJDest = Cnpj, TpEvento = 210210 };
+            Assert.Equal("217", Executa<RetornoPadrao>("NFEntrada", "Manifesta", semNFe).cStat);
+            Assert.Equal("135", Executa<RetornoPadrao>("NFEntrada", "ManifestaSemNFe", semNFe).cStat);
+
+            var lista = Executa<DadosNfEntradaRetorno>("NFEntrada", "ConsultaNFeEntradaLista", new { cnpjEmissor = Cnpj });
+            Assert.Equal((1, DanfeDocuments.NfeKey + ": Confirmacao da Operacao"), (lista.codigo, lista.mensagem));
+        }
+
+        /// <summary>
+        /// The background command sends an NFC-e issued in contingency, an incomplete process and
+        /// a reconciliation that could not reach the cloud; each row changes state.
+        /// </summary>
+        [Fact]
+        public void Servicos_EnviaOQueFicouPendente()
+        {
+            var autorizada = NFCe(40);
+            var conciliacao = new { autorizada.chNFe, Protocolo = autorizada.nProt, DetPagList = new[] { new { tPag = 17, vPag = 35.25, dPag = Hoje } } };
+            using (var db = new ClientCoreDBContext())
+            {
+                var idEmit = (int)new EmitDal(db).GetAll().Single().Id_emit;
+                var contingencia = ClientBllTests.NFCeDoDia(41).Xml.Replace("<tpEmis>1</tpEmis>", "<tpEmis>9</tpEmis>");
+                new AutorizacoesPendentesDal(db).Save(new AutorizacoesPendentes
+                {
+                    Id_produto = 2, Id_emit = idEmit, xml = contingencia, numeroNota = "41", serie = "1", Lx_status = (int)StatusContingencia.Contingencia_Nota_Pendente,
+                    data = DateTime.Now, dataLimite = DateTime.Now
+                });
+                new NotaProcessoIncompletoDal(db).Save(new NotaProcessoIncompleto
+                {
+                    id_produto = 2, id_emit = idEmit, numeroNota = "42", serie = "1", tpAmb = 2, data = DateTime.Now, lx_status_nota = (int)StatusNotaProcessoIncompleto.Pendente
+                });
+                db.Database.ExecuteSqlRaw("UPDATE comunicacoes SET URL = {0}", $"http://127.0.0.1:{ClientBllTests.PortaLivre()}/");
+            }
+
+            Assert.Equal("C0005", Executa<RetornoPadrao>("NFCe", "GeraEventoConciliacaoFinanceiraAsync", conciliacao, "Emissao").cStat);
+            using (var db = new ClientCoreDBContext())
+                db.Database.ExecuteSqlRaw("UPDATE comunicacoes SET URL = {0}", $"http://127.0.0.1:{_porta}/");
+
+            Executa<List<RetornoPadrao>>("Servicos");
+
+            using var banco = new ClientCoreDBContext();
+            Assert.Equal((int)StatusContingencia.Contingencia_Nota_Enviado, new AutorizacoesPendentesDal(banco).GetAll().Single().Lx_status);
+            Assert.Equal((int)StatusNotaProcessoIncompleto.ProcessandoCancelamento, new NotaProcessoIncompletoDal(banco).GetAll().Single().lx_status_nota);
+            Assert.Equal((int)StatusSincronizacaoMid.ECONF, new ConciliacaoPendenteDal(banco).GetAll().Single().LxStatus);
         }
     }
 }

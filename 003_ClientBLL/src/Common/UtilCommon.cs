@@ -87,6 +87,7 @@ namespace Client.BLL.Common
             _resiliencePolicies = _httpClientEvo.GetHttpConfigEvo().ResiliencePolicies;
             _pollyContext = _httpClientEvo.GetHttpConfigEvo().PollyContext;
             _conciliacaoPendente = new ConciliacaoPendenteBll(_db);
+            _msgErros = new Erros();
         }
 
         public UtilCommon(ClientCoreDBContext db, ILoggerAdapter logger, IDanfeFactory danfeGeneratorFactory = null)

@@ -50,6 +50,8 @@ namespace CloudApi
             _app.MapPost("auth/authentication", async c => await (await Autentica(c)).ExecuteAsync(c));
             MapNFCe();
             MapNFe();
+            MapMid();
+            MapNFEntrada();
         }
 
         /// <summary>Starts the stand-in on 127.0.0.1:porta; disposing it stops it.</summary>
@@ -79,6 +81,7 @@ namespace CloudApi
             _app.StopAsync().GetAwaiter().GetResult();
             ((IDisposable)_app).Dispose();
             _rsa.Dispose();
+            _chaveSoftwareHouse.Dispose();
         }
 
         /// <summary>

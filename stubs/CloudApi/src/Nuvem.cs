@@ -43,6 +43,7 @@ namespace CloudApi
         public string ProtocoloCancelamento { get; set; }
         public DadosAgendamentoCancelamento Cancelamento { get; set; }
         public List<string> Eventos { get; } = new();
+        public string StatusHubFiscal { get; set; }
         public bool Cancelada => XmlCancelamento != null;
     }
 
@@ -187,10 +188,12 @@ namespace CloudApi
 
         /// <summary>
         /// An event of the note (cancellation 110111 or another type with its own detail), built
-        /// and signed by XmlFactory's event handler and registered by SEFAZ in procEventoNFe.
+        /// and signed by XmlFactory's event handler for its author (the issuer, or the recipient
+        /// given in CNPJDest for the national events, cOrgao 91) and registered by SEFAZ.
         /// </summary>
         public async Task<RetornoPadrao> EventoAsync(Nota nota, int tpEvento, string descricao, DadosCancelamento dados, params XElement[] detalhe)
         {
+            var autor = Emissores.ContainsKey(dados.CNPJDest ?? "") ? dados.CNPJDest : nota.Cnpj;
             var handler = new CancelamentoXmlSefazHandler(Cache, new XmlSignatureGenerator(), new CancelamentoKeyGenerator(), Configuracao)
             {
                 TipoProdutoEmissao = nota.Modelo == 55 ? TipoProduto.NFe : TipoProduto.NFCe
@@ -200,34 +203,44 @@ namespace CloudApi
             dados.DhEvento ??= Agora();
             dados.ProtocoloAutorizacao = nota.Protocolo;
             dados.XJust ??= string.Empty;
-            var evento = await handler.TransformAsync(dados, DataEmissor(nota.Cnpj));
+            var evento = await handler.TransformAsync(dados, DataEmissor(autor));
 
             var sequencia = nota.Eventos.Count(e => e.Contains($"<tpEvento>{tpEvento}</tpEvento>")) + 1;
+            var infEvento = evento.GetFirstElementByName("infEvento");
+            if (autor != nota.Cnpj)
+                (infEvento.GetFirstElementByName("cOrgao").Value, infEvento.GetFirstElementByName("CNPJ").Value) = ("91", autor);
             if (tpEvento != 110111)
             {
-                var infEvento = evento.GetFirstElementByName("infEvento");
                 infEvento.Attribute("Id").Value = $"ID{tpEvento}{nota.Chave}{sequencia:D2}";
-                infEvento.Elements().First(e => e.Name.LocalName == "nSeqEvento").Value = sequencia.ToString();
-                var det = infEvento.Elements().First(e => e.Name.LocalName == "detEvento");
+                infEvento.GetFirstElementByName("nSeqEvento").Value = sequencia.ToString();
+                var det = infEvento.GetFirstElementByName("detEvento");
                 det.Elements().Remove();
                 det.Add(new XElement(Ns + "descEvento", descricao), detalhe);
             }
 
-            var assinado = await handler.SignAsync(evento, Certificado(nota.Cnpj));
+            var assinado = await handler.SignAsync(evento, Certificado(autor));
+            return RegistraEvento(nota, assinado.Root, descricao);
+        }
+
+        /// <summary>SEFAZ's registration of a signed event: procEventoNFe with retEvento 135 and a protocol.</summary>
+        public RetornoPadrao RegistraEvento(Nota nota, XElement evento, string descricao)
+        {
+            var infEvento = evento.GetFirstElementByName("infEvento");
+            var tpEvento = int.Parse(infEvento.GetFirstElementByName("tpEvento").Value);
             var protocolo = Protocolo(nota.Chave[..2]);
             var registro = Agora();
-            var proc = new XElement(Ns + "procEventoNFe", new XAttribute("versao", "1.00"), assinado.Root,
+            var proc = new XElement(Ns + "procEventoNFe", new XAttribute("versao", "1.00"), evento,
                 new XElement(Ns + "retEvento", new XAttribute("versao", "1.00"),
                     new XElement(Ns + "infEvento",
-                        new XElement(Ns + "tpAmb", evento.GetFirstElementByName("tpAmb")?.Value),
+                        new XElement(Ns + "tpAmb", infEvento.GetFirstElementByName("tpAmb")?.Value),
                         new XElement(Ns + "verAplic", VerAplic),
-                        new XElement(Ns + "cOrgao", nota.Chave[..2]),
+                        new XElement(Ns + "cOrgao", infEvento.GetFirstElementByName("cOrgao")?.Value),
                         new XElement(Ns + "cStat", "135"),
                         new XElement(Ns + "xMotivo", "Evento registrado e vinculado a NF-e"),
                         new XElement(Ns + "chNFe", nota.Chave),
                         new XElement(Ns + "tpEvento", tpEvento),
                         new XElement(Ns + "xEvento", descricao),
-                        new XElement(Ns + "nSeqEvento", sequencia),
+                        new XElement(Ns + "nSeqEvento", infEvento.GetFirstElementByName("nSeqEvento")?.Value),
                         new XElement(Ns + "dhRegEvento", registro),
                         new XElement(Ns + "nProt", protocolo)))).ToString(SaveOptions.DisableFormatting);
             nota.Eventos.Add(proc);
