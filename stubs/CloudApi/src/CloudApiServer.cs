@@ -4,7 +4,8 @@
 // started with; every api/ route wants a token of that login.
 //   CloudApi <port> <user> <password> [issuers.json]
 // issuers.json is a list of the issuers' data (the client's DadosEmissor shape) the cloud has
-// registered; a document of another CNPJ is refused.
+// registered (emissores.json beside this project holds the sample issuer of 011_Client/exemplo.sql);
+// a document of another CNPJ is refused.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
