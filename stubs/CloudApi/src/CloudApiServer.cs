@@ -4,7 +4,8 @@
 // started with; every api/ route wants a token of that login.
 //   CloudApi <port> <user> <password> [issuers.json]
 // issuers.json is a list of the issuers' data (the client's DadosEmissor shape) the cloud has
-// registered; a document of another CNPJ is refused.
+// registered (emissores.json beside this project holds the sample issuer of 011_Client/exemplo.sql);
+// a document of another CNPJ is refused.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -50,6 +51,8 @@ namespace CloudApi
             _app.MapPost("auth/authentication", async c => await (await Autentica(c)).ExecuteAsync(c));
             MapNFCe();
             MapNFe();
+            MapMid();
+            MapNFEntrada();
         }
 
         /// <summary>Starts the stand-in on 127.0.0.1:porta; disposing it stops it.</summary>
@@ -79,6 +82,7 @@ namespace CloudApi
             _app.StopAsync().GetAwaiter().GetResult();
             ((IDisposable)_app).Dispose();
             _rsa.Dispose();
+            _chaveSoftwareHouse.Dispose();
         }
 
         /// <summary>
