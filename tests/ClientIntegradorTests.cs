@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading.Tasks;
 using System.Text;
 using System.Xml.Linq;
 using Client.BLL;
@@ -18,6 +15,7 @@ using Client.Tools.IO;
 using Microsoft.EntityFrameworkCore;
 using MidaZa.Domain.Extensions;
 using MidaZa.Domain.Models;
+using MidaZa.Domain.Models.Config;
 using MidaZa.Domain.Models.RequestPayload.Autorizacao;
 using Newtonsoft.Json;
 using Xunit;
@@ -128,68 +126,27 @@ namespace Tests
         [Fact]
         public void VFPe_PagamentoComCartaoRecebeARespostaFiscalEConciliaComANuvem()
         {
-            using var nuvem = new Nuvem();
-            nuvem.Respostas["api/MIDWebApi/SincronizaRequisicoesIntegradorMFE"] = "true";
+            const string chave = "23261211222333000181599000043210000016578871";
+            var porta = ClientBllTests.PortaLivre();
+            DadosEmissor emissor;
             using (var db = new ClientCoreDBContext())
             {
-                db.Database.ExecuteSqlRaw(File.ReadAllText(Path.Combine(Exemplos, "..", "exemplo.sql")).Replace("{", "{{").Replace("}", "}}"));
-                var cabecalhos = Enumerable.Range(0, 5).Select(i => new Dictionary<string, string> { ["H" + i] = "v" + i });
-                db.Database.ExecuteSqlRaw("UPDATE comunicacoes SET URL = {0}, token_autenticacao = {1}", nuvem.Url, JsonSerializerHelper.Serialize(cabecalhos));
+                db.Database.ExecuteSqlRaw(Exemplo("../exemplo.sql").Replace("5080", porta.ToString()).Replace("{", "{{").Replace("}", "}}"));
+                emissor = JsonConvert.DeserializeObject<DadosEmissor>(db.emit.Single().dadosEmissor);
             }
+            using var nuvem = CloudApi.CloudApiServer.Start(porta, "pdv", "senha-pdv", emissor);
 
             var pagamento = JsonConvert.DeserializeObject<RetornoPadrao>(Executa("VFPe", "IniciarVenda", Path.Combine(Exemplos, "pagamento.json")));
             using (var db = new ClientCoreDBContext())
                 db.Database.ExecuteSqlRaw(Exemplo("validador.sql").Replace("{", "{{").Replace("}", "}}"));
             Executa("Servicos");
 
-            var corpo = nuvem.Pedidos.Single(p => p.Rota == "api/MIDWebApi/SincronizaRequisicoesIntegradorMFE").Corpo;
-            var conciliacao = JsonConvert.DeserializeObject<List<MidConcilicacaoIntegrador>>(corpo).Single();
-            Assert.Equal((7001L, 7001L, (int)pagamento.RetornoIntegradorList.Single().IdReferenciaClient, 1),
-                (conciliacao.IdFila, conciliacao.IdPagamento, conciliacao.IdReferencia, conciliacao.RetornoRespostaFiscal));
             using (var db = new ClientCoreDBContext())
                 Assert.Equal(1, db.requisicaoIntegrador.Single(r => r.Etapa == 4).SincronizadoMID);
-        }
-
-        /// <summary>
-        /// Answers each route with the JSON given for it and keeps what it received.
-        /// </summary>
-        internal sealed class Nuvem : IDisposable
-        {
-            private readonly HttpListener _listener = new();
-
-            public Nuvem()
-            {
-                var porta = new TcpListener(IPAddress.Loopback, 0);
-                porta.Start();
-                Url = $"http://127.0.0.1:{((IPEndPoint)porta.LocalEndpoint).Port}/";
-                porta.Stop();
-                _listener.Prefixes.Add(Url);
-                _listener.Start();
-                Task.Run(Atende);
-            }
-
-            public string Url { get; }
-
-            public Dictionary<string, string> Respostas { get; } = new();
-
-            public List<(string Rota, string Corpo)> Pedidos { get; } = new();
-
-            private async Task Atende()
-            {
-                while (_listener.IsListening)
-                {
-                    var contexto = await _listener.GetContextAsync();
-                    var rota = contexto.Request.Url!.AbsolutePath.TrimStart('/');
-                    var corpo = new StreamReader(contexto.Request.InputStream).ReadToEnd();
-                    Pedidos.Add((rota, WebUtility.UrlDecode(corpo)));
-                    var resposta = Encoding.UTF8.GetBytes(Respostas.TryGetValue(rota, out var json) ? json : "");
-                    contexto.Response.StatusCode = json == null ? 404 : 200;
-                    await contexto.Response.OutputStream.WriteAsync(resposta);
-                    contexto.Response.Close();
-                }
-            }
-
-            public void Dispose() => _listener.Close();
+            // Once synchronized, the reconciliation is answered by the cloud from what the client sent.
+            var conciliacao = JsonConvert.DeserializeObject<RetornoPadrao>(Executa("VFPe", "GetRetornoConciliacaoByChaveNota", chave)).RetornoIntegradorList.Single();
+            Assert.Equal((7001L, 7001L, pagamento.RetornoIntegradorList.Single().IdReferenciaClient, "1"),
+                (conciliacao.IdFila, conciliacao.IdPagamento, conciliacao.IdReferenciaClient, conciliacao.Retorno));
         }
     }
 }

@@ -82,7 +82,8 @@ namespace Tests
             IDCONS = "98765432000198", xNome = "CLIENTE EXEMPLO SA", indIEDest = "9", GeraDanfe = true, DevolveXml = true,
             xLgr = "AV BRASIL", nro = "2000", xBairro = "JARDINS", cMun = 3509502, xMun = "CAMPINAS", UF = "SP", CEP = "13010000",
             ItemNFCeList = new List<IItemNFCe> { Item("001", "CAFE TORRADO 500G", 2, 15.5), Item("002", "ACUCAR CRISTAL 1KG", 1, 4.25) },
-            vBC = 35.25, vICMS = 6.35, vProd = 35.25, vNF = 35.25, vTotTrib = 2
+            vBC = 35.25, vICMS = 6.35, vProd = 35.25, vNF = 35.25, vTotTrib = 2,
+            PagNFCeList = new List<PagNFCePayload> { new() { TPag = 1, VPag = 50 } }
         };
 
         [Fact]

@@ -91,7 +91,10 @@ namespace DanfeGenerator.Models
         public XmlRows<volRow> vol => Rows<volRow>("vol");
         public XmlRows<fatRow> fat => Rows<fatRow>("fat");
         public XmlRows<dupRow> dup => Rows<dupRow>("dup");
-        public XmlRows<pagRow> pag => Rows<pagRow>("pag");
+        /// <summary>
+        /// The payments: pag elements in layout 3.10, detPag elements in 4.00, where they moved.
+        /// </summary>
+        public virtual XmlRows<pagRow> pag => Rows<pagRow>(Rows<pagRow>("detPag").Count > 0 ? "detPag" : "pag");
         public XmlRows<infAdicRow> infAdic => Rows<infAdicRow>("infAdic");
         public XmlRows<infProtRow> infProt => Rows<infProtRow>("infProt");
     }
@@ -101,6 +104,7 @@ namespace DanfeGenerator.Models
     /// </summary>
     public class NfeDataSet4 : NfeDataSet
     {
+        public override XmlRows<pagRow> pag => Rows<pagRow>("pag");
         public XmlRows<pagRow> detPag => Rows<pagRow>("detPag");
     }
 }

@@ -1200,7 +1200,7 @@ namespace Client.BLL.Produtos
                 (
                     comunicacao.ExecutaHttp
                     (
-                        TipoHttp.POST,
+                        TipoHttp.GET,
                         ApiUrlConsultaAssinatura,
                         dadosAssinaturaSatSerializados,
                         "application/json; charset=utf-8"

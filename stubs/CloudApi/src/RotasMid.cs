@@ -16,6 +16,7 @@ using System.Xml.Linq;
 using Microsoft.AspNetCore.Http;
 using MidaZa.Domain.Extensions;
 using MidaZa.Domain.Models;
+using MidaZa.Domain.Models.RequestPayload.Autorizacao;
 using MidaZa.Domain.Models.RequestPayload.Cancelamento;
 using MidaZa.Domain.Models.RequestPayload.Consulta;
 using Newtonsoft.Json.Linq;
@@ -28,6 +29,8 @@ namespace CloudApi
         private readonly RSA _chaveSoftwareHouse = RSA.Create(2048);
         private readonly ConcurrentDictionary<string, string> _assinaturasSat = new();
         private readonly ConcurrentBag<JObject> _recebidos = new();
+        /// <summary>The card payments' reconciliations the Integrador's MF-e sent, by the client's synchronization.</summary>
+        private readonly ConcurrentBag<JObject> _conciliacoesIntegrador = new();
 
         private static int Modelo(int idProduto) => idProduto == (int)TipoProduto.NFe ? 55 : 65;
 
@@ -60,11 +63,23 @@ namespace CloudApi
                 _recebidos.Add(d);
                 return Task.FromResult<object>(new RetornoPadrao { cStat = "M0000", xMotivo = "Dados do PDV recebidos." });
             });
-            Post<JObject>("api/MIDWebApi/SincronizaRequisicoesIntegradorMFE", d =>
+            Post<JArray>("api/MIDWebApi/SincronizaRequisicoesIntegradorMFE", d =>
             {
-                _recebidos.Add(d);
+                foreach (var conciliacao in d.Children<JObject>())
+                    _conciliacoesIntegrador.Add(conciliacao);
                 return Task.FromResult<object>(true);
             });
+            _app.MapPost("api/MIDWebApi/GetRetornoConciliacaoByChaveNota", (string chaveAcesso) => Json(new RetornoPadrao
+            {
+                cStat = "M0000",
+                xMotivo = "Conciliações da nota.",
+                RetornoIntegradorList = _conciliacoesIntegrador.Where(c => (string)c["ChaveAcessoNota"] == chaveAcesso)
+                    .Select(c => new RetornoIntegrador
+                    {
+                        IdFila = (long)c["IdFila"], IdPagamento = (long)c["IdPagamento"], IdReferenciaClient = (long)c["IdReferencia"],
+                        Retorno = (string)c["RetornoRespostaFiscal"]
+                    }).ToList()
+            }));
             _app.MapGet("api/MIDWebApi/GetChavePublica", () => Json(Convert.ToBase64String(_chaveSoftwareHouse.ExportRSAPublicKey())));
             _app.MapGet("api/MIDWebApi/GerarAssinaturaSAT", (string cnpj, string cnpjSoftwareHouse) => Json(new
             {
