@@ -5,6 +5,8 @@ using Client.BMD.Context;
 using Client.Tools.IO;
 using Microsoft.EntityFrameworkCore;
 using MidaZa.Domain.Extensions;
+using MidaZa.Domain.Models.Config;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -27,7 +29,7 @@ namespace Tests
             Client.Program.Executar([], new StringWriter(), new StringWriter());
             using (var db = new ClientCoreDBContext())
             {
-                db.Database.ExecuteSqlRaw(File.ReadAllText(Path.Combine(Raiz(), "011_Client", "exemplo.sql")).Replace("{", "{{").Replace("}", "}}"));
+                db.Database.ExecuteSqlRaw(File.ReadAllText(Path.Combine(ClientStartTests.RepositoryRoot(), "011_Client", "exemplo.sql")).Replace("{", "{{").Replace("}", "}}"));
                 // The SAT jobs need no cloud login.
                 db.Database.ExecuteSqlRaw("UPDATE configuracoes SET utilizaSAT = 1; UPDATE comunicacoes SET URL = ''");
             }
@@ -41,7 +43,7 @@ namespace Tests
         [Fact]
         public void Sat_SaleReturnsTheCFeWithItsKey_ItsDanfePrints_AndTheLastSaleIsCancelledOnce()
         {
-            var venda = Executa("Sat", "EnviarDadosVenda", Path.Combine(Raiz(), "011_Client", "venda-sat.json"))["ret_padrao"];
+            var venda = Executa("Sat", "EnviarDadosVenda", Path.Combine(ClientStartTests.RepositoryRoot(), "011_Client", "venda-sat.json"))["ret_padrao"];
             Assert.Equal("06000", (string)venda["cStat"]);
             var chave = (string)venda["chNFe"];
             Assert.Matches("^35\\d{4}1122233300018159900004019000001\\d{7}$", chave);
@@ -99,19 +101,28 @@ namespace Tests
             Assert.Contains("<mod>59</mod>", ((string)teste["XmlCompactado"]).DecodeToZIP());
         }
 
+        [Fact]
+        public void Sat_TheACSignatureTheCloudMakesIsAssociatedToTheDevice()
+        {
+            var porta = ClientBllTests.PortaLivre();
+            DadosEmissor emissor;
+            using (var db = new ClientCoreDBContext())
+            {
+                db.Database.ExecuteSqlRaw("UPDATE comunicacoes SET URL = {0}", $"http://127.0.0.1:{porta}/");
+                emissor = JsonConvert.DeserializeObject<DadosEmissor>(db.emit.Single().dadosEmissor);
+            }
+            using var nuvem = CloudApi.CloudApiServer.Start(porta, "pdv", "senha-pdv", emissor);
+
+            Assert.Equal("13003", (string)Executa("Sat", "AssociarAssinatura", "11222333000181")["EEEEE"]);
+            Assert.NotEmpty((string)Executa("Mid", "GerarAssinaturaSAT")["SignAC"]);
+            Assert.Equal("13000", (string)Executa("Sat", "AssociarAssinatura", "11222333000181")["EEEEE"]);
+        }
+
         private static JObject Executa(params string[] argumentos)
         {
             var saida = new StringWriter();
             Assert.Equal(0, Client.Program.Executar(argumentos, saida, new StringWriter()));
             return JObject.Parse(saida.ToString());
-        }
-
-        private static string Raiz()
-        {
-            var pasta = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(pasta.FullName, "Fiscal.slnx")))
-                pasta = pasta.Parent;
-            return pasta.FullName;
         }
     }
 }

@@ -384,7 +384,7 @@ namespace Client.BLL.Produtos
 
             var cnpjEmissorHml = new ModeloSatBll(_db).Get(configuracoes.modeloSAT).CNPJ_Fabricante_Homol;
             // Trata Fabricantes de SAT 
-            if (cnpjEmissorHml != "" && cnpjEmissorHml != emissorPrincipal.CNPJ)
+            if (!string.IsNullOrEmpty(cnpjEmissorHml) && cnpjEmissorHml != emissorPrincipal.CNPJ)
             {
                 var emissorHom = _emitBLL.GetEmitByCNPJ(cnpjEmissorHml);
                 dadosEmissor = emissorHom.dadosEmissor.Deserialize<DadosEmissor>();
