@@ -458,35 +458,7 @@ namespace DanfeGenerator.FastReport.NFCe
 
         private string GetUrlDanfe()
         {
-            string result = string.Empty;
-            string UF = _danfeDataSet.emit[0].UF;
-            string tpAmb = _danfeDataSet.NFe[0].tpAmb;
-
-            if (!string.IsNullOrEmpty(_dadosDanfe.UrlAutorizacao) && !string.IsNullOrEmpty(_dadosDanfe.UrlAutorizacaoChave))
-            {
-                result = _dadosDanfe.UrlAutorizacaoChave;
-            }
-            else if(!string.IsNullOrEmpty(_dadosDanfe.UrlAutorizacao))
-            {
-                switch (tpAmb)
-                {
-                    case "2":
-                        result = Consts.HomologationQueryUrls.FirstOrDefault(x => x.Key == UF).Value;
-                        break;
-                    case "1":
-                        result = Consts.ProductionQueryUrls.FirstOrDefault(x => x.Key == UF).Value;
-                        break;
-                    default:
-                        break;
-                }
-
-                if (string.IsNullOrEmpty(result))
-                {
-                    result = _dadosDanfe.UrlAutorizacao.Substring(0, _dadosDanfe.UrlAutorizacao.IndexOf("?"));
-                }
-            }
-
-            return result;
+            return UtilDanfeGenerator.GetUrlDanfe(_dadosDanfe, _danfeDataSet);
         }
 
         private Parameter GetParameterByName(string parameterName)
