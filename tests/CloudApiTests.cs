@@ -179,8 +179,9 @@ namespace Tests
         }
 
         /// <summary>
-        /// The background command sends an NFC-e issued in contingency, an incomplete process and
-        /// a reconciliation that could not reach the cloud; each row changes state.
+        /// The background command sends an NFC-e issued offline, an incomplete process and a
+        /// reconciliation that could not reach the cloud; each row changes state. With the cloud
+        /// unreachable, a note gets the simulated M0020 with its key.
         /// </summary>
         [Fact]
         public void Servicos_EnviaOQueFicouPendente()
@@ -188,21 +189,23 @@ namespace Tests
             var autorizada = NFCe(40);
             var conciliacao = new { autorizada.chNFe, Protocolo = autorizada.nProt, DetPagList = new[] { new { tPag = 17, vPag = 35.25, dPag = Hoje } } };
             using (var db = new ClientCoreDBContext())
+                db.Database.ExecuteSqlRaw("UPDATE configuracoes SET modoOffline = 1");
+            var offline = NFCe(41);
+            Assert.Equal(("M0034", "000000041"), (offline.cStat, offline.chNFe.Substring(25, 9)));
+            Assert.NotEmpty(offline.Danfe);
+            using (var db = new ClientCoreDBContext())
             {
                 var idEmit = (int)new EmitDal(db).GetAll().Single().Id_emit;
-                var contingencia = ClientBllTests.NFCeDoDia(41).Xml.Replace("<tpEmis>1</tpEmis>", "<tpEmis>9</tpEmis>");
-                new AutorizacoesPendentesDal(db).Save(new AutorizacoesPendentes
-                {
-                    Id_produto = 2, Id_emit = idEmit, xml = contingencia, numeroNota = "41", serie = "1", Lx_status = (int)StatusContingencia.Contingencia_Nota_Pendente,
-                    data = DateTime.Now, dataLimite = DateTime.Now
-                });
                 new NotaProcessoIncompletoDal(db).Save(new NotaProcessoIncompleto
                 {
                     id_produto = 2, id_emit = idEmit, numeroNota = "42", serie = "1", tpAmb = 2, data = DateTime.Now, lx_status_nota = (int)StatusNotaProcessoIncompleto.Pendente
                 });
+                db.Database.ExecuteSqlRaw("UPDATE configuracoes SET modoOffline = 0");
                 db.Database.ExecuteSqlRaw("UPDATE comunicacoes SET URL = {0}", $"http://127.0.0.1:{ClientBllTests.PortaLivre()}/");
             }
 
+            var semNuvem = NFCe(43);
+            Assert.Equal(("M0020", "000000043"), (semNuvem.cStat, semNuvem.chNFe.Substring(25, 9)));
             Assert.Equal("C0005", Executa<RetornoPadrao>("NFCe", "GeraEventoConciliacaoFinanceiraAsync", conciliacao, "Emissao").cStat);
             using (var db = new ClientCoreDBContext())
                 db.Database.ExecuteSqlRaw("UPDATE comunicacoes SET URL = {0}", $"http://127.0.0.1:{_porta}/");
@@ -211,6 +214,7 @@ namespace Tests
 
             using var banco = new ClientCoreDBContext();
             Assert.Equal((int)StatusContingencia.Contingencia_Nota_Enviado, new AutorizacoesPendentesDal(banco).GetAll().Single().Lx_status);
+            Assert.Equal("100", new RetornoAutorizacoesDal(banco).GetQuery().Single(r => r.numeroNota == 41).CodStatus);
             Assert.Equal((int)StatusNotaProcessoIncompleto.ProcessandoCancelamento, new NotaProcessoIncompletoDal(banco).GetAll().Single().lx_status_nota);
             Assert.Equal((int)StatusSincronizacaoMid.ECONF, new ConciliacaoPendenteDal(banco).GetAll().Single().LxStatus);
         }

@@ -408,6 +408,15 @@ public partial class NFCe : AbstractProduto, IOperacoes, ICancela, IConsulta, II
             else
             {
                 if (!blnForcaEnvio) oInfoContingencia.ForcadoOffLine = true;
+                new Client.DAL.AutorizacoesPendentesDal(_db).Save(new AutorizacoesPendentes
+                {
+                    Id_produto = idProdutoC, Id_emit = emitente.Id_emit, numeroNota = iNF.ToString(), serie = iSerie.ToString(),
+                    xml = dadosXml.Xml, Lx_status = StatusContingencia.Contingencia_Nota_Pendente.GetHashCode(),
+                    data = DateTime.Now, dataLimite = DateTime.Now,
+                    retorno = new RetornoPadrao { chNFe = sChave, xUrlDanfe = dadosXml.Xml.GetConteudoTag("qrCode") }.SerializeToJson()
+                });
+                retorno = RetornaDadosContingenciaSeEstiverPendente(sChave, dadosXml.GeraDanfe, dadosXml.DevolveXml,
+                    dadosXml.TpDanfe, dadosXml.GeraDanfe56mm, dadosXml.ImpDestConsumidor, dadosXml.ExtensaoDanfe);
             }
 
             if (bContingencia_Emissor)
