@@ -128,13 +128,16 @@ namespace Tests
         }
 
         /// <summary>An NFC-e of today with two items and its QR code, numbered as asked.</summary>
-        public static DadosXml NFCeDoDia(long numero) => new()
+        public static DadosXml NFCeDoDia(long numero) => NotaDoDia(true, numero);
+
+        /// <summary>The sample NFC-e or NF-e of the DANFE tests, issued today by the client's issuer with the number given.</summary>
+        public static DadosXml NotaDoDia(bool nfce, long numero) => new()
         {
             GeraDanfe = true,
-            Xml = Regex.Match(DanfeDocuments.NfeProc(true), "<NFe>.*</NFe>").Value.Replace("12345678000195", Cnpj)
+            Xml = Regex.Match(DanfeDocuments.NfeProc(nfce), "<NFe>.*</NFe>").Value.Replace("12345678000195", Cnpj)
                 .Replace("<NFe>", "<NFe xmlns=\"http://www.portalfiscal.inf.br/nfe\">")
                 .Replace("2024-01-15T10:30:00-03:00", DateTime.Now.ToString("yyyy-MM-ddTHH:mm:sszzz"))
-                .Replace("<nNF>123</nNF>", $"<nNF>{numero}</nNF>").Replace("000000123", numero.ToString("D9"))
+                .Replace($"<nNF>{(nfce ? 123 : 456)}</nNF>", $"<nNF>{numero}</nNF>").Replace(nfce ? "000000123" : "000000456", numero.ToString("D9"))
         };
 
         [Fact]

@@ -178,6 +178,55 @@ namespace Tests
             Assert.Equal((1, DanfeDocuments.NfeKey + ": Confirmacao da Operacao"), (lista.codigo, lista.mensagem));
         }
 
+        [Fact]
+        public void NFe_EnviaEfdReinfERecebeUmaRespostaPorEvento()
+        {
+            var periodo = DateTime.Today.AddMonths(-1).ToString("yyyy-MM");
+            var eventos = new object[] { new { Evento = "R-1000" }, new { Evento = "R-2010", PerApur = periodo }, new { Evento = "R-2010" }, new { Evento = "S-1200" } };
+
+            var retorno = Executa<List<RetornoEfdReinf>>("NFe", "Envia_EFD_Reinf", new { CNPJ = Cnpj, Eventos = eventos });
+
+            Assert.Equal(["0", "0", "1", "1"], retorno.Select(r => r.codigo));
+            Assert.Contains($"R-2010 - Retencao previdenciaria - servicos tomados de {periodo}) recebido, recibo", retorno[1].descricao);
+            Assert.Contains("período de apuração inválido", retorno[2].descricao);
+        }
+
+        [Fact]
+        public void NFe_AutorizaERecebeANotaDeEntrada()
+        {
+            DadosXml Entrada(long numero) => new() { Xml = ClientBllTests.NotaDoDia(false, numero).Xml.Replace("<tpNF>1</tpNF>", "<tpNF>0</tpNF>") };
+            Assert.Equal("100", Executa<RetornoPadrao>("NFe", "Autoriza", Entrada(31)).cStat);
+
+            var recebida = Executa<RetornoPadrao>("NFe", "Autoriza", Entrada(30), "true");
+
+            Assert.Equal("100", recebida.cStat);
+            var lista = Executa<DadosNfEntradaRetorno>("NFEntrada", "ConsultaNFeEntradaLista", new { cnpjEmissor = Cnpj });
+            Assert.Equal((1, recebida.chNFe + ": Sem manifestação"), (lista.codigo, lista.mensagem));
+        }
+
+        [Fact]
+        public void Servicos_EnviaSoAsNotasPendentesDeContingencia()
+        {
+            using (var db = new ClientCoreDBContext())
+            {
+                var idEmit = (int)new EmitDal(db).GetAll().Single().Id_emit;
+                foreach (var (numero, status) in new[] { (50, StatusContingencia.Contingencia_Nota_Pendente), (51, StatusContingencia.Terminado) })
+                    new AutorizacoesPendentesDal(db).Save(new AutorizacoesPendentes
+                    {
+                        Id_produto = (int)TipoProduto.NFe, Id_emit = idEmit, xml = ClientBllTests.NotaDoDia(false, numero).Xml, numeroNota = numero.ToString(),
+                        serie = "1", Lx_status = (int)status, data = DateTime.Now, dataLimite = DateTime.Now
+                    });
+            }
+
+            Assert.Equal("100", Executa<List<RetornoPadrao>>("Servicos").Single().cStat);
+            Assert.Empty(Executa<List<RetornoPadrao>>("Servicos"));
+
+            using var banco = new ClientCoreDBContext();
+            Assert.Equal([(int)StatusContingencia.Terminado, (int)StatusContingencia.Terminado],
+                new AutorizacoesPendentesDal(banco).GetAll().OrderBy(p => p.numeroNota).Select(p => p.Lx_status));
+            Assert.Null(new AutorizacoesPendentesDal(banco).GetAll().Single(p => p.numeroNota == "51").retorno);
+        }
+
         /// <summary>
         /// The background command sends an NFC-e issued in contingency, an incomplete process and
         /// a reconciliation that could not reach the cloud; each row changes state.

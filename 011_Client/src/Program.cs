@@ -70,11 +70,11 @@ namespace Client
                     return Operacoes(args[0], erro);
 
                 var produto = CriaProduto(args[0], args[1], args.Skip(2).ToArray(), db, logger, danfe, httpClientEvo);
-                object alvo = produto is IOperacoes operacoes && typeof(Contexto).GetMethod(args[1]) != null
-                    ? new Contexto(operacoes)
-                    : produto;
-
-                var metodo = EscolheMetodo(alvo.GetType(), args[1], args.Length - 2);
+                // Contexto's operation when it takes the arguments given, else the product's own
+                // (NFe.Autoriza(DadosXml, recebeNFeEntrada) is the product's: Contexto.Autoriza takes one).
+                var metodo = produto is IOperacoes ? EscolheMetodo(typeof(Contexto), args[1], args.Length - 2) : null;
+                object alvo = metodo != null ? new Contexto((IOperacoes)produto) : produto;
+                metodo ??= EscolheMetodo(produto.GetType(), args[1], args.Length - 2);
                 if (metodo == null)
                     return Operacoes(args[0], erro);
 
@@ -97,14 +97,16 @@ namespace Client
         }
 
         /// <summary>
-        /// The SQLite database under AppDirectories.DataBase, created on the first run and brought
-        /// up to the application's version by the DAL's scripts afterwards.
+        /// The client database, created on the first run and brought up to the application's
+        /// version by the DAL's scripts afterwards: SQL Server when the configuration has its
+        /// connection string (Connection.UseSqlServer, as ClientCoreDBContext), else the SQLite
+        /// file under AppDirectories.DataBase.
         /// </summary>
         private static ClientCoreDBContext AbreBancoDeDados()
         {
             Directory.CreateDirectory(AppDirectories.DataBase);
             var db = new ClientCoreDBContext();
-            var database = new DatabaseSqlite(db);
+            Database database = Connection.UseSqlServer() ? new DatabaseSqlServer(db) : new DatabaseSqlite(db);
             if (database.VerificaSeExisteBancoDeDados())
                 database.AtualizaDataBase();
             else
@@ -226,6 +228,16 @@ namespace Client
         }
 
         /// <summary>
+        /// A contingency row still waiting to be sent: the note (NF-e's AutorizaDpec sends only
+        /// notes) and, for NFC-e, its cancellation or inutilization, the statuses NFC-e's
+        /// AutorizaContingencia takes. Rows already sent or finished are not sent again.
+        /// </summary>
+        private static bool EnviaEmContingencia(TipoProduto produto, int status) =>
+            status == (int)StatusContingencia.Contingencia_Nota_Pendente
+            || (produto == TipoProduto.NFCe && status is (int)StatusContingencia.Contingencia_Cancelamento_Pendente
+                or (int)StatusContingencia.Contingencia_Inutilizacao_Pendente);
+
+        /// <summary>
         /// One pass of the client's background work, when UtilCommon.Executar_Servicos allows it:
         /// notes issued in contingency and incomplete processes are sent to the cloud, pending
         /// financial reconciliations are sent again, and, where the Integrador is configured, its
@@ -242,7 +254,7 @@ namespace Client
             var nfe = new NFe(db, logger, danfe, httpClientEvo);
             var pendentes = new AutorizacoesPendentesBll(db);
             foreach (var (produto, id) in new[] { ((IOperacoes)nfce, TipoProduto.NFCe), (nfe, TipoProduto.NFe) })
-                foreach (var pendente in pendentes.GetContingenciaOff((int)id))
+                foreach (var pendente in pendentes.QueryContingenciaOff((int)id).AsEnumerable().Where(p => EnviaEmContingencia(id, p.Lx_status)).ToList())
                     resultados.Add(new Contexto(produto).AutorizaContingencia(pendente.Id_autorizacao));
 
             foreach (var nota in new NotaProcessoIncompletoBll(db).GetNotaProcessoIncompletoPendente())

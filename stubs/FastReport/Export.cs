@@ -1,6 +1,7 @@
 // Stand-in for the FastReport report engine (not available here): the exports. ImageExport draws the
 // prepared pages one under the other into a single image with System.Drawing; PDFSimpleExport writes
-// them as a plain PDF with the texts as PDF text, lines, frames and the pictures as JPEG.
+// them as a plain PDF with the texts as PDF text, lines, frames and the pictures as JPEG. Both draw
+// an enabled page watermark's text in light gray across the middle of the page, under its objects.
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
@@ -12,6 +13,9 @@ namespace FastReport.Export
 {
     public abstract class ExportBase : IDisposable
     {
+        /// <summary>The font of a page's watermark (a new one each time: GDI+ objects are not shared between threads).</summary>
+        internal static Font WatermarkFont() => new Font("Arial", 60);
+
         internal abstract void Export(Report report, Stream stream);
 
         public void Dispose() { }
@@ -22,7 +26,7 @@ namespace FastReport.Export
             using var pen = new Pen(Color.Black, 0.5f);
             if (!string.IsNullOrEmpty(page.Watermark))
             {
-                using var font = new Font("Arial", 60);
+                using var font = WatermarkFont();
                 using var brush = new SolidBrush(Color.FromArgb(60, Color.Gray));
                 g.DrawString(page.Watermark, font, brush, new RectangleF(0, 0, page.Width, page.Height),
                     new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center });
@@ -186,6 +190,14 @@ namespace FastReport.Export.PdfSimple
         {
             var s = new StringBuilder("0.5 w\n");
             float Y(float y) => (page.Height - y) * Pt;
+            if (!string.IsNullOrEmpty(page.Watermark))
+            {
+                using var font = ExportBase.WatermarkFont();
+                var size = font.SizeInPoints;
+                var left = (page.Width - TextMeasure.Width(page.Watermark, font)) / 2;
+                var baseline = page.Height / 2 + size / Pt * 0.35f;
+                s.Append($"0.85 g BT /F1 {N(size)} Tf {N(left * Pt)} {N(Y(baseline))} Td ({Escape(page.Watermark)}) Tj ET 0 g\n");
+            }
             foreach (var item in page.Items)
             {
                 var b = item.Bounds;

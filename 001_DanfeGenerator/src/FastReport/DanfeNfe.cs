@@ -2,8 +2,9 @@ namespace FastReport
 {
     /// <summary>
     /// Layout of the NF-e DANFE on A4 paper, portrait.
-    /// Each band shows the parameters its handler sets in the report class, and the item table has
-    /// the rows its ManualBuild prints.
+    /// Each band shows the parameters its handler sets in the report class, and the item and
+    /// installment tables have the rows their ManualBuild prints (one installment a row). The page
+    /// carries the cancelled mark, which the report code switches off for a note not cancelled.
     /// </summary>
     public class DanfeNfe : Report
     {
@@ -151,7 +152,7 @@ namespace FastReport
     <Parameter Name='p_infAdProd'/>
     <Parameter Name='p_NomeFant'/>
   </Dictionary>
-  <ReportPage Name='NFe' PaperWidth='210' PaperHeight='297' LeftMargin='5' TopMargin='5' RightMargin='5' BottomMargin='5'>
+  <ReportPage Name='NFe' PaperWidth='210' PaperHeight='297' LeftMargin='5' TopMargin='5' RightMargin='5' BottomMargin='5' Watermark.Enabled='true' Watermark.Text='CANCELADA'>
     <PageHeaderBand Name='PageHeader' Width='756.00' Height='235.80'>
       <TextObject Name='txt_numNF' Left='0.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_numNF]' Font='Arial, 8pt'/>
       <TextObject Name='txt_serie' Left='252.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_serie]' Font='Arial, 8pt'/>
@@ -221,13 +222,17 @@ namespace FastReport
       <TextObject Name='lblInfosLocEntrTitle' Left='0.00' Top='36.00' Width='252.00' Height='0.00' CanGrow='true' Text='' Font='Arial, 8pt'/>
     </DataBand>
     <DataBand Name='DivisaoIII' Width='756.00' Height='48.00'>
-      <TextObject Name='txt_nDup' Left='0.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_nDup]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_DtVenc' Left='252.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_DtVenc]' Font='Arial, 8pt'/>
-      <TextObject Name='txt_vDup' Left='504.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='[p_vDup]' Font='Arial, 8pt'/>
+      <TextObject Name='lblNumDupTitle' Left='0.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='NÚMERO' Font='Arial, 8pt'/>
+      <TextObject Name='lblVencDupTitle' Left='252.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='VENCIMENTO' Font='Arial, 8pt'/>
+      <TextObject Name='lblValorDupTitle' Left='504.00' Top='0.00' Width='252.00' Height='12.00' CanGrow='true' Text='VALOR' Font='Arial, 8pt'/>
       <TableObject Name='Table2' Top='12.00' Width='756.00' Height='36.00'>
-        <TableColumn Name='Table2Column1' Width='756.00'/>
+        <TableColumn Name='Table2Column1' Width='252.00'/>
+        <TableColumn Name='Table2Column2' Width='252.00'/>
+        <TableColumn Name='Table2Column3' Width='252.00'/>
         <TableRow Name='Row1' AutoSize='true' MinHeight='12.00'>
-          <TableCell Name='Table2Cell11' Text='' Font='Arial, 8pt'/>
+          <TableCell Name='Table2Cell11' Text='[p_nDup]' Font='Arial, 8pt'/>
+          <TableCell Name='Table2Cell12' Text='[p_DtVenc]' Font='Arial, 8pt'/>
+          <TableCell Name='Table2Cell13' Text='[p_vDup]' Font='Arial, 8pt'/>
         </TableRow>
         <TableRow Name='Row2' AutoSize='true' MinHeight='12.00'>
           <TableCell Name='Table2Cell21' Text='' Font='Arial, 8pt'/>

@@ -44,6 +44,8 @@ namespace CloudApi
         public DadosAgendamentoCancelamento Cancelamento { get; set; }
         public List<string> Eventos { get; } = new();
         public string StatusHubFiscal { get; set; }
+        /// <summary>Who keeps it as an incoming NF-e besides its recipient (dest): the issuer of its own entry note.</summary>
+        public string RecebidaPor { get; set; }
         public bool Cancelada => XmlCancelamento != null;
     }
 

@@ -1,6 +1,7 @@
 // Stands in for the cloud's API of incoming NF-e (api/NFEntradaWebApi/*): the NF-e a registered
-// issuer receives (sent by it, or authorized here with it as recipient), the recipient's
-// manifestations registered by SEFAZ's national environment, the list and the hub status.
+// issuer receives (sent by it, authorized here with it as recipient, or its own entry note
+// authorized through EnviaNFeXmlCompactadoeRecebeNFeEntrada), the recipient's manifestations
+// registered by SEFAZ's national environment, the list and the hub status.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -78,10 +79,10 @@ namespace CloudApi
             return _nuvem.RegistraEvento(nota, evento, evento.GetFirstElementByName("descEvento")?.Value);
         }
 
-        /// <summary>The NF-e whose recipient is the issuer, with the last manifestation of each.</summary>
+        /// <summary>The NF-e the issuer receives, with the last manifestation of each.</summary>
         private object ListaEntradas(string cnpj)
         {
-            var notas = _nuvem.Notas.Values.Where(n => Destinatario(n) == cnpj).OrderBy(n => n.Chave).Select(n =>
+            var notas = _nuvem.Notas.Values.Where(n => Destinatario(n) == cnpj || n.RecebidaPor == cnpj).OrderBy(n => n.Chave).Select(n =>
             {
                 var manifestacao = n.Eventos.Select(e => XDocument.Parse(e).GetFirstElementByName("tpEvento").Value)
                     .LastOrDefault(t => Manifestacoes.ContainsKey(int.Parse(t)));
