@@ -104,18 +104,34 @@ namespace Tests
         [Fact]
         public void Sat_TheACSignatureTheCloudMakesIsAssociatedToTheDevice()
         {
-            var porta = ClientBllTests.PortaLivre();
-            DadosEmissor emissor;
-            using (var db = new ClientCoreDBContext())
-            {
-                db.Database.ExecuteSqlRaw("UPDATE comunicacoes SET URL = {0}", $"http://127.0.0.1:{porta}/");
-                emissor = JsonConvert.DeserializeObject<DadosEmissor>(db.emit.Single().dadosEmissor);
-            }
-            using var nuvem = CloudApi.CloudApiServer.Start(porta, "pdv", "senha-pdv", emissor);
+            using var nuvem = Nuvem();
 
             Assert.Equal("13003", (string)Executa("Sat", "AssociarAssinatura", "11222333000181")["EEEEE"]);
             Assert.NotEmpty((string)Executa("Mid", "GerarAssinaturaSAT")["SignAC"]);
             Assert.Equal("13000", (string)Executa("Sat", "AssociarAssinatura", "11222333000181")["EEEEE"]);
+        }
+
+        [Fact]
+        public void Mid_SendsTheStatusOfTheConfiguredSatToTheCloud()
+        {
+            using var nuvem = Nuvem();
+            Assert.Equal("06000", (string)Executa("Sat", "EnviarDadosVenda", Path.Combine(ClientStartTests.RepositoryRoot(), "011_Client", "venda-sat.json"))["ret_padrao"]["cStat"]);
+            // A sale of the last 5 seconds counts as the SAT still working.
+            using (var db = new ClientCoreDBContext())
+                db.Database.ExecuteSqlRaw("UPDATE json SET data = {0}", DateTime.Now.AddMinutes(-1));
+
+            var status = Executa("Mid", "Comunica_BelviTia_Central");
+            Assert.Equal(("900004019", 1L), ((string)status["Serie_SAT"], (long)status["Ultimo_CFe"]));
+            Assert.Contains("atualizado", (string)status["Mensagem_Retorno"]);
+        }
+
+        /// <summary>The cloud stand-in on a free port with the database's issuer, as the client's address.</summary>
+        private static CloudApi.CloudApiServer Nuvem()
+        {
+            var porta = ClientBllTests.PortaLivre();
+            using var db = new ClientCoreDBContext();
+            db.Database.ExecuteSqlRaw("UPDATE comunicacoes SET URL = {0}", $"http://127.0.0.1:{porta}/");
+            return CloudApi.CloudApiServer.Start(porta, "pdv", "senha-pdv", JsonConvert.DeserializeObject<DadosEmissor>(db.emit.Single().dadosEmissor));
         }
 
         private static JObject Executa(params string[] argumentos)

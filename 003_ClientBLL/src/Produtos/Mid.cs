@@ -128,7 +128,7 @@ namespace Client.BLL.Produtos
                 return true;
             }
 
-            return config.fabricante != (int)Fabricante.Desabilitado;
+            return config.fabricante == (int)Fabricante.Desabilitado;
         }
 
         private static long ValidateUltimoCfe(string keyCfe, int increment = 0)

@@ -1,6 +1,7 @@
 // Stands in for the cloud's NFC-e API (api/NFCWebApi/*) and its request route for cancelling or
 // inutilizing NFC-e numbers (api/MIDWebApi/RecebeNotasProcessoIncompleto), with SEFAZ's answers,
-// and for its store of the SAT CF-e the client sends on.
+// and for its store of the SAT CF-e the client sends on and of each issuer's SAT status (serial and
+// last CF-e number).
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +14,7 @@ using MidaZa.Domain.Models.RequestPayload.Autorizacao;
 using MidaZa.Domain.Models.RequestPayload.Cancelamento;
 using MidaZa.Domain.Models.RequestPayload.Consulta;
 using MidaZa.Domain.Models.RequestPayload.Inutilizacao;
+using Newtonsoft.Json.Linq;
 
 namespace CloudApi
 {
@@ -20,6 +22,8 @@ namespace CloudApi
     {
         /// <summary>CF-e by key: the sale and, once cancelled, the cancellation, both compressed.</summary>
         private readonly ConcurrentDictionary<string, (string Venda, string Cancelamento)> _cfes = new();
+        /// <summary>The SAT's serial and last CF-e number by issuer, as the client last reported them.</summary>
+        private readonly ConcurrentDictionary<string, (string Serie, long Ultimo)> _statusSat = new();
 
         private void MapNFCe()
         {
@@ -45,6 +49,12 @@ namespace CloudApi
                 await Responde(c, Nuvem.Recusa("M0058", "Cancelamento do CF-e armazenado na nuvem.", chave));
             });
             Post<DadosConsulta>("api/NFCWebApi/ConsultaCFe", d => Task.FromResult<object>(ConsultaCFe(d)));
+            Post<JObject>("api/NFCWebApi/Atualiza_Status_CFe", d =>
+            {
+                _statusSat[(string)d["CNPJ_Emissor"] ?? ""] = ((string)d["Serie_SAT"], (long)d["Ultimo_CFe"]);
+                d["Mensagem_Retorno"] = $"Status do SAT {d["Serie_SAT"]} atualizado: último CF-e {d["Ultimo_CFe"]}.";
+                return Task.FromResult<object>(d);
+            });
             _app.MapPost("api/NFCWebApi/GuardaNFCeIntegrador", async c => await Responde(c, Guarda((await Formulario(c)).DecodeToZIP())));
         }
 
