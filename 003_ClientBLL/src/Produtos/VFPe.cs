@@ -68,7 +68,7 @@ namespace Client.BLL.Produtos {
             try {
 
                 String xml = xmlCompactado.ToBase64Decode();
-
+                retorno = new DanfeGenerator.DanfeGenerator().GenerateDanfeText(xml);
             }
             catch (Exception erro) {
                 _logger.LogAsError(erro, "Ocorreu um erro ao gerar a DANFE texto.", "CreateImpressaoFiscal");
