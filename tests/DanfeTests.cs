@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.IO;
+using System.Text.RegularExpressions;
 using DanfeGenerator.FastReport;
 using DanfeGenerator.Models;
 using Xunit;
@@ -112,6 +113,26 @@ namespace Tests
             Assert.Contains(lines, l => l.StartsWith("Dinheiro") && l.EndsWith(" 50.00"));
             Assert.Contains("15/01/2024 - 10:30:00", lines.Select(l => l.Trim()));
             Assert.Contains("3524  0112  3456", lines.Last(l => l.Length > 0));
+        }
+
+        [Fact]
+        public void Cfe_item_discount_prints_once()
+        {
+            var cfe = Cfe().Replace("<vItem>31.00</vItem>", "<vDesc>0.45</vDesc><vItem>30.55</vItem>")
+                .Replace("<vDesc>0.00</vDesc>", "<vDesc>0.45</vDesc>");
+
+            Assert.Contains(" -0,45 ", PdfText(Print(DanfeType.CFeDanfe, cfe)));
+        }
+
+        [Fact]
+        public void Missing_optional_values_still_print()
+        {
+            // vTotTrib and the recipient's fone are optional; a CF-e sold without a customer has an empty dest.
+            string SemTributos(bool nfce) => Regex.Replace(NfeProc(nfce), "<vTotTrib>[^<]*</vTotTrib>", "");
+
+            Assert.Contains(Item1, PdfText(Print(DanfeType.NFCeDanfe56mm, SemTributos(true))));
+            Assert.Contains(Item1, PdfText(Print(DanfeType.NFeDanfe, SemTributos(false).Replace("<fone>1932221111</fone>", ""))));
+            Assert.Contains(Item1, PdfText(Print(DanfeType.CFeDanfe, Regex.Replace(Cfe(), "<dest>.*</dest>", "<dest/>"))));
         }
     }
 }

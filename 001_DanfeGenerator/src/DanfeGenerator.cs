@@ -166,8 +166,8 @@ namespace DanfeGenerator
             //adiciona informações do destinatário
             string ds1DestDocumento = string.Empty,
                                         ds1DestLabel = string.Empty;
-            string ds1DestDocumentoCPF = ds1.dest[0].IsCPFNull() ? string.Empty : ds1.dest[0].CPF;
-            string ds1DestDocumentoCNPJ = ds1.dest[0].IsCNPJNull() ? string.Empty : ds1.dest[0].CNPJ;
+            string ds1DestDocumentoCPF = ds1.dest.Count == 0 || ds1.dest[0].IsCPFNull() ? string.Empty : ds1.dest[0].CPF;
+            string ds1DestDocumentoCNPJ = ds1.dest.Count == 0 || ds1.dest[0].IsCNPJNull() ? string.Empty : ds1.dest[0].CNPJ;
 
             // CPF wins over CNPJ. With neither, both label and document are empty.
             if (!string.IsNullOrEmpty(ds1DestDocumentoCPF))
@@ -185,7 +185,7 @@ namespace DanfeGenerator
                 ds1DestLabel = "";
             }
 
-            string ds1Xnome = ds1.dest[0].IsxNomeNull() ? string.Empty : ds1.dest[0].xNome;
+            string ds1Xnome = ds1.dest.Count == 0 || ds1.dest[0].IsxNomeNull() ? string.Empty : ds1.dest[0].xNome;
 
             result.dest.AdddestRow(result.NFe[0], ds1DestDocumento, ds1Xnome, ds1DestLabel, string.Empty, string.Empty,
                                                                     string.Empty, string.Empty, string.Empty, string.Empty,
@@ -476,10 +476,8 @@ namespace DanfeGenerator
             //Informações Adicionais - INICIO
             bool blnAuxPossuiValoresSubTotaisSobreItens = (ds1VdescSubtot != "" || ds1VacresSubtot != "");
 
-            // After the loop the invoice-level vDesc is subtracted and vOutro added to the running
-            // item total. Its sign then picks the "+" or "-" line below, and zero prints no line.
-            ds1AuxTotalDescontosAcrescimosSobreItem = (ds1AuxTotalDescontosAcrescimosSobreItem - Convert.ToDecimal(ds1.ICMSTot[0].vDesc.Replace(".", ",")));
-            ds1AuxTotalDescontosAcrescimosSobreItem = (ds1AuxTotalDescontosAcrescimosSobreItem + Convert.ToDecimal(ds1.ICMSTot[0].vOutro.Replace(".", ",")));
+            // The item loop has summed the items' discounts and surcharges (ICMSTot's vDesc and
+            // vOutro are their sums). The sign picks the "+" or "-" line below; zero prints none.
 
             // "Total Bruto de Itens" appears when any item had a discount or surcharge
             // (blnTemDesconto is set by both) or when a subtotal discount or surcharge exists.
@@ -922,7 +920,7 @@ namespace DanfeGenerator
                                                                 prodRow.vUnTrib.Replace(".", ",").ToString(blnVerificaExistenciaValorUnitarioTresdecimais ? "Dec3" : "Dec"),
                                                                 prodRow.vProd.Replace(".", ",").ToString("Dec"), "", "", "", "", "", "",
                                                                 ds1AuxInformacoesAdicionais,
-                                                                ds1Vtotrib.Replace(".", ",").ToString("Dec"), (iCounter + 1).ToString("000"), "", "",
+                                                                ds1Vtotrib?.Replace(".", ",").ToString("Dec"), (iCounter + 1).ToString("000"), "", "",
                                                                 ds1Prodvdesc.Replace(".", ",").ToString("Dec"), ds1Prodvoutro.Replace(".", ",").ToString("Dec"), ds1Prodvseg.Replace(".", ",").ToString("Dec"), ds1Prodvfrete.Replace(".", ",").ToString("Dec"),
                                                                 "", "");
 
@@ -1212,7 +1210,7 @@ namespace DanfeGenerator
                 ds1.ICMSTot[0].vSeg.Replace(".", ",").ToString("Dec"), ds1.ICMSTot[0].vDesc.Replace(".", ",").ToString("Dec"),
                 ds1.ICMSTot[0].vII.Replace(".", ","), ds1.ICMSTot[0].vIPI.Replace(".", ",").ToString("Dec"),
                 ds1.ICMSTot[0].vPIS.Replace(".", ","), ds1.ICMSTot[0].vCOFINS.Replace(".", ","),
-                ds1.ICMSTot[0].vOutro.Replace(".", ",").ToString("Dec"), ds1.ICMSTot[0].vNF.Replace(".", ",").ToString("Dec"), ds1.ICMSTot[0].vTotTrib.Replace(".", ",").ToString("Dec"),
+                ds1.ICMSTot[0].vOutro.Replace(".", ",").ToString("Dec"), ds1.ICMSTot[0].vNF.Replace(".", ",").ToString("Dec"), ds1.ICMSTot[0].vTotTrib?.Replace(".", ",").ToString("Dec"),
                 ds1AuxItemNumero.ToString("##0"),
                  string.Empty, string.Empty);
 
@@ -1522,7 +1520,7 @@ namespace DanfeGenerator
                                                                 prodRow.vUnTrib.Replace(".", ",").ToString(blnVerificaExistenciaValorUnitarioTresdecimais ? "Dec3" : "Dec"),
                                                                 prodRow.vProd.Replace(".", ",").ToString("Dec"), "", "", "", "", "", "",
                                                                 ds1AuxInformacoesAdicionais,
-                                                                ds1Vtotrib.Replace(".", ",").ToString("Dec"), (iCounter + 1).ToString("000"), "", "",
+                                                                ds1Vtotrib?.Replace(".", ",").ToString("Dec"), (iCounter + 1).ToString("000"), "", "",
                                                                 ds1Prodvdesc.Replace(".", ",").ToString("Dec"), ds1Prodvoutro.Replace(".", ",").ToString("Dec"), ds1Prodvseg.Replace(".", ",").ToString("Dec"), ds1Prodvfrete.Replace(".", ",").ToString("Dec"),
                                                                 "", "");
 
@@ -1777,7 +1775,7 @@ namespace DanfeGenerator
                 ds1.ICMSTot[0].vSeg.Replace(".", ",").ToString("Dec"), ds1.ICMSTot[0].vDesc.Replace(".", ",").ToString("Dec"),
                 ds1.ICMSTot[0].vII.Replace(".", ","), ds1.ICMSTot[0].vIPI.Replace(".", ",").ToString("Dec"),
                 ds1.ICMSTot[0].vPIS.Replace(".", ","), ds1.ICMSTot[0].vCOFINS.Replace(".", ","),
-                ds1.ICMSTot[0].vOutro.Replace(".", ",").ToString("Dec"), ds1.ICMSTot[0].vNF.Replace(".", ",").ToString("Dec"), ds1.ICMSTot[0].vTotTrib.Replace(".", ",").ToString("Dec"),
+                ds1.ICMSTot[0].vOutro.Replace(".", ",").ToString("Dec"), ds1.ICMSTot[0].vNF.Replace(".", ",").ToString("Dec"), ds1.ICMSTot[0].vTotTrib?.Replace(".", ",").ToString("Dec"),
                 ds1AuxItemNumero.ToString("##0"),
                  string.Empty, string.Empty);
 
