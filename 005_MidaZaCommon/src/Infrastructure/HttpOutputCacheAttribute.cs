@@ -148,11 +148,11 @@ namespace MidaZa.Common.Infrastructure
                         dynamic toCache = new JObject();
 
                         toCache.data = JObject.FromObject(content);
-                        // Stored as an absolute UTC time so every hit sends the same Expires value
+                        // Stored as an HTTP date (RFC 1123) so every hit sends the same Expires value
                         // until the entry is evicted.
                         toCache.expiration
                             = Convert
-                                .ToString(DateTimeOffset.UtcNow.Add(cacheOptions.AbsoluteExpirationRelativeToNow.Value).ToString());
+                                .ToString(DateTimeOffset.UtcNow.Add(cacheOptions.AbsoluteExpirationRelativeToNow.Value).ToString("r"));
 
                         string serializedToCache = $"{toCache}";
 
