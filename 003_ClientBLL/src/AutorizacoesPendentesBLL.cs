@@ -79,7 +79,7 @@ namespace Client.BLL
         /// first, then cancellation-pending, then void-pending notes fill the remaining slots. For
         /// example, 70 pending notes leave 30 slots for the later groups.
         /// </summary>
-        public IList<AutorizacoesPendentes> GetContigenciaOffFiltros(Filtros filtros, int idProduto = (int)TipoProduto.Monitoria)
+        public IList<AutorizacoesPendentes> GetContigenciaOffFiltros(Filtros filtros, int idProduto = (int)TipoProduto.NFCe)
         {
             var selecao = _autorizacoesPendentesDal.GetAll().Where(w => w.Id_produto == idProduto);
 
@@ -283,7 +283,7 @@ namespace Client.BLL
         /// </summary>
         public int GetContingenciaMonitoria()
         {
-            return _autorizacoesPendentesDal.GetAllByProductStatusDateGratherThanInclusionDate((int)TipoProduto.Monitoria,
+            return _autorizacoesPendentesDal.GetAllByProductStatusDateGratherThanInclusionDate((int)TipoProduto.NFCe,
                 (int)StatusContingencia.Enviando, (int)StatusContingencia.Pendente, DateTime.Now.AddHours(-4));
         }
 
@@ -319,7 +319,7 @@ namespace Client.BLL
         /// Returns every row for the product, ordered by status code, with CNPJ and labels filled
         /// in as in GetContigenciaOffFiltros.
         /// </summary>
-        public IList<AutorizacoesPendentes> GetContingenciaOff(int idProduto = (int)TipoProduto.Monitoria)
+        public IList<AutorizacoesPendentes> GetContingenciaOff(int idProduto = (int)TipoProduto.NFCe)
         {
             var selecao = _autorizacoesPendentesDal.GetAll().Where(w => w.Id_produto == idProduto)
                 .OrderBy(o => o.Lx_status).ToList();
@@ -378,11 +378,11 @@ namespace Client.BLL
         }
 
         /// <summary>
-        /// Uses the TvCorporativa product and a 12-hour window, unlike the 4-hour monitoring count.
+        /// Uses the GuardaNFCe product and a 12-hour window, unlike the 4-hour monitoring count.
         /// </summary>
         public int GetGuardaMonitoria()
         {
-            return _autorizacoesPendentesDal.GetAllByProductStatusDateGratherThanInclusionDate((int)TipoProduto.TvCorporativa,
+            return _autorizacoesPendentesDal.GetAllByProductStatusDateGratherThanInclusionDate((int)TipoProduto.GuardaNFCe,
                 (int)StatusContingencia.Enviando, (int)StatusContingencia.Pendente, DateTime.Now.AddHours(-12));
         }
 
@@ -392,7 +392,7 @@ namespace Client.BLL
         /// </summary>
         public int GetInutilizacaoCancelamentoMonitoria()
         {
-            return _autorizacoesPendentesDal.GetInutilizacaoCancelamento((int)TipoProduto.Monitoria,
+            return _autorizacoesPendentesDal.GetInutilizacaoCancelamento((int)TipoProduto.NFCe,
                 (int)StatusContingencia.EnviandoCancelamento, (int)StatusContingencia.PendenteCancelamento,
                 (int)StatusContingencia.EnviandoInutilizacao, (int)StatusContingencia.PendenteInutilizacao,
                 DateTime.Now.AddHours(-1));
@@ -404,7 +404,7 @@ namespace Client.BLL
         }
 
         public IQueryable<AutorizacoesPendentes> QueryContingenciaOff(
-            int idProduto = (int)TipoProduto.Monitoria)
+            int idProduto = (int)TipoProduto.NFCe)
         {
             return _autorizacoesPendentesDal.GetQuery().Where(w => w.Id_produto == idProduto);
         }

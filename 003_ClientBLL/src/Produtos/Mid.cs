@@ -194,7 +194,7 @@ namespace Client.BLL.Produtos
             dataFim = dataFim.Date + ts;
 
             var autorizacoes = _autorizacoesPendentesBLL
-                .GetContingenciaNFSintetico((int)TipoProduto.NFC, dadosConsulta.CNPJ, dadosConsulta.Serie, dataIni, dataFim, dadosConsulta.NfNumeroInicial, dadosConsulta.NfNumeroFinal)
+                .GetContingenciaNFSintetico((int)TipoProduto.NFCe, dadosConsulta.CNPJ, dadosConsulta.Serie, dataIni, dataFim, dadosConsulta.NfNumeroInicial, dadosConsulta.NfNumeroFinal)
                 .GroupBy(t => new { t.Lx_status, t.serie })
                 .OrderBy(g => g.Key.serie)
                 .ThenBy(g => g.Key.Lx_status)
@@ -222,7 +222,7 @@ namespace Client.BLL.Produtos
                 var contingencia = new DadosConsultaNf
                 {
                     CNPJ = dadosConsulta.CNPJ,
-                    Produto = (int)TipoProduto.NFC,
+                    Produto = (int)TipoProduto.NFCe,
                     DataInicial = dadosConsulta.DataInicial,
                     DataFinal = dadosConsulta.DataFinal,
                     Serie = g.serie,
@@ -250,7 +250,7 @@ namespace Client.BLL.Produtos
             int iEnviando = (int)StatusContingencia.EnviandoManual;
             int iPendente_Cancelamento = (int)StatusContingencia.PendenteCancelamento;
             int iEnviando_Cancelamento = (int)StatusContingencia.EnviandoCancelamento;
-            var query = _autorizacoesPendentesBLL.QueryContingenciaOff((int)TipoProduto.CFE)
+            var query = _autorizacoesPendentesBLL.QueryContingenciaOff((int)TipoProduto.CFe)
                 .Where(f => f.Id_emit == idEmit && f.data >= dataIni && f.data <= dataFim &&
                             (f.Lx_status == iPendente || f.Lx_status == iEnviando || f.Lx_status == iPendente_Cancelamento || f.Lx_status == iEnviando_Cancelamento));
             if (!string.IsNullOrEmpty(dadosConsulta.Serie))
@@ -1375,7 +1375,7 @@ namespace Client.BLL.Produtos
                             TipoIntegracao = conf.TipoIntegracao,
                             TipoProcessamento = result.cStat == "102" ? (int)TipoProcessamento.Inutilizacao : (int)TipoProcessamento.Autorizacao,
                             EnderecoApiSap = _emitDecod.Endereco_API_SAP,
-                            IdProduto = (int)TipoProduto.NFC
+                            IdProduto = (int)TipoProduto.NFCe
                         };
 
                         // Regra Cancelamento Fora do Prazo - Ajusta para a SAP apenas como sucesso!

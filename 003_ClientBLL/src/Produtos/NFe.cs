@@ -42,7 +42,7 @@ namespace Client.BLL.Produtos
         /// The enum's hash code is its underlying value. This is the product id used to filter
         /// stored records to NF-e.
         /// </summary>
-        private readonly int idProdutoC = TipoProduto.Nfe.GetHashCode();
+        private readonly int idProdutoC = TipoProduto.NFe.GetHashCode();
         private readonly AutorizacoesPendentesBll _autorizacoesPendentes;
         private readonly AutorizacoesPendentesBll _autorizacoesPendentesBLL;
         private readonly IDanfeFactory _danfeGeneratorFactory;
@@ -574,7 +574,7 @@ namespace Client.BLL.Produtos
 
                     // The authorization result is recorded before any DANFE is generated. A
                     // failure while rendering therefore can't lose the record.
-                    _utilRetorno.Salva_Retorno_Autorizacao(TipoProduto.Nfe, TipoProcessamento.AUTORIZACAO, iNF, iSerie, sCNPJ, dadosXml.Xml, retorno, _dadosAutorizacao.UrlAutorizacao, "");
+                    _utilRetorno.Salva_Retorno_Autorizacao(TipoProduto.NFe, TipoProcessamento.AUTORIZACAO, iNF, iSerie, sCNPJ, dadosXml.Xml, retorno, _dadosAutorizacao.UrlAutorizacao, "");
 
                     if (dadosXml.GeraDanfe != null && dadosXml.GeraDanfe.Value && !String.IsNullOrEmpty(retorno.XmlCompactado))
                     {
@@ -787,7 +787,7 @@ namespace Client.BLL.Produtos
 
                     // The stored record receives the decompressed returned XML, or an empty string
                     // when the answer had none.
-                    _utilRetorno.Salva_Retorno_Autorizacao(TipoProduto.Nfe, TipoProcessamento.AUTORIZACAO, iNF, iSerie, sCNPJ, xmlDescompactado, retorno, _dadosAutorizacao.UrlAutorizacao, "");
+                    _utilRetorno.Salva_Retorno_Autorizacao(TipoProduto.NFe, TipoProcessamento.AUTORIZACAO, iNF, iSerie, sCNPJ, xmlDescompactado, retorno, _dadosAutorizacao.UrlAutorizacao, "");
                 }
             }
             catch (Exception ex)
@@ -899,7 +899,7 @@ namespace Client.BLL.Produtos
 
                 // At this point xmlDescompactado is still empty, so the cancellation record is
                 // saved without XML.
-                _utilRetorno.Salva_Retorno_Autorizacao(TipoProduto.Nfe, TipoProcessamento.CANCELAMENTO, nfnumero, serie, cnpj, xmlDescompactado, retorno, _dadosAutorizacao.UrlAutorizacao, "");
+                _utilRetorno.Salva_Retorno_Autorizacao(TipoProduto.NFe, TipoProcessamento.CANCELAMENTO, nfnumero, serie, cnpj, xmlDescompactado, retorno, _dadosAutorizacao.UrlAutorizacao, "");
 
                 if (dadosCancelamento.GeraDanfe != null && dadosCancelamento.GeraDanfe.Value && !String.IsNullOrEmpty(retorno.XmlCompactado))
                 {
@@ -1129,7 +1129,7 @@ namespace Client.BLL.Produtos
                     // Evitar salvar na tabela Retorno de autorizações erros de duplicidade ou inválido. Assim nunca vamos sobrescrever um status de autorizado durante o processo de consulta de recibo.
                     if (retorno.cStat != "M0018")
                     {
-                        _utilRetorno.Salva_Retorno_Autorizacao(TipoProduto.Nfe, TipoProcessamento.CONSULTA, dadosConsulta.NNF, dadosConsulta.Serie, dadosConsulta.Cnpj, "", retorno, "", "");
+                        _utilRetorno.Salva_Retorno_Autorizacao(TipoProduto.NFe, TipoProcessamento.CONSULTA, dadosConsulta.NNF, dadosConsulta.Serie, dadosConsulta.Cnpj, "", retorno, "", "");
                     }
                 }
                 catch (Exception ex)
@@ -1834,7 +1834,7 @@ namespace Client.BLL.Produtos
 
                 if (_Id_Inutiliza_INI == _Id_Inutiliza_FIM)
                 {
-                    _utilRetorno.Salva_Retorno_Autorizacao(TipoProduto.Nfe, TipoProcessamento.INUTILIZACAO, _Id_Inutiliza_INI, dadosInutilizacao.Serie, dadosInutilizacao.Cnpj, "", retorno, _dadosAutorizacao.UrlAutorizacao, "");
+                    _utilRetorno.Salva_Retorno_Autorizacao(TipoProduto.NFe, TipoProcessamento.INUTILIZACAO, _Id_Inutiliza_INI, dadosInutilizacao.Serie, dadosInutilizacao.Cnpj, "", retorno, _dadosAutorizacao.UrlAutorizacao, "");
                 }
             }
             catch (Exception ex)

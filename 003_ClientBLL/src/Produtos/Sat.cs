@@ -1519,7 +1519,7 @@ namespace Client.BLL.Produtos
                 xml = xmlSAT,
                 retorno_SAT = retornoSAT.EncodeToZIP(),
                 Lx_status = StatusContingencia.AUTORIZADO_CONTINGENCIA_SAT.GetHashCode(),
-                Id_produto = (int) TipoProduto.SAT,
+                Id_produto = (int) TipoProduto.CFe,
                 Id_emit = emitente.Id_emit,
                 email_SAT = email
             };
@@ -1641,7 +1641,7 @@ namespace Client.BLL.Produtos
                 xml = xmlSAT,
                 retorno_SAT = retornoSAT.EncodeToZIP(),
                 Lx_status = StatusContingencia.CANCELAMENTO_SAT.GetHashCode(),
-                Id_produto = TipoProduto.SAT.GetHashCode(),
+                Id_produto = TipoProduto.CFe.GetHashCode(),
                 Id_emit = emitente.Id_emit
             };
 
@@ -2190,7 +2190,7 @@ namespace Client.BLL.Produtos
 
             var produtoSituacaoSAT =
             emissorApi.Emissor_Situacao_ProdutosList.AsEnumerable()
-            .FirstOrDefault(f => f.Produto == TipoProduto.SAT.GetHashCode());
+            .FirstOrDefault(f => f.Produto == TipoProduto.CFe.GetHashCode());
 
             if (produtoSituacaoSAT == null)
             {
@@ -3174,7 +3174,7 @@ namespace Client.BLL.Produtos
 
             var produtoSituacao =
             emissorApi.Emissor_Situacao_ProdutosList.AsEnumerable()
-            .FirstOrDefault(f => f.Produto == TipoProduto.SAT.GetHashCode());
+            .FirstOrDefault(f => f.Produto == TipoProduto.CFe.GetHashCode());
 
             if (produtoSituacao == null)
             {

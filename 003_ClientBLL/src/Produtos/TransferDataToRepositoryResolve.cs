@@ -41,7 +41,7 @@ public class TransferDataToRepositoryResolve
 
             // Cancellation XML carries no mod tag of its own, so the model is derived from the
             // product: "65" for NFCE, "55" for anything else.
-            informacoesNotaFiscal.Modelo = dataNota.IdProduto == TipoProduto.NFCE.GetHashCode() ? "65" : "55";
+            informacoesNotaFiscal.Modelo = dataNota.IdProduto == TipoProduto.NFCe.GetHashCode() ? "65" : "55";
             chave = UtilTransformadores.GetConteudoTag(informacoesNotaFiscal.Xml, "chNFe");
             informacoesNotaFiscal.NfNumero = long.Parse(UtilCommon.GetnfNumeroByChave(chave));
             informacoesNotaFiscal.NfSerie = int.Parse(UtilCommon.GetSerieByChave(chave));

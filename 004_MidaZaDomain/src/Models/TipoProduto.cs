@@ -17,21 +17,6 @@ namespace MidaZa.Domain.Models
         /// </summary>
         GuardaNFe = 20,
         GuardaNFCe = 22,
-        GuardaCFe = 27,
-        /// <summary>
-        /// Other spellings of the products above. The client's monitor lists the NFC-e's
-        /// contingency (Monitoria) and counts the NFC-e storage (TvCorporativa); its SAT sale is the
-        /// CF-e.
-        /// </summary>
-        NFE = NFe,
-        Nfe = NFe,
-        NFCE = NFCe,
-        CFE_SAT = CFe,
-        SATSefaz = CFe,
-        NFC = NFCe,
-        Monitoria = NFCe,
-        CFE = CFe,
-        SAT = CFe,
-        TvCorporativa = GuardaNFCe
+        GuardaCFe = 27
     }
 }

@@ -93,7 +93,7 @@ namespace XmlFactory.Handlers
 		public AutorizacaoCfeXmlSefazHandler(ICache cache, IXmlSignatureGenerator xmlSignatureGenerator, IConfiguration configuration) : base(cache, xmlSignatureGenerator, configuration)
 		{
 			// Sets the product type that TransformAsync looks up on the issuer.
-			TipoProdutoEmissao = TipoProduto.CFE_SAT;
+			TipoProdutoEmissao = TipoProduto.CFe;
 		}
 	}
 }

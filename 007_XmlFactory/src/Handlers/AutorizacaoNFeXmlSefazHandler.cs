@@ -10,7 +10,7 @@ namespace XmlFactory.Handlers
 {
     /// <summary>
     /// Tagged with the same NFCE strategy ids as AutorizacaoXmlSefazHandler, but it handles
-    /// DadosNFe and passes TipoProduto.NFE to the base.
+    /// DadosNFe and passes TipoProduto.NFe to the base.
     /// </summary>
     [StatusNotaStrategyId(StatusNota.ENVIAR_AUTORIZADO_NFCE)]
     [StatusNotaStrategyId(StatusNota.ENVIAR_CANCELAR_NFCE)]
@@ -34,7 +34,7 @@ namespace XmlFactory.Handlers
             return chav;
         }
 
-        public AutorizacaoNFeXmlSefazHandler(ICache cache, IXmlSignatureGenerator signedXml, IKeyGenerator<DadosNFe> keyGenerator, IConfiguration configuration) : base(cache, signedXml, configuration, TipoProduto.NFE)
+        public AutorizacaoNFeXmlSefazHandler(ICache cache, IXmlSignatureGenerator signedXml, IKeyGenerator<DadosNFe> keyGenerator, IConfiguration configuration) : base(cache, signedXml, configuration, TipoProduto.NFe)
         {
             _nfceKeyGenerator = keyGenerator;
         }

@@ -42,10 +42,10 @@ namespace XmlFactory.Handlers
         }
 
         /// <summary>
-        /// Passes TipoProduto.NFCE to the base, and the key generator is used only when the payload
+        /// Passes TipoProduto.NFCe to the base, and the key generator is used only when the payload
         /// has no key.
         /// </summary>
-        public AutorizacaoXmlSefazHandler(ICache cache, IXmlSignatureGenerator xmlSignatureGenerator, IKeyGenerator<DadosNFCe> keyGenerator, IConfiguration configuration) : base(cache, xmlSignatureGenerator, configuration, TipoProduto.NFCE)
+        public AutorizacaoXmlSefazHandler(ICache cache, IXmlSignatureGenerator xmlSignatureGenerator, IKeyGenerator<DadosNFCe> keyGenerator, IConfiguration configuration) : base(cache, xmlSignatureGenerator, configuration, TipoProduto.NFCe)
         {
             _nfceKeyGenerator = keyGenerator;
         }

@@ -62,7 +62,7 @@ namespace XmlFactory.Handlers
 		public CancelamentoCfeXmlSefazHandler(ICache cache, IXmlSignatureGenerator signedXml, IConfiguration configuration) : 
 			base(cache, signedXml, configuration)
         {
-			TipoProdutoEmissao = TipoProduto.SATSefaz;
+			TipoProdutoEmissao = TipoProduto.CFe;
         }
     }
 }

@@ -1041,7 +1041,7 @@ namespace XmlFactory.Handlers
 
                 // The interstate destination split is built only for NF-e documents with a
                 // positive destination base. NFC-e items never carry it.
-                if (_payload.IdProduto == TipoProduto.Nfe.ToIntValue() && itemNFCe.vBCUFDest > 0)
+                if (_payload.IdProduto == TipoProduto.NFe.ToIntValue() && itemNFCe.vBCUFDest > 0)
                 {
                     var icmsUfDest = new ICMSUFDest
                     {
@@ -1159,12 +1159,12 @@ namespace XmlFactory.Handlers
 
                             isSubstituicao ? new XElement(issqnTag) : null,
 
-                            _payload.IdProduto == TipoProduto.Nfe.ToIntValue() && !string.IsNullOrEmpty(itemNFCe.CST_IPI) ? ipiTag : null,
+                            _payload.IdProduto == TipoProduto.NFe.ToIntValue() && !string.IsNullOrEmpty(itemNFCe.CST_IPI) ? ipiTag : null,
                             itemNFCe.CST_PIS != null ? pisTag : null,
                             itemNFCe.PISST ? pisSTTag : null,
                             itemNFCe.CST_COF != null ? cofinsTag : null,
                             itemNFCe.COFINSST ? cofinsSTTag : null,
-                            _payload.IdProduto == TipoProduto.Nfe.ToIntValue() && itemNFCe.vBCUFDest > 0 ? ufDest : null,
+                            _payload.IdProduto == TipoProduto.NFe.ToIntValue() && itemNFCe.vBCUFDest > 0 ? ufDest : null,
                         detIsTag,
                         detIbsCbsTag),
 
