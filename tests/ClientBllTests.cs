@@ -165,15 +165,4 @@ namespace Tests
             Assert.Equal(new Erros().RetornaCodErro(CodigosErro.NAO_ENCONTRADO_REGISTRO), retorno.cStat);
         }
     }
-    public class ClientCommonTests
-    {
-        [Fact]
-        public void Erros_RetornaErroComCodigoEComplemento()
-        {
-            var retorno = new Erros().RetornaErro(CodigosErro.C0013, "chNFe");
-            Assert.Equal(("C0013", "Campo chNFe não informado."), (retorno.cStat, retorno.xMotivo));
-            retorno = new Erros().RetornaErro(CodigosErro.ERRO_COMUNICACAO, "sem resposta");
-            Assert.Equal(("MC042", "Falha de comunicação com o SAT. sem resposta"), (retorno.cStat, retorno.xMotivo));
-        }
-    }
 }

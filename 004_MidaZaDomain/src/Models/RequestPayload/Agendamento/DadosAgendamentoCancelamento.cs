@@ -51,14 +51,14 @@ namespace MidaZa.Domain.Models.RequestPayload.Agendamento
         /// The model is read from ChNFe with the key always treated as authorized; ChNFe is passed
         /// without the blank check that GetChave applies.
         /// </summary>
-        public string GetEmail()
-        {
-            return string.Empty;
-        }
-
         public string GetModeloNf()
         {
             return ChaveDataExtractorHelper.GetModeloFromChave(ChNFe, Domain.Models.StatusNota.Autorizado);
+        }
+
+        public string GetEmail()
+        {
+            return string.Empty;
         }
 
         public string GetModeloNfRef()
