@@ -413,7 +413,7 @@ public partial class NFCe : AbstractProduto, IOperacoes, ICancela, IConsulta, II
                     Id_produto = idProdutoC, Id_emit = emitente.Id_emit, numeroNota = iNF.ToString(), serie = iSerie.ToString(),
                     xml = dadosXml.Xml, Lx_status = StatusContingencia.Contingencia_Nota_Pendente.GetHashCode(),
                     data = DateTime.Now, dataLimite = DateTime.Now,
-                    retorno = new RetornoPadrao { chNFe = sChave, xUrlDanfe = dadosXml.Xml.GetConteudoTag("qrCode") }.SerializeToJson()
+                    retorno = GetRetornoPadraoParaContingencia(new RetornoPadrao { chNFe = sChave, xUrlDanfe = dadosXml.Xml.GetConteudoTag("qrCode") })
                 });
                 retorno = RetornaDadosContingenciaSeEstiverPendente(sChave, dadosXml.GeraDanfe, dadosXml.DevolveXml,
                     dadosXml.TpDanfe, dadosXml.GeraDanfe56mm, dadosXml.ImpDestConsumidor, dadosXml.ExtensaoDanfe);
