@@ -91,6 +91,10 @@ namespace Tests
             Assert.Contains("EMITIDA EM CONTINGÊNCIA", text);
             Assert.Contains("Via Consumidor", text);
             Assert.True(text.IndexOf("Via Consumidor") < text.IndexOf("Via Estabelecimento"));
+
+            // The 56 mm print prepares both copies on one report, and each shows the message once.
+            var text56 = PdfText(Print(DanfeType.NFCeDanfe56mm, NfeProc(nfce: true, tpEmis: "9"), tipo: (int)TipoEmissaoDanfe.NormalContingencia));
+            Assert.Equal(2, text56.Split("EMITIDA EM CONTINGÊNCIA").Length - 1);
         }
 
         [Fact]

@@ -223,9 +223,9 @@ namespace DanfeGenerator.FastReport.NFCe56mm
             //EPEC, ou Contingencia Offline, exibe mensagem abaixo:
             if (tpEmis.Equals("9") || tpEmis.Equals("4"))
             {
-                // The message is appended rather than assigned, so it builds up if the band prints
-                // again without the parameter being reset.
-                _p_MsgFiscal.Value += "EMITIDA EM CONTINGÊNCIA";
+                // The message is assigned rather than appended, so it does not build up when the
+                // band prints again for another copy.
+                _p_MsgFiscal.Value = "EMITIDA EM CONTINGÊNCIA";
                 lblMsgFiscal.Visible = true;
             }
             else
