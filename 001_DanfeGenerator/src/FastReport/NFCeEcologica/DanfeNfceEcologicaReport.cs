@@ -338,9 +338,9 @@ namespace DanfeGenerator.FastReport.NFCeEcologica
             if (_danfeDataSet.NFe[0].tpEmis.Equals("9") ||
                 _danfeDataSet.NFe[0].tpEmis.Equals("4"))
             {
-                // This uses += rather than =, so the text accumulates if the report is prepared
-                // more than once.
-                _p_MsgFiscal.Value += "EMITIDA EM CONTINGÊNCIA";
+                // This assigns rather than appends, so preparing the report more than once does
+                // not repeat the text.
+                _p_MsgFiscal.Value = "EMITIDA EM CONTINGÊNCIA";
                 // Contingency receipts have no protocol yet, so the protocol and receipt-time
                 // labels are hidden. Authorized receipts hide the pending-authorization label
                 // instead.
