@@ -36,8 +36,8 @@ namespace DanfeGenerator.FastReport.NFCeEcologica
 
             reportNFCeEcologica.TextFormatForLinux();
 
-            // A single copy is always the consumer copy; the via argument is not used.
-            reportNFCeEcologica.SetDocumentCopyType(Via.Consumidor);
+            // A single copy uses the copy type given by the via argument.
+            reportNFCeEcologica.SetDocumentCopyType(via);
             reportNFCeEcologica.RegisterData(GetDanfeDataSet(dadosDanfe.Xml, "DANFeNFCeEcologica"));
             reportNFCeEcologica.Prepare();
 
