@@ -793,14 +793,15 @@ namespace DanfeGenerator.FastReport.NFe
                 if (!string.IsNullOrEmpty(_danfeDataSet.prod[i].infAdProd))
                 {
                     _p_infAdProd.Value = _danfeDataSet.prod[i].infAdProd;
+                    Row3.Visible = true;
 
                     Table1.PrintRow(2);
                     Table1.PrintColumns();
                 }
                 else
                 {
-                    // Hiding Row3 changes the template row object itself for the rest of the
-                    // build.
+                    // Hiding Row3 changes the template row object itself, so a later product
+                    // with information shows it again.
                     Row3.Visible = false;
                 }
             }
