@@ -137,15 +137,15 @@ namespace DanfeGenerator.FastReport.NFeEtiqueta
       _p_CidadeDest.Value = _danfeDataSet.dest[0].xMun.ToUpper();
 
       var ie = _danfeDataSet.dest[0].IE;
-      // An empty IE hides both its label and caption. A non-empty IE is also written into the
-      // issuer's IE parameter.
+      // An empty IE hides both its label and caption. A non-empty IE is written into the
+      // recipient's IE parameter.
       if (string.IsNullOrEmpty(ie))
       {
         lblIEDest.Visible = false;
         lblIEDestTitle.Visible = false;
       }
       else
-        _p_IEDest.Value = _p_IEEmit.Value = ie;
+        _p_IEDest.Value = ie;
     }
 
     private void DivisaoIV_BeforePrint(object sender, EventArgs e)
