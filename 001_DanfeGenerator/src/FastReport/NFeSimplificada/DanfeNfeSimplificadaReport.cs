@@ -71,9 +71,9 @@ namespace DanfeGenerator.FastReport.NFeSimplificada
             {
                 var enderecoEmit = _danfeDataSet.emit[0].xLgr + ", " + _danfeDataSet.emit[0].nro;
                 var cidadeUf = _danfeDataSet.emit[0].xMun + "/" + _danfeDataSet.emit[0].UF;
-                // The IE suffix uses IEST and is left out when it is empty, giving just "CNPJ:
+                // The IE suffix uses IE and is left out when it is empty, giving just "CNPJ:
                 // ...".
-                var ie = string.IsNullOrEmpty(_danfeDataSet.emit[0].IEST) ? "" : " IE: " + _danfeDataSet.emit[0].IEST;
+                var ie = string.IsNullOrEmpty(_danfeDataSet.emit[0].IE) ? "" : " IE: " + _danfeDataSet.emit[0].IE;
                 var cnpjIe = "CNPJ: " + _danfeDataSet.emit[0].CNPJ + ie;
                 if (!string.IsNullOrEmpty(_danfeDataSet.emit[0].xBairro)) enderecoEmit += " - " + _danfeDataSet.emit[0].xBairro;
                 _p_NomeEmit.Value = _danfeDataSet.emit[0].xNome;
