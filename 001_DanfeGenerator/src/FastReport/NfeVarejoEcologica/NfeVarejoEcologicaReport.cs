@@ -253,8 +253,8 @@ public class NfeVarejoEcologicaReport : DanfeNfeVarejoEcologica
             {
                 case "9":
                 case "4":
-                    // Appends rather than assigns, so text already in the parameter is kept.
-                    _p_MsgFiscal.Value += "EMITIDA EM CONTINGÊNCIA";
+                    // Assigns rather than appends, so each printed copy shows the message once.
+                    _p_MsgFiscal.Value = "EMITIDA EM CONTINGÊNCIA";
                     break;
                 default:
                     lblPendenteAut.Visible = false;
