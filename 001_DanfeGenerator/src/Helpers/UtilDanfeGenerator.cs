@@ -199,7 +199,7 @@ namespace DanfeGenerator.Helpers
             {
                 // The wrapper takes the namespace given to the constructor; with the parameterless
                 // constructor it has no namespace.
-                var newXml = new XElement(_namespace + bTagNfe, new XAttribute("versao", "3.00"));
+                var newXml = new XElement((_namespace ?? XNamespace.None) + bTagNfe, new XAttribute("versao", "3.00"));
                 // Throws if the tag is absent, because an empty string cannot be parsed as an
                 // element.
                 newXml.Add(XElement.Parse(GetConteudoTag(xml, bTagNfeXml)));
