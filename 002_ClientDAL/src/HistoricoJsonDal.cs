@@ -155,6 +155,7 @@ namespace Client.DAL
             var retorno = dm.historicoJson
                 .Where(x => x.numeroNota == numeroNota && x.serie == serie && x.API == "Autoriza_NFCe")
                 .OrderByDescending(x => x.Id_json)
+                .ThenByDescending(x => x.ID_historicoJson)
                 .FirstOrDefault();
             // No history, an empty number or status E all count as not sent; any other status
             // counts as sent.
