@@ -37,8 +37,9 @@ namespace Client.DAL.SettingsDomain
                     );
             if (File.Exists(pathFileNameDB))
             {
+                string[] linesDB = File.ReadAllLines(pathFileNameDB);
                 nameDB =
-                    File.ReadAllLines(pathFileNameDB)[0];
+                    linesDB.Length > 0 ? linesDB[0] : "";
             }
 
             // Only the first line of the backup text file names the database file; with no file or
