@@ -230,9 +230,8 @@ namespace Client.DAL.SettingsDomain
             lScripts.Add("ALTER TABLE emit " + reservedWord.AddColumn + " dataAlteracao datetime NULL;");
 
             #region Recria tabela comunicacoes, para tirar pk de URL e criar pk de Id_comunicacoes
-            // Only rows with Sistema = 'BelviTia' survive. The rebuilt table assigns Id_comunicacoes =
-            // 1 to every copied row, so more than one surviving URL would collide on the new
-            // primary key.
+            // Only rows with Sistema = 'BelviTia' survive. The rebuilt table numbers the copied
+            // rows from 1 by URL order, so each surviving URL gets its own Id_comunicacoes.
             lScripts.Add("delete from comunicacoes where Sistema <> 'BelviTia';");
 
             // This keeps just the url column in a scratch table, because the old table is dropped
@@ -243,9 +242,9 @@ namespace Client.DAL.SettingsDomain
 
             lScripts.Add("CREATE TABLE comunicacoes ( Id_comunicacoes INTEGER PRIMARY KEY NOT NULL, URL varchar(100) NULL, inativo " + reservedWord.ByteType + " not null, ordem int NOT NULL, Em_Uso " + reservedWord.ByteType + " not null);");
 
-            // Each copied row gets id 1, inativo 0, ordem 0 and Em_Uso 1, matching the new column
-            // order.
-            lScripts.Add("insert into comunicacoes select 1, url, 0, 0, 1 from comunicacoestmp;");
+            // Each copied row gets a sequential id by URL order, inativo 0, ordem 0 and Em_Uso 1,
+            // matching the new column order.
+            lScripts.Add("insert into comunicacoes select (select count(*) from comunicacoestmp t2 where t2.url < t1.url) + 1, t1.url, 0, 0, 1 from comunicacoestmp t1;");
 
             lScripts.Add("drop table comunicacoestmp;");
             #endregion
