@@ -82,6 +82,15 @@ namespace Client.DAL.SettingsDomain
         #region Scripts Atualização 214.07
         void Scripts_2_14_07_00(List<string> lScripts)
         {
+            // SQL Server resolves the same choice with a single query, without the temporary table.
+            if (GetType() == typeof(DatabaseSqlServer))
+            {
+                lScripts.Add(ExecGetQuery(@"select case when exists (select 1 from comunicacoes where url like '%zalvirel%')
+                                                          then 'UPDATE Configuracoes SET Indica_Zalvirel=1;'
+                                                          else 'SELECT ''VAZIO'';'
+                                                           end as query;", ""));
+                return;
+            }
             // These statements run immediately instead of being queued. The temporary table only
             // lives for this connection's session.
             ExecNonQuery(@"create temporary table indicaZalvirel (name " + reservedWord.NtextType + ", value something);", "");
