@@ -588,7 +588,7 @@ namespace Client.DAL.SettingsDomain
 
 
 
-            if (VersionInfo.DatabaseVersionIsLessThan("2.12.07.00"))
+            if (VersionInfo.DatabaseVersionIsLessThan("2.13.00.00"))
             {
                 Scripts_2_13_00_00(LstQuerysUpdate);
             }
