@@ -216,9 +216,8 @@ namespace Client.DAL.SettingsDomain
         {
             if (_db.Database.GetDbConnection().State == System.Data.ConnectionState.Closed)
             {
-                // The open is not awaited, so the connection may still be opening when this method
-                // returns.
-                _ = _db.Database.OpenConnectionAsync();
+                // The open completes before this method returns.
+                _db.Database.OpenConnection();
             }
         }
 
