@@ -140,6 +140,8 @@ namespace Client.DAL.SettingsDomain
             var nomeArquivoBackup = DataBaseConstants.DataBaseNameSQLite.Replace(".sqlite", "_") + DateTime.Now.ToString("yyyyMMddHHmmss");
             var nomeArquivo = nomeArquivoBackup + (GeraArquivoNome ? ".tst" : ".sqlite");
 
+            // Moves changes still held in the WAL file into the main file before it is copied.
+            _ = _db.Database.ExecuteSqlRaw("PRAGMA wal_checkpoint(TRUNCATE)");
             // Overwrites a copy with the same name, which only happens for two backups in the same
             // second.
             File.Copy(PathExtensions.CombineOSPlatform(AppDatabasePath, DataBaseConstants.DataBaseNameSQLite), PathExtensions.CombineOSPlatform(AppDatabasePath, nomeArquivo), true);
