@@ -176,7 +176,10 @@ namespace Client.BLL.Classes
                 oRetorno.oJSON.retornoSAT = oRetorno.oJSON.retornoSAT.DecodeToZIP();
                 oRetorno.oJSON.xmlSAT = oRetorno.oJSON.xmlSAT.DecodeToZIP();
             }
-            oRetorno.ret_padrao.Arquivo_XML = oRetorno.ret_padrao.Arquivo_XML.DecodeToZIP();
+            if (oRetorno.ret_padrao != null)
+            {
+                oRetorno.ret_padrao.Arquivo_XML = oRetorno.ret_padrao.Arquivo_XML.DecodeToZIP();
+            }
             return oRetorno;
         }
 
@@ -386,7 +389,7 @@ namespace Client.BLL.Classes
             var config = await _configuracoesBLL.GetConfiguracoesAsync();
             try
             {
-                var oHttpClient = new HttpClient()
+                using var oHttpClient = new HttpClient()
                 {
                     MaxResponseContentBufferSize = config.tamanhopacote
                 };
@@ -402,7 +405,7 @@ namespace Client.BLL.Classes
                     conteudo = new StringContent(dadosEnvio, Encoding.UTF8, "application/json");
                 }
 
-                var response = await oHttpClient.PostAsync(endereco, conteudo);
+                using var response = await oHttpClient.PostAsync(endereco, conteudo);
                 response.EnsureSuccessStatusCode();
                 dadosRetornoRequisicao.sRetorno = await response.Content.ReadAsStringAsync();
                 dadosRetornoRequisicao.bSucesso = true;
@@ -681,10 +684,10 @@ namespace Client.BLL.Classes
                 return null;
             }
 
-            ClienteModels.RetornoSatConcentradorSat ret_concentrador_SAT = JsonSerializerHelper.Deserialize<ClienteModels.RetornoSatConcentradorSat>(sRetorno);
+            ClienteModels.RetornoSatConcentradorSat ret_concentrador_SAT = string.IsNullOrEmpty(sRetorno) ? null : JsonSerializerHelper.Deserialize<ClienteModels.RetornoSatConcentradorSat>(sRetorno);
             string inconsistenciaSat = "";
 
-            if (ret_concentrador_SAT.CodRetorno != 0 || RetornoHabilitaContingencia(ret_concentrador_SAT.Ret_Sat))
+            if (ret_concentrador_SAT == null || ret_concentrador_SAT.CodRetorno != 0 || RetornoHabilitaContingencia(ret_concentrador_SAT.Ret_Sat))
             {
                 inconsistenciaSat = "Erro na requisição";
                 oHostSAT.RegistraErro();
