@@ -6,6 +6,7 @@ using System.Net;
 using System.Security.Authentication;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 using Client.BLL.Common;
 using Client.BLL.Models;
@@ -246,10 +247,11 @@ namespace Client.BLL.Infrastructure
                     }
                     catch (ExpiredTokenException)
                     {
+                        recarregarToken = false;
                         _dadosautorizacao.TokenAutorizacao = null;
                         continue;
                     }
-                    break;
+                    throw new InvalidOperationException(wEx.Message, wEx);
                 }
                 catch (Exception ex)
                 {
@@ -293,9 +295,9 @@ namespace Client.BLL.Infrastructure
                 return $"?userName={dadosAutenticacao.UserName}&password={Uri.EscapeDataString(dadosAutenticacao.Password)}&applicationId={renrilixAppId}";
             }
 
-            // Values are put into the JSON as text, so quotes or backslashes in them change the
-            // JSON.
-            var credenciais = $"{{ \"UserName\":\"{dadosAutenticacao.UserName}\",\"Password\":\"{dadosAutenticacao.Password}\" }}";
+            // Values are JSON-escaped before being put into the text, so quotes or backslashes in
+            // them keep the JSON intact.
+            var credenciais = $"{{ \"UserName\":\"{JsonEncodedText.Encode(dadosAutenticacao.UserName ?? string.Empty, JavaScriptEncoder.UnsafeRelaxedJsonEscaping)}\",\"Password\":\"{JsonEncodedText.Encode(dadosAutenticacao.Password ?? string.Empty, JavaScriptEncoder.UnsafeRelaxedJsonEscaping)}\" }}";
 
             using var rsa = RSA.Create(2048);
 
