@@ -301,6 +301,8 @@ namespace Client.BLL.Produtos
                         erro = "";
                         break;
                     }
+
+                    System.Threading.Thread.Sleep(1000);
                 }
 
                 i++;
