@@ -181,8 +181,8 @@ namespace Client.BLL.Produtos
             }
 
             // This is reached only when no CNPJ or chNFe was found. An object with no xml property
-            // makes GetPropertyValue return null, and ToString then throws.
-            string XMLString = GetPropertyValue(objeto, "xml").ToString();
+            // makes GetPropertyValue return null, which is reported as XmlNulo.
+            string XMLString = GetPropertyValue(objeto, "xml")?.ToString();
 
             if (string.IsNullOrWhiteSpace(XMLString))
             {
