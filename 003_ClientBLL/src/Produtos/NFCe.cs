@@ -1040,6 +1040,8 @@ public partial class NFCe : AbstractProduto, IOperacoes, ICancela, IConsulta, II
             retorno = comunicacao.RetornaDadosComunicacao(ref _dadosAutorizacao);
             if (retorno != null)
             {
+                xretorno = retorno;
+                xretorno.cStat = "M0073";
                 _logger.LogAsInformation(InfrastructureUtil.TempoRetornoProcessamento(dtInicio_Autorizacao),
                     xretorno);
             }
@@ -1075,6 +1077,7 @@ public partial class NFCe : AbstractProduto, IOperacoes, ICancela, IConsulta, II
         {
             _logger.LogAsInformation(
                 InfrastructureUtil.TempoRetornoProcessamento(dtInicio_Autorizacao) + erroValidacao, retorno);
+            return retorno;
         }
 
         dadosXml.Xml = null;
