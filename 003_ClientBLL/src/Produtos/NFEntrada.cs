@@ -29,7 +29,7 @@ namespace Client.BLL.Produtos;
 public class NFEntrada : AbstractProduto, IOperacoes, ICancela, IConsulta, IInutiliza, IManifesta, IManifestaXml, IRecebeNF
 {
     /// <summary>
-    /// Only ManifestaSemNFe and ManifestaXmlSemNFe set this, and nothing in this class clears it.
+    /// Only ManifestaSemNFe and ManifestaXmlSemNFe set this, and both clear it again when their call ends.
     /// Manifesta and ManifestaXml only test that it is non-empty, not its content, so any non-empty
     /// value sends them to the "SemNFe" endpoint.
     /// </summary>
@@ -316,7 +316,14 @@ public class NFEntrada : AbstractProduto, IOperacoes, ICancela, IConsulta, IInut
         // The text stored here is not used as the address. It only has to be non-empty so that
         // Manifesta picks the "SemNFe" URL.
         enderecoManifestaNFeEntrada = "EnviaManifestacaoNFeEntradaSemNFe";
-        return Manifesta(dadosManifestacao);
+        try
+        {
+            return Manifesta(dadosManifestacao);
+        }
+        finally
+        {
+            enderecoManifestaNFeEntrada = "";
+        }
     }
 
     /// <summary>
@@ -386,7 +393,14 @@ public class NFEntrada : AbstractProduto, IOperacoes, ICancela, IConsulta, IInut
         // Same rule as in ManifestaSemNFe: only a non-empty value matters, and ManifestaXml then
         // switches to the "XmlSemNFe" endpoint.
         enderecoManifestaNFeEntrada = "EnviaManifestacaoNFeEntradaXmlSemNFe";
-        return ManifestaXml(dadosXml);
+        try
+        {
+            return ManifestaXml(dadosXml);
+        }
+        finally
+        {
+            enderecoManifestaNFeEntrada = "";
+        }
     }
 
     /// <summary>
