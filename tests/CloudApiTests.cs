@@ -122,6 +122,19 @@ namespace Tests
             inutilizacao.NNfFin = 7;
             inutilizacao.NNfIni = 7;
             Assert.Equal("241", Executa<RetornoPadrao>("NFe", "Inutiliza", inutilizacao).cStat);
+
+            // Of the notes 99 and 100 kept here, 100 is the last one, though "99" sorts after "100".
+            using (var db = new ClientCoreDBContext())
+            {
+                var idEmit = (int)new EmitDal(db).GetAll().Single().Id_emit;
+                foreach (var numero in new[] { "99", "100" })
+                    new AutorizacoesPendentesDal(db).Save(new AutorizacoesPendentes
+                    {
+                        Id_produto = (int)TipoProduto.NFe, Id_emit = idEmit, xml = "<NFe/>", numeroNota = numero, serie = "1",
+                        Lx_status = (int)StatusContingencia.Terminado, data = DateTime.Now, dataLimite = DateTime.Now
+                    });
+            }
+            Assert.Equal("100", Executa<RetornoPadrao>("NFe", "GetUltimaNota", Cnpj, "1").UltimoDocumento);
         }
             private static string Hoje => DateTime.Today.ToString("yyyy-MM-dd");
 

@@ -404,6 +404,7 @@ namespace Client.BLL.Produtos
             if (retorno != null)
             {
                 _logger.LogAsInformation(InfrastructureUtil.TempoRetornoProcessamento(TempoInicio), retorno);
+                return retorno;
             }
             #region Envia para sefaz
 
@@ -453,6 +454,7 @@ namespace Client.BLL.Produtos
             if (retorno != null)
             {
                 _logger.LogAsInformation(InfrastructureUtil.TempoRetornoProcessamento(TempoInicio), retorno);
+                return retorno;
             }
             #region Envia para sefaz
             
@@ -877,6 +879,8 @@ namespace Client.BLL.Produtos
                 if (retorno != null)
                 {
                     _logger.LogAsInformation(InfrastructureUtil.TempoRetornoProcessamento(TempoInicio), retorno);
+                    dadosCancelamento.DevolveXml = DevolveXmlTemp;
+                    return retorno;
                 }
 
                 bool Repetir = true;
@@ -1335,6 +1339,7 @@ namespace Client.BLL.Produtos
                 errorDeTratativaDaConsulta.codigo = retorno.cStat;
 
                 listaRetornoEDFReinf.Add(errorDeTratativaDaConsulta);
+                return listaRetornoEDFReinf;
             }
 
             try
@@ -1634,8 +1639,8 @@ namespace Client.BLL.Produtos
             #region Consulta última Numeração no Banco
             var Id_emit = this.emitente.Id_emit;
 
-            var Consulta_Ultimo_Numero_Generico = _autorizacoesPendentesBLL.GetQuery().Where(w => w.Id_emit == Id_emit && w.Id_produto == this.idProdutoC && w.serie == serie).Select(f => f.numeroNota).Max();
-            var Consulta_Ultimo_Numero_Processo_Incompleto = _notaProcessoIncompletoBLL.GetQuery().Where(f => f.id_emit == Id_emit && f.id_produto == this.idProdutoC && f.serie == serie).Select(f => f.numeroNota).Max();
+            var Consulta_Ultimo_Numero_Generico = _autorizacoesPendentesBLL.GetQuery().Where(w => w.Id_emit == Id_emit && w.Id_produto == this.idProdutoC && w.serie == serie).Select(f => f.numeroNota).Where(n => n != null).OrderByDescending(n => n.Length).ThenByDescending(n => n).FirstOrDefault();
+            var Consulta_Ultimo_Numero_Processo_Incompleto = _notaProcessoIncompletoBLL.GetQuery().Where(f => f.id_emit == Id_emit && f.id_produto == this.idProdutoC && f.serie == serie).Select(f => f.numeroNota).Where(n => n != null).OrderByDescending(n => n.Length).ThenByDescending(n => n).FirstOrDefault();
 
             //Pegando o maior valor e continuando o Fluxo
             if (string.IsNullOrEmpty(Consulta_Ultimo_Numero_Generico))
@@ -1704,11 +1709,11 @@ namespace Client.BLL.Produtos
                     try
                     {
 
-                        URLs_Utilizada += arrayPara.TipoServidor.ToString() + ",";
-
                         // The timeout is the emitter's own when set, otherwise the global
                         // configured timeout.
                         resultado = JsonSerializerHelper.Deserialize<long>(comunicacao.ExecutaHttp(TipoHttp.GET, "api/MIDWebApi/GetUltimaNota", "?idProduto=1&CNPJ=" + CNPJ + "&serie=" + serie, "", emissor.TimeOut_Comunicacao == null ? _configuracoesBLL.GetConfiguracoes().tempoTimeOut : emissor.TimeOut_Comunicacao.GetValueOrDefault()));
+
+                        URLs_Utilizada += arrayPara.TipoServidor.ToString() + ",";
 
                         if (!string.IsNullOrEmpty(Consulta_Ultimo_Numero_Generico))
                         {
