@@ -288,7 +288,7 @@ public class TransferDataToRepositoryResolve
             _logger.LogAsError(ex, "Erro inesperado");
         }
 
-        return string.IsNullOrEmpty(retornoIntegraSap) ? JsonSerializerHelper.Serialize<RetornoPadrao>(new RetornoPadrao { xMotivo = retornoIntegraSap }) : null;
+        return !string.IsNullOrEmpty(retornoIntegraSap) ? JsonSerializerHelper.Serialize<RetornoPadrao>(new RetornoPadrao { xMotivo = retornoIntegraSap }) : null;
     }
 
     /// <summary>
