@@ -9,9 +9,9 @@ namespace MidaZa.Domain.Models.Queue.ProcessoIncompleto
     public class AgendamentoPayload : PayloadBase
     {
         /// <summary>
-        /// Hides the inherited PayloadBase.StatusNota with a new property of the same name; code
-        /// using a PayloadBase reference sees the base value, not this one.
+        /// Redeclares the inherited PayloadBase.StatusNota and stores its value in the base property;
+        /// code using a PayloadBase reference sees the same value.
         /// </summary>
-        public StatusNota StatusNota { get; set; }
+        public new StatusNota StatusNota { get => base.StatusNota; set => base.StatusNota = value; }
     }
 }
