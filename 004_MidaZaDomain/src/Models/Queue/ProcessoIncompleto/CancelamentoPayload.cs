@@ -9,9 +9,9 @@ namespace MidaZa.Domain.Models.Queue.ProcessoIncompleto
     public class CancelamentoPayload : PayloadBase
     {
         /// <summary>
-        /// Hides the base StatusNota the same way, so the two values can differ depending on the
+        /// Hides the base StatusNota and forwards to it, so the value is the same whatever the
         /// reference type.
         /// </summary>
-        public StatusNota StatusNota { get; set; }
+        public new StatusNota StatusNota { get => base.StatusNota; set => base.StatusNota = value; }
     }
 }
