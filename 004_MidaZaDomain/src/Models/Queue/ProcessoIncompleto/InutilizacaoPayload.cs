@@ -9,8 +9,8 @@ namespace MidaZa.Domain.Models.Queue.ProcessoIncompleto
     public class InutilizacaoPayload: PayloadBase
     {
         /// <summary>
-        /// Hides the base StatusNota, as in the other derived payloads.
+        /// Hides the base StatusNota, as in the other derived payloads, and stores its value in the base property.
         /// </summary>
-        public StatusNota StatusNota { get; set; }
+        public new StatusNota StatusNota { get => base.StatusNota; set => base.StatusNota = value; }
     }
 }
