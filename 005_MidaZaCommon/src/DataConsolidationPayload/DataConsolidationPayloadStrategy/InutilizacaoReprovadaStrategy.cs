@@ -26,7 +26,7 @@ namespace MidaZa.Common.DataConsolidationPayload.DataConsolidationPayloadStrateg
 
             var nota = new Nfc
             {
-                ChaveAcessoRecebida = context.XmlLote.GetChaveNotaFromIdAttribute(),
+                ChaveAcessoRecebida = xmlInut.GetChaveNotaFromIdAttribute(),
                 CodStatus = context.XmlSefazResponse.GetLastElementByName("cStat").Value,
                 DataHoraInutilizacao = DateTimeOffset.Parse(context.XmlSefazResponse.GetLastElementByName("dhRecbto").Value, DateTimeExtensions.GetCultureInfo()).ToBrasilStateStandardTime(ufCode),
                 DescrStatus = context.XmlSefazResponse.GetLastElementByName("xMotivo").Value.Resize(250),
