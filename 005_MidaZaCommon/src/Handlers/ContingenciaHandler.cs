@@ -66,9 +66,9 @@ namespace MidaZa.Common.Handlers
                 return TipoContingencia.ConsultaCadastro;
             }
             
-            Produto produto = dataEmissor.Produtos.First(o => o.Id == 2);
+            Produto produto = dataEmissor.Produtos.FirstOrDefault(o => o.Id == 2);
 
-            var contingenciaStatus = produto.StatusServico == 2;
+            var contingenciaStatus = produto?.StatusServico == 2;
 
             if (contingenciaStatus)
             {
