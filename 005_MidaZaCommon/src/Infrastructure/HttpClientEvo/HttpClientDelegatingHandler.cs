@@ -55,7 +55,8 @@ namespace MidaZa.Common.Infrastructure.HttpClientEvo
                     // The cached entry is dropped before authenticating again, and the exception
                     // is rethrown so the retry policy decides whether another attempt follows.
                     _authenticationTokenStore.RemoveAuthenticateToken(key); 
-                    await authStrategy.AuthenticateAsync(configuration);
+                    authenticateData = await authStrategy.AuthenticateAsync(configuration);
+                    handler.SetAuthenticationData(request, authenticateData);
                     throw;
                 }
                 catch (OperationCanceledException)
