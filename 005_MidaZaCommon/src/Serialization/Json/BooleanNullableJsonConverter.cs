@@ -10,7 +10,7 @@ namespace MidaZa.Common.Serialization.Json
     [ExcludeFromCodeCoverage]
     public class BooleanNullableJsonConverter : BaseJsonConverter<bool?>
     {
-        private const int TrueNumberValue = 0;
+        private const int TrueNumberValue = 1;
 
         protected override bool? ParseString(string value)
         {
