@@ -10,9 +10,9 @@ namespace MidaZa.Common.Serialization.Json
     public class DoubleOperations
     {
         private readonly Regex _regexEnUs = new Regex
-            (@"(^[0-9]+$)|(^[0-9]+\.[0-9]+$)", RegexOptions.None, RegexTimeout);
+            (@"(^-?[0-9]+$)|(^-?[0-9]+\.[0-9]+$)", RegexOptions.None, RegexTimeout);
         private readonly Regex _regexPtBr = new Regex
-           (@"(^[0-9]+\,[0-9]+$)|(((^[0-9]+(\.([0-9]+))+))\,[0-9]+$)", RegexOptions.None, RegexTimeout);
+           (@"(^-?[0-9]+\,[0-9]+$)|(((^-?[0-9]+(\.([0-9]+))+))\,[0-9]+$)", RegexOptions.None, RegexTimeout);
 
         private static readonly TimeSpan RegexTimeout = TimeSpan.FromMilliseconds(100);
         public double TryConvertStringToDouble(string stringValue)
@@ -24,7 +24,7 @@ namespace MidaZa.Common.Serialization.Json
             }
             if (_regexEnUs.IsMatch(stringValue))
             {
-                Double.TryParse(stringValue, NumberStyles.AllowDecimalPoint, FormatProviders.GetDoubleNumberFormatInfoEnUs(), out double result);
+                Double.TryParse(stringValue, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, FormatProviders.GetDoubleNumberFormatInfoEnUs(), out double result);
                 return result;
             }
             throw new JsonException(string.Format("Valor: {0}. Formato não suportado em {1} .", stringValue, GetType()));
