@@ -82,6 +82,12 @@ namespace Tests
             Assert.Equal((82.00, 0.53), (item.vBC_PIS, item.vPIS));
             Assert.Equal((99.47, 2.98), (item.vBC_COF, item.vCOFINS));
             Assert.Empty(item.Expressions);
+
+            // A chain one step longer is no cycle either.
+            var chain = Item(100, 0, 18, (TaxType.COFINS, "VProd - PIS"), (TaxType.PIS, "VProd - ICMS"), (TaxType.ICMS, "VProd - IPI"), (TaxType.IPI, "VProd"));
+            await calculator.CalculateExpressionsAsync(new DadosNFCe(), chain);
+            Assert.Equal((100.00, 18.00), (chain.vBC, chain.vICMS));
+            Assert.Empty(chain.Expressions);
         }
 
         [Fact]

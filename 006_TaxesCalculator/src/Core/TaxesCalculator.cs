@@ -66,7 +66,7 @@ namespace TaxesCalculator.Core
                     if (tokensPrecedings.Any())
                     {
                         // Only a direct A→B→A loop is caught here; a longer cycle is not detected.
-                        if (_taxDependence.dest.Equals(precedentTax))
+                        if (_taxDependence.dest.Equals(precedentTax) && tokensPrecedings.First().Equals(_taxDependence.source))
                         {
                             throw new InvalidOperationException($"Circular dependency detected between {expression.TaxId} and {precedentTax} taxes.");
                         }
@@ -125,6 +125,7 @@ namespace TaxesCalculator.Core
                 throw new ArgumentNullException(nameof(item));
             }
 
+            _taxDependence = (string.Empty, string.Empty);
             var context = new PaymentContext();
             // Positions start at 1 and follow the order in which items are added to the response.
             item.SetPosition(_taxesResponse.ItemNFCeList.Count + 1);
