@@ -302,11 +302,14 @@ namespace TaxesCalculator.Models.Response
         private void InitializeGMonoTot()
         {
             IBSCBSTot = IBSCBSTot ?? new IBSCBSTot();
-            IBSCBSTot.GMono = IBSCBSTot.GMono ?? new GrupoMonoTot();
-            IBSCBSTot.GMono.vIBSMonoReten = NumericValueHelper.ToDouble(0);
-            IBSCBSTot.GMono.vCBSMonoReten = NumericValueHelper.ToDouble(0);
-            IBSCBSTot.GMono.vIBSMonoRet = NumericValueHelper.ToDouble(0);
-            IBSCBSTot.GMono.vCBSMonoRet = NumericValueHelper.ToDouble(0);
+            if (IBSCBSTot.GMono is null)
+            {
+                IBSCBSTot.GMono = new GrupoMonoTot();
+                IBSCBSTot.GMono.vIBSMonoReten = NumericValueHelper.ToDouble(0);
+                IBSCBSTot.GMono.vCBSMonoReten = NumericValueHelper.ToDouble(0);
+                IBSCBSTot.GMono.vIBSMonoRet = NumericValueHelper.ToDouble(0);
+                IBSCBSTot.GMono.vCBSMonoRet = NumericValueHelper.ToDouble(0);
+            }
         }
 
         private void InitializeIBSCBSTot()
