@@ -16,7 +16,7 @@ public abstract class TaxStrategy : ITaxStrategy
         expr = Regex.Replace(expr, @"[−–—]", "-"); // traço, entre, longo, etc. → '-'
         // Word boundaries keep letters inside identifiers intact; a standalone x between spaces
         // becomes multiplication.
-        expr = Regex.Replace(expr, @"\b[xX×✕✖]\b", "*"); // 'x', 'X', '×', '✕', '✖' → '*'
+        expr = Regex.Replace(expr, @"\b[xX]\b|[×✕✖]", "*"); // 'x', 'X', '×', '✕', '✖' → '*'
         expr = Regex.Replace(expr, @"[÷]", "/"); // '÷' → '/'
         // Runs last, since the x replacement needs spaces as boundaries.
         expr = Regex.Replace(expr, @"\s+", ""); // remove espaços
