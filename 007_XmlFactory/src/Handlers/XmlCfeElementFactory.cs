@@ -152,7 +152,7 @@ namespace XmlFactory.Handlers
                         // "102" gives ICMSSN102.
                         xmlIcms.Name = "ICMSSN" + item.CST_CSOSN.ToString().PadLeft(3, '0');
                     }
-                    else if (item.CST_CSOSN == "0" || item.CST_CSOSN == "00" || item.CST_CSOSN == "20" || item.CST_CSOSN == "90")
+                    else if (item.CST_CSOSN == "0" || item.CST_CSOSN == "00" || item.CST_CSOSN == "000" || item.CST_CSOSN == "20" || item.CST_CSOSN == "90")
                     {
                         xmlIcms = _transform.SerializeEntityCfe(icms);
                         xmlIcms.Name = "ICMS00";
