@@ -171,9 +171,8 @@ internal class DanfeNfeVarejo56MmReport : global::FastReport.DanfeNfeVarejo56Mm
             return;
         }
 
-        // Appended rather than assigned, so text already in the parameter is kept in front of the
-        // message.
-        _p_MsgFiscal.Value += "EMITIDA EM CONTINGÊNCIA";
+        // Assigned rather than appended, so each printed copy shows the message once.
+        _p_MsgFiscal.Value = "EMITIDA EM CONTINGÊNCIA";
         lblMsgFiscal.Visible = true;
     }
 
