@@ -188,8 +188,11 @@ namespace XmlFactory.Handlers
         /// Geração da assinatura
         /// </summary>
         /// <param name="dataEmissor">Ignored</param>
-        public override async Task<XDocument> SignAsync(XDocument nota, Certificado certificado, DataEmissor dataEmissor = null) =>
-                await SignAsync(nota, "infNFe", TransformX509Certificate(certificado));
+        public override async Task<XDocument> SignAsync(XDocument nota, Certificado certificado, DataEmissor dataEmissor = null)
+        {
+            using var certif = TransformX509Certificate(certificado);
+            return await SignAsync(nota, "infNFe", certif);
+        }
 
 
 

@@ -55,7 +55,7 @@ namespace XmlFactory.Handlers
 
 		public override async Task<XDocument> SignAsync(XDocument nota, Certificado certificado, DataEmissor dataEmissor = null)
 		{
-			var certificate = TransformX509Certificate(certificado);
+			using var certificate = TransformX509Certificate(certificado);
 			return await SignAsync(nota, "infEvento", certificate);
 		}
 

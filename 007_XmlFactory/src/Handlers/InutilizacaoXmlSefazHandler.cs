@@ -30,7 +30,7 @@ namespace XmlFactory.Handlers
 
 		public override async Task<XDocument> SignAsync(XDocument nota, Certificado certificado, DataEmissor dataEmissor = null)
 		{
-			var certif = TransformX509Certificate(certificado);
+			using var certif = TransformX509Certificate(certificado);
 
 			return await base.SignAsync(nota, "infInut", certif);
 		}
