@@ -684,7 +684,7 @@ namespace Client.BLL.Classes
                 return null;
             }
 
-            ClienteModels.RetornoSatConcentradorSat ret_concentrador_SAT = string.IsNullOrEmpty(sRetorno) ? null : JsonSerializerHelper.Deserialize<ClienteModels.RetornoSatConcentradorSat>(sRetorno);
+            ClienteModels.RetornoSatConcentradorSat ret_concentrador_SAT = JsonSerializerHelper.Deserialize<ClienteModels.RetornoSatConcentradorSat>(sRetorno);
             string inconsistenciaSat = "";
 
             if (ret_concentrador_SAT == null || ret_concentrador_SAT.CodRetorno != 0 || RetornoHabilitaContingencia(ret_concentrador_SAT.Ret_Sat))
