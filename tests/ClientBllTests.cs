@@ -161,6 +161,66 @@ namespace Tests
         }
 
         [Fact]
+        public void Mid_IntegrarCupomEnviaAoSapAAutorizacaoEOCancelamentoComoXmlEmBase64()
+        {
+            var chave = NFCe().Autoriza(NFCeDoDia(10)).chNFe;
+            Assert.Equal("135", NFCe().Cancela(new DadosCancelamento { ChNFe = chave, XJust = "Cancelamento de teste" }).cStat);
+            var porta = PortaLivre();
+            Emissor(e => (e.Endereco_API_SAP, e.Usuario_API_SAP) = ($"http://127.0.0.1:{porta}/", "sap|senha"));
+            var config = new ConfiguracoesDal(_db).GetConfiguracoes();
+            config.TipoIntegracao = 2;
+            new ConfiguracoesDal(_db).Update(config);
+            // The ERP's SAP API: keeps each body, base64-decoded, and accepts the authorization
+            // with a list and the cancellation with one object.
+            using var sap = new HttpListener();
+            sap.Prefixes.Add($"http://127.0.0.1:{porta}/");
+            sap.Start();
+            var corpos = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                while (sap.IsListening)
+                {
+                    var pedido = sap.GetContext();
+                    corpos.Enqueue(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(new StreamReader(pedido.Request.InputStream).ReadToEnd())));
+                    using var resposta = new StreamWriter(pedido.Response.OutputStream);
+                    resposta.Write(corpos.Count == 1 ? "[{\"StatusProcessamento\":\"S\"}]" : "{\"StatusProcessamento\":\"S\"}");
+                }
+            });
+
+            new Mid(_db, "127.0.0.1", _logger).IntegrarCupom(new DadosConsulta { Cnpj = Cnpj, Serie = 1, NNF = 10 });
+
+            Assert.Equal(2, corpos.Count);
+            Assert.Contains("<tpEvento>110111</tpEvento>", corpos.Last());
+        }
+
+        [Fact]
+        public void Contingencia_FiltroPorCnpjVaiAlemDasCemNotasDosOutrosEmissores()
+        {
+            var outro = new Emit { CNPJ = "99888777000166", dadosEmissor = "{}" };
+            new EmitDal(_db).Save(outro);
+            var dal = new AutorizacoesPendentesDal(_db);
+            var ontem = DateTime.Now.AddDays(-1);
+            for (var i = 0; i < 101; i++)
+                dal.Save(new AutorizacoesPendentes { Id_produto = 2, xml = "<NFe/>", data = ontem, dataLimite = ontem, numeroNota = i.ToString(), serie = "1", Lx_status = 1, Id_emit = outro.Id_emit });
+            dal.Save(new AutorizacoesPendentes { Id_produto = 2, xml = "<NFe/>", data = DateTime.Now, dataLimite = DateTime.Now, numeroNota = "500", serie = "1", Lx_status = 1, Id_emit = new EmitDal(_db).GetByCnpj(Cnpj).Id_emit });
+
+            var lista = new Client.BLL.AutorizacoesPendentesBll(_db).GetContigenciaOffFiltros(new Client.BLL.Models.Filtros { Cnpj = Cnpj });
+
+            Assert.Equal("500", Assert.Single(lista).numeroNota);
+        }
+
+        [Fact]
+        public void HostsSat_ListaVaziaApagaOsHostsEMarcaAAlteracao()
+        {
+            var hosts = new Client.BLL.HostComunicacaoSatBll(_db);
+            hosts.Salvar(new HostComunicacaoSat { url = "http://127.0.0.1:1/", prioridade = 1, tempoEstabilizacao = 5 });
+
+            Assert.Equal("", hosts.Salvar(new List<HostComunicacaoSat>()));
+            Assert.Empty(hosts.GetHostComunicacaoSat());
+            Assert.NotNull(new ConfiguracoesDal(_db).GetConfiguracoes().ultimaAlteracaoHostSAT);
+        }
+
+        [Fact]
         public void NFCe_CancelaRecusaNotaQueOClientNaoTem()
         {
             var retorno = NFCe().Cancela(new DadosCancelamento { ChNFe = "35240111222333000181650010000000991000000995", XJust = "Cancelamento de teste" });

@@ -53,6 +53,8 @@ namespace Tests
             // Seeds of the default scripts are readable through the entities.
             Assert.NotEmpty(db.fabricantes_autorizados.ToList());
             Assert.NotNull(new ErrosSatDal(db).GetBydId(1999));
+            // The 1.0.32.05 rebuild of configuracoes keeps the integrator's path.
+            db.Database.ExecuteSqlRaw("UPDATE configuracoes SET PathIntegrador = NULL");
         }
 
         [Fact]

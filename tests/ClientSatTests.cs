@@ -109,6 +109,22 @@ namespace Tests
             Assert.Equal("13003", (string)Executa("Sat", "AssociarAssinatura", "11222333000181")["EEEEE"]);
             Assert.NotEmpty((string)Executa("Mid", "GerarAssinaturaSAT")["SignAC"]);
             Assert.Equal("13000", (string)Executa("Sat", "AssociarAssinatura", "11222333000181")["EEEEE"]);
+
+            // In homologation with the SAT model's test issuer, the signature made for it is kept
+            // on that issuer, and the main issuer keeps its own data.
+            using (var db = new ClientCoreDBContext())
+            {
+                db.Database.ExecuteSqlRaw("UPDATE modeloSAT SET CNPJ_Fabricante_Homol = '14200166000166' WHERE Id_modeloSAT = 7");
+                db.Database.ExecuteSqlRaw("INSERT INTO emit (CNPJ, xNome, UF, Indica_Usuario_Autenticacao, Lx_Tipo_Filial, Indica_Emissor, dadosEmissor) VALUES ('14200166000166', 'FABRICANTE', 'SP', 0, 0, 0, {0})",
+                    "{\"CnpjCpf\":\"14200166000166\",\"CNPJ_Software_House\":\"16716114000172\"}");
+            }
+            Executa("Mid", "GerarAssinaturaSAT");
+            using (var db = new ClientCoreDBContext())
+            {
+                var emissores = db.emit.ToDictionary(e => e.CNPJ, e => JsonConvert.DeserializeObject<DadosEmissor>(e.dadosEmissor));
+                Assert.Equal("11222333000181", emissores["11222333000181"].CnpjCpf);
+                Assert.NotEmpty(emissores["14200166000166"].SignAC);
+            }
         }
 
         [Fact]

@@ -257,6 +257,14 @@ namespace Tests
             Assert.Equal(("55", "1", "3550308", "3", "Rua das Flores"), (Valor(assinada, "mod"), Valor(assinada, "tpImp"), Valor(assinada, "cMunFG"), Valor(assinada, "CRT"), Valor(assinada, "xLgr")));
             Assert.Equal(Chave, assinada.GetFirstElementByName("ide").GetFirstElementByName("refNFe").Value);
             Assert.Null(assinada.GetFirstElementByName("infNFeSupl"));
+
+            // CST 90 with both reliefs: the deduction indicator closes the ICMS relief group.
+            await _cache.SetAsync(CacheKeyNameBuilder.GenerateParametroKey(ParametroConfig.UtilizaNT2023_004("SP")), new ParametroCacheValue { Valor = "true" });
+            var item = Item("90");
+            (item.vICMSDeson, item.motDesICMS, item.indDeduzDeson, item.vICMSSTDeson, item.motDesICMSST) = (2.5, 9, 1, 1.2, 9);
+            nota.ItemNFCeList = new List<IItemNFCe> { item };
+            var icms90 = (await handler.TransformAsync(nota, Emissor(TipoProduto.NFe))).GetFirstElementByName("ICMS90").Elements().Select(e => e.Name.LocalName);
+            Assert.Equal(new[] { "vICMSDeson", "motDesICMS", "indDeduzDeson", "vICMSSTDeson", "motDesICMSST" }, icms90.SkipWhile(n => n != "vICMSDeson"));
         }
 
         [Fact]

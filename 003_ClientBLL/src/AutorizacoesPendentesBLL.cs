@@ -103,6 +103,15 @@ namespace Client.BLL
                 selecao =arraySelecao;
             }
 
+            // The issuer filter also runs before the 100-row cap, through the issuer's id.
+            if (!string.IsNullOrEmpty(filtros?.Cnpj))
+            {
+                var idEmit = _emitBLL.GetEmitByCNPJ(filtros.Cnpj)?.Id_emit;
+                var arraySelecao = new List<AutorizacoesPendentes>();
+                arraySelecao.AddRange(selecao.Where(w => w.Id_emit == idEmit));
+                selecao = arraySelecao;
+            }
+
             var selecaopendente = selecao.Where(w => w.Lx_status == (int)StatusContingencia.Pendente).OrderBy(f => f.data).ToList();
 
             List<AutorizacoesPendentes> finalpendente;
@@ -263,8 +272,7 @@ namespace Client.BLL
                 }
             }
 
-            // The CNPJ filter runs after the 100-row cap, so a CNPJ search can return fewer rows
-            // even when more matching notes exist.
+            // The rows left are the issuer's already; this keeps those whose issuer was found.
             if (!string.IsNullOrEmpty(filtros?.Cnpj))
             {
                 var arraySelecao = new List<AutorizacoesPendentes>();

@@ -81,8 +81,8 @@ namespace Client.BLL
             }
             var sucesso = false;
             // Deleting first means the stored rows end up matching the incoming list; an empty
-            // incoming list deletes every host.
-            for (var remove = true; remove; remove = ChecksIfHostShouldBeRemoved(listHostComunicacaoSatToSave)) ;
+            // incoming list deletes every host, and a deletion counts as a change.
+            while (ChecksIfHostShouldBeRemoved(listHostComunicacaoSatToSave)) sucesso = true;
             foreach (var x in listHostComunicacaoSatToSave)
             {
                 // Ids above zero are updated; zero or negative ids are inserted as new hosts.
@@ -97,8 +97,8 @@ namespace Client.BLL
                 sucesso = true;
             }
 
-            // The change time is stamped only when at least one host was saved, so an empty list
-            // leaves it unchanged.
+            // The change time is stamped only when at least one host was deleted or saved, so an
+            // empty list with no stored hosts leaves it unchanged.
             if (sucesso)
             {
                 var oConfiguracoes = _configuracoesBll.GetConfiguracoes();

@@ -32,8 +32,9 @@ namespace Client.BLL.Classes
 
         /// <summary>
         /// Merges one stored host row into the shared pool: adds it when its id is new, otherwise
-        /// refreshes priority and stabilization time. A blank serial number in the row never
-        /// overwrites a serial already known, since serials are also learned from device replies.
+        /// refreshes address, priority and stabilization time. A blank serial number in the row
+        /// never overwrites a serial already known, since serials are also learned from device
+        /// replies.
         /// </summary>
         private static void AtualizaHostNaFila(Client.BMD.HostComunicacaoSat hosts)
         {
@@ -55,6 +56,7 @@ namespace Client.BLL.Classes
             }
             else
             {
+                oHostSATExcluido.Url = hosts.url;
                 oHostSATExcluido.Prioridade = hosts.prioridade;
                 oHostSATExcluido.TempoEstabilizacao = hosts.tempoEstabilizacao;
                 if (!string.IsNullOrWhiteSpace(hosts.nroSerieSAT))

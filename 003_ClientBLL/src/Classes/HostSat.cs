@@ -24,7 +24,7 @@ namespace Client.BLL.Classes
 
         public bool OcorreuErro { get; private set; }
 
-        public string Url { get; }
+        public string Url { get; set; }
 
         public int Prioridade { get; set; }
 

@@ -367,7 +367,7 @@ namespace Client.BLL.Produtos
                 configuracoes.fabricante, dadosEmissor.Ambiente_Homologacao, isEmuladorInativo);
         }
 
-        private void GetDadosEmissorHml(ref DadosEmissor dadosEmissor, Configuracoes configuracoes,
+        private void GetDadosEmissorHml(ref DadosEmissor dadosEmissor, ref BMD.Emit emit, Configuracoes configuracoes,
            Client.BMD.EmissorPrincipal emissorPrincipal)
         {
             // Não utiliza Hml
@@ -388,6 +388,7 @@ namespace Client.BLL.Produtos
             {
                 var emissorHom = _emitBLL.GetEmitByCNPJ(cnpjEmissorHml);
                 dadosEmissor = emissorHom.dadosEmissor.Deserialize<DadosEmissor>();
+                emit = emissorHom;
             }
         }
 
@@ -1160,7 +1161,7 @@ namespace Client.BLL.Produtos
             }
 
             var dadosEmissor = emit.dadosEmissor.Deserialize<DadosEmissor>();
-            GetDadosEmissorHml(ref dadosEmissor, configuracoes, emissorPrincipal);
+            GetDadosEmissorHml(ref dadosEmissor, ref emit, configuracoes, emissorPrincipal);
 
             if (dadosEmissor.Inativo == 1)
             {
@@ -1394,7 +1395,7 @@ namespace Client.BLL.Produtos
                         // Envia Cancelamento para a SAP. Mantido aqui em caso de futura acertos, se retirada do devolveXml=false para a NFe
                         if (!string.IsNullOrEmpty(result.XmlEventoCompactado))
                         {
-                            emitente.Xml = result.XmlEventoCompactado;
+                            emitente.XmlEvento = result.XmlEventoCompactado;
                             emitente.TipoProcessamento = (int)TipoProcessamento.Cancelamento;
                             emitente.CodStatusSefaz = result.cStat;
                             trans.TryTransferXmlToSAPRepository(emitente);

@@ -1724,12 +1724,11 @@ namespace Client.BLL.Produtos
         /// <returns>Verdadeiro quando o retorno não corresponde ao XML passado como entrada</returns>
         private static bool ValidateXmlReturn(ConsultarUltimaSessaoFiscalMetodo metodo, string stringRetCompactado, string xmlSat)
         {
-            // For a sale, the key comparison still runs when the content differs. So a sale is
-            // accepted if either its content or its chCanc attribute matches, and cancellations
-            // depend only on the key.
+            // A sale is accepted only when its content matches, since a sale carries no chCanc
+            // attribute; cancellations depend only on the key.
             if (metodo == ConsultarUltimaSessaoFiscalMetodo.EnviarDadosVenda)
             {
-                if (CompareContentJsonUltimaSessaoFiscal(stringRetCompactado, xmlSat)) return false;
+                return !CompareContentJsonUltimaSessaoFiscal(stringRetCompactado, xmlSat);
             }
 
             if (CompareChaveJsonUltimaSessaoFiscal(stringRetCompactado, xmlSat)) return false;

@@ -421,8 +421,8 @@ public class TransferDataToRepositoryResolve
 
     /// <summary>
     /// Integration types 0 and 1 send the object as JSON, with null members omitted so that only
-    /// one of cupomfiscal or cuponsfiscais appears. Other types send the base64 XML of the first
-    /// list entry as the raw body, which requires the list form.
+    /// one of cupomfiscal or cuponsfiscais appears. Other types send the base64 XML as the raw
+    /// body: the first list entry's, or the single cupomfiscal's for a cancellation or voiding.
     /// </summary>
     private static string StrIntegracao(ListaIntegracaoSap clsIntegracao, int tipoIntegracao)
     {
@@ -434,7 +434,7 @@ public class TransferDataToRepositoryResolve
         if (tipoIntegracao == 0 || tipoIntegracao == 1)
             return JsonConvert.SerializeObject(clsIntegracao, settings);
 
-        return clsIntegracao.cuponsfiscais[0].xmlNfe;
+        return clsIntegracao.cuponsfiscais?[0].xmlNfe ?? clsIntegracao.cupomfiscal.xmlProc;
     }
 
     private static string? UnpackXmlProcessing(Models.DataNota dataNota, bool indicaCancelamento)

@@ -126,8 +126,8 @@ namespace DanfeGenerator.FastReport.NFeEtiqueta
       }
 
       _p_NomeDest.Value = _danfeDataSet.dest[0].xNome;
-      // The document field is filled from CPF, so a recipient that has only a CNPJ leaves it empty
-      // here.
+      // The document field is filled from CPF, the column where the dataset keeps the recipient's
+      // formatted CPF or CNPJ.
       _p_CnpjDest.Value = _danfeDataSet.dest[0].CPF;
       _p_IEDest.Value = _danfeDataSet.dest[0].IE;
       _p_EnderDest.Value = _danfeDataSet.dest[0].xLgr.ToUpper() + ", " + _danfeDataSet.dest[0].nro;

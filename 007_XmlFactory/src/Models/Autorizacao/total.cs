@@ -17,20 +17,20 @@ namespace XmlFactory.Models.Autorizacao
         public ICMSTot ICMSTot { get; set; }
 
         /// <remarks/>
-        [System.Xml.Serialization.XmlElementAttribute("ISTot")]
-        public ISTot ISTot { get; set; }
-
-        /// <remarks/>
-        [System.Xml.Serialization.XmlElementAttribute("IBSCBSTot")]
-        public IBSCBSTot IBSCBSTot { get; set; }
-
-        /// <remarks/>
         [System.Xml.Serialization.XmlElementAttribute("ISSQN")]
         public ISSQN ISSQN { get; set; }
 
         /// <remarks/>
         [System.Xml.Serialization.XmlElementAttribute("retTrib")]
         public retTrib retTrib { get; set; }
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("ISTot")]
+        public ISTot ISTot { get; set; }
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("IBSCBSTot")]
+        public IBSCBSTot IBSCBSTot { get; set; }
 
         /// <remarks/>
         [System.Xml.Serialization.XmlElementAttribute("DescAcrEntr")]

@@ -123,16 +123,17 @@ namespace MidaZa.Domain.Models.SefazXmlPayload.Autorizacao
         [XmlElement("motDesICMS")]
         public virtual string motDesICMS { get; set; }
 
+        /// <summary>
+        /// indDeduzDeson is a string, so the caller supplies the exact indicator text. It closes
+        /// the ICMS relief group, before the substitution relief.
+        /// </summary>
+        [XmlElement("indDeduzDeson")]
+        public virtual string indDeduzDeson { get; set; }
+
         [XmlElement("vICMSSTDeson")]
         public virtual string vICMSSTDeson { get; set; }
 
         [XmlElement("motDesICMSST")]
         public virtual string motDesICMSST { get; set; }
-
-        /// <summary>
-        /// indDeduzDeson is a string, so the caller supplies the exact indicator text.
-        /// </summary>
-        [XmlElement("indDeduzDeson")]
-        public virtual string indDeduzDeson { get; set; }
     }
 }

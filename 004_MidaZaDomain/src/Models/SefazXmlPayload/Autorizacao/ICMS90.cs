@@ -74,8 +74,8 @@ namespace MidaZa.Domain.Models.SefazXmlPayload.Autorizacao
         public virtual string vFCPST { get; set; }
 
         /// <summary>
-        /// The relief pairs come after the FCP substitution fields. Each member of a pair is
-        /// omitted on its own when null.
+        /// The relief pairs come after the FCP substitution fields, the deduction indicator closing
+        /// the first pair's group. Each member of a pair is omitted on its own when null.
         /// </summary>
         [XmlElement("vICMSDeson")]
         public virtual string vICMSDeson { get; set; }
@@ -83,13 +83,13 @@ namespace MidaZa.Domain.Models.SefazXmlPayload.Autorizacao
         [XmlElement("motDesICMS")]
         public virtual string motDesICMS { get; set; }
 
+        [XmlElement("indDeduzDeson")]
+        public virtual string indDeduzDeson { get; set; }
+
         [XmlElement("vICMSSTDeson")]
         public virtual string vICMSSTDeson { get; set; }
 
         [XmlElement("motDesICMSST")]
         public virtual string motDesICMSST { get; set; }
-
-        [XmlElement("indDeduzDeson")]
-        public virtual string indDeduzDeson { get; set; }
     }
 }

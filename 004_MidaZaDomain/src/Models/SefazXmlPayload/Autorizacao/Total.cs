@@ -13,14 +13,14 @@ namespace MidaZa.Domain.Models.SefazXmlPayload.Autorizacao
 		/// The sub-groups are written in declaration order, and that order is kept in the XML.
 		/// </summary>
 		[XmlElement("ICMSTot")]		public ICMSTot ICMSTot { get; set; }
-        [XmlElement("ISTot")]       public ISTot ISTot { get; set; }
-        [XmlElement("IBSCBSTot")]     public IBSCBSTot IBSCBSTot { get; set; }
 
         /// <summary>
         /// A null reference leaves out the whole group.
         /// </summary>
         [XmlElement("ISSQN")]		public ISSQN ISSQN { get; set; }
 		[XmlElement("retTrib")]		public retTrib retTrib { get; set; }
+        [XmlElement("ISTot")]       public ISTot ISTot { get; set; }
+        [XmlElement("IBSCBSTot")]     public IBSCBSTot IBSCBSTot { get; set; }
 		[XmlElement("DescAcrEntr")]		public DescAcrEntr DescAcrEntr { get; set; }
 	}
 }
